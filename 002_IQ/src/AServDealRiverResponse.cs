@@ -1,0 +1,11 @@
+using System;
+using IQ;
+
+[Serializable]
+public class AServDealRiverResponse : AServData
+{
+	/// <summary>
+	/// The single river card.
+	/// </summary>
+	public Card						card;
+}

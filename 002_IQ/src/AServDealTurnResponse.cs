@@ -1,0 +1,11 @@
+using System;
+using IQ;
+
+[Serializable]
+public class AServDealTurnResponse : AServData
+{
+	/// <summary>
+	/// The single turn card.
+	/// </summary>
+	public Card						card;
+}

@@ -1,0 +1,11 @@
+using System;
+using IQ;
+
+[Serializable]
+public class AServInvalidPlayTurnResponse : AServData
+{
+	/// <summary>
+	/// Free-text reason why a play turn was refused.
+	/// </summary>
+	public string					message;
+}

@@ -1,0 +1,11 @@
+using System;
+using IQ;
+
+/// <summary>
+/// Own gold count.
+/// </summary>
+[Serializable]
+public class AServOwnGoldResponse : AServData
+{
+    public int                      current;
+}

@@ -1,0 +1,11 @@
+using System;
+using IQ;
+
+/// <summary>
+/// Only the id survives, since the table itself is gone.
+/// </summary>
+[Serializable]
+public class AServTableRemoveResponse : AServData
+{
+	public int						oldtableid;
+}

@@ -1,0 +1,11 @@
+namespace IQ.JSON {
+    /// <summary>
+    /// Sends the id of the achievement to award.
+    /// </summary>
+    public class IQAwardAchievementRequest : IQData {
+        public int id;
+
+        public IQAwardAchievementRequest() {
+        }
+    }
+}

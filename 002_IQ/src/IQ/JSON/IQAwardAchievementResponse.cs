@@ -1,0 +1,11 @@
+namespace IQ.JSON {
+    /// <summary>
+    /// ok reports whether the award succeeded.
+    /// </summary>
+    public class IQAwardAchievementResponse : IQData {
+        public bool ok;
+
+        public IQAwardAchievementResponse() {
+        }
+    }
+}

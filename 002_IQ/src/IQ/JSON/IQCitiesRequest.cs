@@ -1,0 +1,12 @@
+namespace IQ.JSON
+{
+    /// <summary>
+    /// Request with no fields.
+    /// </summary>
+    public class IQCitiesRequest : IQData
+    {
+        public IQCitiesRequest() : base()
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace IQ.JSON
+{
+    /// <summary>
+    /// Request for the country ranking.
+    /// </summary>
+    public class IQCountriesRequest : IQRequest
+    {
+        public IQCountriesRequest()
+        {
+            method = "countries";
+        }
+    }
+}

@@ -1,0 +1,22 @@
+namespace IQ.JSON
+{
+
+    /// <summary>
+    /// Sends one bundle to several users, identified by their ids.
+    /// </summary>
+    public class IQSendGiftRequest : IQRequest
+    {
+        public string bundle_id;
+        public string type;
+        public int[] user_ids;
+
+        public IQSendGiftRequest() { method = "sendgift"; }
+
+        public IQSendGiftRequest(int[] aTo, string aBundleID, string aType)
+        {
+            user_ids = aTo;
+            bundle_id = aBundleID;
+            type = aType;
+        }
+    }
+}

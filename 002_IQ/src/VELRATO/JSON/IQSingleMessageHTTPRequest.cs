@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+namespace VELRATO.JSON {
+public class IQSingleMessageHTTPRequest : IQSingleMessage {
+  //Linked messages
+  public IList<IQSingleMessage> include;
+
+  /// <summary>
+  /// The include list is left null here until a caller assigns it.
+  /// </summary>
+  public IQSingleMessageHTTPRequest( string aMethod, IQData aData ):base(aMethod,aData) {
+  }
+}
+
+}
