@@ -23,6 +23,16 @@ namespace SELRANEX
 			GAME		= 7,
 			EDITOR		= 9,
 			STATE		= 10,
+
+			// Names the game files use, each an alias of the value nearest in meaning
+			General = LOG, Default = LOG, Normal = LOG, Debug = LOG, Trace = LOG, None = LOG, system = LOG,
+			UI = GUI, ui = GUI, uiParsing = GUI,
+			Network = NETWORK, Server = NETWORK, websocket = NETWORK, IQ = NETWORK, API = NETWORK, Assets = NETWORK,
+			Facebook = NETWORK, FB = NETWORK, Social = NETWORK,
+			TRACKING = ANALYTICS,
+			Game = GAME, Pokerlogic = GAME, Model = GAME, Lobby = GAME, Fortunes = GAME, POKERFORTUNES = GAME,
+			Personal = GAME, reward = GAME, Quest = GAME, Daily = GAME,
+			INIT = STATE, Boot = STATE, Launch = STATE, LOADING = STATE, GAMESTATES = STATE,
 		}
 
 		public static bool Active
@@ -71,5 +81,13 @@ namespace SELRANEX
 		static public void LogInfoFormat(object message, Debug.cat category = Debug.cat.LOG, params object[] args) { LogInfo(String.Format(message.ToString(), args), category); }
 		static public void LogDebugFormat(object message, Debug.cat category = Debug.cat.LOG, params object[] args) { LogDebug(String.Format(message.ToString(), args), category); }
 		static public void LogTraceFormat(object message, Debug.cat category = Debug.cat.LOG, params object[] args) { LogTrace(String.Format(message.ToString(), args), category); }
+		/// <summary>
+		/// The forms without a category log under LOG; the category may also come first.
+		/// </summary>
+		static public void LogFormat(object message, params object[] args) { LogFormat(message, Debug.cat.LOG, args); }
+		static public void LogFormat(Debug.cat category, object message, params object[] args) { LogFormat(message, category, args); }
+		static public void LogErrorFormat(object message, params object[] args) { LogErrorFormat(message, Debug.cat.LOG, args); }
+		static public void LogWarningFormat(object message, params object[] args) { LogWarningFormat(message, Debug.cat.LOG, args); }
+		static public void LogDebugFormat(object message, params object[] args) { LogDebugFormat(message, Debug.cat.LOG, args); }
 	}
 }
