@@ -25,7 +25,7 @@ public class BuddyListDialog : AbstractPokerDialog
 
 	private IEnumerator _populateCoroutine;
 
-	private Dictionary<Player, BuddyListSlot> _playerPrefabs = new Dictionary<Player, BuddyListSlot>();
+	private Dictionary<IQ.Player, BuddyListSlot> _playerPrefabs = new Dictionary<IQ.Player, BuddyListSlot>();
 
 	public override DialogUIControllerActual.DialogsAvailable DialogType { get { return DialogUIControllerActual.DialogsAvailable.BuddyList; } }
 
@@ -49,7 +49,7 @@ public class BuddyListDialog : AbstractPokerDialog
 			return;
 		}
 
-		foreach (KeyValuePair<Player, BuddyListSlot> item in _playerPrefabs)
+		foreach (KeyValuePair<IQ.Player, BuddyListSlot> item in _playerPrefabs)
 		{
 			// Friends already invited are skipped, so a second click sends no duplicate invites.
 			if (!PokerIQLogic.Instance.IQFront.playersModel.IsGameInvited(item.Key.id))
@@ -79,7 +79,7 @@ public class BuddyListDialog : AbstractPokerDialog
 		{
 			if (PokerIQLogic.Instance.GameModel.TablePrivacyLevel == TablePrivacyLevel.Public || (PokerIQLogic.Instance.GameModel.TablePrivacyLevel != TablePrivacyLevel.Public && PokerIQLogic.Instance.GameModel.TableCreatorID == PokerIQLogic.Instance.IQFront.playersModel.GetOwnUser().id))
 			{
-				foreach (KeyValuePair<Player, BuddyListSlot> item in _playerPrefabs)
+				foreach (KeyValuePair<IQ.Player, BuddyListSlot> item in _playerPrefabs)
 				{
 					if (!PokerIQLogic.Instance.IQFront.playersModel.IsGameInvited(item.Key.id))
 					{
@@ -96,7 +96,7 @@ public class BuddyListDialog : AbstractPokerDialog
 		}
 	}
 
-	private IEnumerator UpdateContent(IList<Player> aPlayers, bool aDoGradualUpdate = true)
+	private IEnumerator UpdateContent(IList<IQ.Player> aPlayers, bool aDoGradualUpdate = true)
 	{
 		// With 50 slots in batches of 5, gradual filling yields after every fifth slot, up to 10
 		// pauses.
@@ -158,13 +158,13 @@ public class BuddyListDialog : AbstractPokerDialog
 			PrefabPool.Instance.CreatePool(BUDDYLISTPLAYERSLOT_PREFABKEY, PlayerSlotPrefab, 150);
 		}
 
-		List<Player> _players = new List<Player>();
+		List<IQ.Player> _players = new List<IQ.Player>();
 
 		foreach (IQUserResponse buddy in PokerIQLogic.Instance.IQFront.playersModel.Buddies.OrderByDescending(k => k.score))
 		{
 			// Buddies without a loaded Player are dropped, so ranks count only listed players and
 			// can differ from the buddy count.
-			Player _player = PokerIQLogic.Instance.IQFront.playersModel.GetPlayer(buddy.id, false);
+			IQ.Player _player = PokerIQLogic.Instance.IQFront.playersModel.GetPlayer(buddy.id, false);
 			if (_player != null)
 			{
 				_players.Add(_player);

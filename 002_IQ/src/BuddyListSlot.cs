@@ -50,7 +50,7 @@ public class BuddyListSlot : MonoBehaviour {
 	public Sprite Rank3Frame;
 	public Sprite RankOtherFrame;
 
-	private Player _player;
+	private IQ.Player _player;
 	private int _lastKnownRank = 0;
 	private long _lastKnownWealth = 0;
 	private _buttonFunctions _buttonFunction;
@@ -68,7 +68,7 @@ public class BuddyListSlot : MonoBehaviour {
 		// send analytics event
 		SELRANEXAnalytics.SendEventAll("UIEvent", new Dictionary<string, object>() { { this.AnalyticsLocation.ToString(), UIAnalyticsConfig.UIActionIDs.OpenPlayerProfileClicked.ToString() } });
 
-		if (MasterUIController.Device == MasterUIController.Devices.DESKTOP) {
+		if (MasterUIController.Device == MasterUIController.Devices.WEBGL) {
 			PlayerProfileDialog.SetPlayer(this._player);
 			DialogManager.ShowDialog(DialogUIControllerActual.DialogsAvailable.PlayerProfile);
 		}
@@ -159,7 +159,7 @@ public class BuddyListSlot : MonoBehaviour {
 		PokerIQLogic.Instance.IQFront.sendGiftController.SendGift(_player.id, _bundle, _bundle.id);
 	}
 
-	public void Init(int aRank, Player aPlayer) {
+	public void Init(int aRank, IQ.Player aPlayer) {
 		// Photo and flag load only when the player changes, so repeated Init calls on a pooled
 		// slot skip reloading them.
 		if (aPlayer != this._player) {
@@ -400,7 +400,7 @@ public class BuddyListSlot : MonoBehaviour {
 
 	private void HandleGiftModelChangedEvent(GiftModel.KeyType aKeyType) {
 		// Only update buttons if gift recipients has changed.
-		if (aKeyType != GiftModel.KeyType.GIFTRECIPIENTS) {
+		if (aKeyType != GiftModel.KeyType.GiftRecipients) {
 			return;
 		}
 

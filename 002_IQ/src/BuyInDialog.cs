@@ -232,8 +232,8 @@ public class BuyInDialog : AbstractPokerDialog
 			Subtitle.text = "SELECT YOUR BUY IN AMOUNT FOR ";
 		}
 
-		LobbyModel.PlayerLocationData playerLocationData = PokerIQLogic.Instance.LobbyModel.GetPlayerLocation(PokerIQLogic.Instance.GameModel.PlayerLocation);
-		LobbyModel.LobbyLevelData levelData = PokerIQLogic.Instance.LobbyModel.GetLevel( PokerIQLogic.Instance.GameModel.Level);
+		PlayerLocation playerLocationData = PokerIQLogic.Instance.LobbyModel.GetPlayerLocation(PokerIQLogic.Instance.GameModel.PlayerLocation);
+		Level levelData = PokerIQLogic.Instance.LobbyModel.GetLevel( PokerIQLogic.Instance.GameModel.Level);
 
 		string teirString = "<color=#FFEE99>" + playerLocationData.name.ToUpper() +  " " + levelData.tiername.ToUpper() + "</color>";
 		Subtitle.text += teirString;

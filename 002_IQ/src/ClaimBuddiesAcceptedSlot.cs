@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using IQ;
-using selranex.analytics;
 
 /// <summary>
 /// A row for a buddy request that has already been accepted; its Ok button only changes how the row
@@ -35,7 +34,7 @@ public class ClaimBuddiesAcceptedSlot: MonoBehaviour
 
     #region Private Members
 
-    private Player _buddyUser;
+    private IQ.Player _buddyUser;
 
     #endregion Private Members
 
@@ -74,7 +73,7 @@ public class ClaimBuddiesAcceptedSlot: MonoBehaviour
     //---------------------------------
     // Init
     //---------------------------------
-    public void Init (Player aBuddyUser)
+    public void Init (IQ.Player aBuddyUser)
     {
         // Kept for this row, even though no method shown here reads it again.
         _buddyUser = aBuddyUser;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using IQ;
-using selranex.analytics;
 
 public class ClaimBuddiesDialog : AbstractPokerDialog
 {
@@ -123,7 +122,7 @@ public class ClaimBuddiesDialog : AbstractPokerDialog
         }
 
         // Every request gets a pending row; Init never creates BuddyAcceptedSlot rows.
-        foreach (Player user in PokerIQLogic.Instance.IQFront.playersModel.BuddyRequests) {
+        foreach (IQ.Player user in PokerIQLogic.Instance.IQFront.playersModel.BuddyRequests) {
             GameObject slot = Instantiate (BuddySlot);
             slot.GetComponent<ClaimBuddiesSlot>().Init (user);
             slot.transform.SetParent (BuddyContainer, false);

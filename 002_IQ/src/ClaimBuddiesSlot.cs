@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using IQ;
-using selranex.analytics;
 
 /// <summary>
 /// One pending buddy request; accepting or declining sends the request and then collapses the row.
@@ -38,7 +37,7 @@ public class ClaimBuddiesSlot : MonoBehaviour
     public GameObject ButtonAccept;
     public GameObject ButtonDecline;
 
-	private Player _buddyUser;
+	private IQ.Player _buddyUser;
 	private LayoutElement _buddySlotElement;
     private float _slotDefaultHeight;
 
@@ -192,7 +191,7 @@ public class ClaimBuddiesSlot : MonoBehaviour
     //---------------------------------
 	// Init
 	//---------------------------------
-	public void Init (Player aBuddyUser)
+	public void Init (IQ.Player aBuddyUser)
 	{
 		_buddyUser = aBuddyUser;
 		_buddySlotElement = GetComponent<LayoutElement>();

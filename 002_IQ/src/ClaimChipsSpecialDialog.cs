@@ -30,7 +30,7 @@ public class ClaimChipsSpecialDialog : AbstractPokerDialog
   
   private List<Transform> _chipList = new List<Transform>();
 
-  public override DialogUIControllerActual.DialogsAvailable DialogType { get { return DialogUIControllerActual.DialogsAvailable.ClaimChipsAnimation; } }
+  public override DialogUIControllerActual.DialogsAvailable DialogType { get { return DialogUIControllerActual.DialogsAvailable.ClaimChipsSpecial; } }
 
   private List<Transform> HandleChipPileAtStartup(Transform aChipPile)
   {

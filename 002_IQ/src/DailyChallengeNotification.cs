@@ -229,7 +229,7 @@ public class DailyChallengeNotification : MonoBehaviour {
 		{
 			PointerArrowManager.Instance.Show(transform, PointerArrowManager.ArrowPosition.BottomLeft, "Claim now");
 		}
-		else if (MasterUIController.Device == MasterUIController.Devices.MOBILE)
+		else if (MasterUIController.Device == MasterUIController.Devices.PHONE)
 		{
 			// With the side menu closed a second arrow points at the mini player info, the way
 			// into the menu holding this button.

@@ -182,7 +182,7 @@ public class FortuneBrowserUIController : MonoBehaviour, IPokerUI
 		{
 			// In portrait there is no room for a sidebar beside the browser, so all sidebars are
 			// closed first.
-			if ( MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.PORTRAIT
+			if ( MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.A4_3
 				&& SidebarUIController.SidebarOpenState != SidebarUIController.SidebarOpenStates.NONE)
 			{
 				UIEventManager.Instance.RequestSidebarOpenClose(SidebarUIController.SidebarOpenActions.CLOSE, SidebarUIController.SidebarOpenStates.BOTH);
@@ -278,7 +278,7 @@ public class FortuneBrowserUIController : MonoBehaviour, IPokerUI
 		}
 		else if (aSidebarOpenState == SidebarUIController.SidebarOpenStates.RIGHT)
 		{
-			if ( MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.PORTRAIT)
+			if ( MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.A4_3)
 			{
 				UIEventManager.Instance.FireFortuneBrowserOpenCloseEvent(FortuneBrowserOpenStates.CLOSED, null);
 				return;
@@ -293,7 +293,7 @@ public class FortuneBrowserUIController : MonoBehaviour, IPokerUI
 		}
 		else if (aSidebarOpenState == SidebarUIController.SidebarOpenStates.BOTH)
 		{
-			if ( MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.PORTRAIT)
+			if ( MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.A4_3)
 			{
 				UIEventManager.Instance.FireFortuneBrowserOpenCloseEvent(FortuneBrowserOpenStates.CLOSED, null);
 				return;

@@ -45,8 +45,8 @@ public class FriendRequestNotification : MonoBehaviour
 	/// </summary>
 	private float _notificationCooldownTime = 20.0f;
 	private int _requestCounter = 0;
-	private Player _requestFrom = null;
-	private Player _storedRequestFrom = null;
+	private IQ.Player _requestFrom = null;
+	private IQ.Player _storedRequestFrom = null;
 	private float _notificationTimer = 0.0f;
 	/// <summary>
 	/// Zero, so every "retry later" path sets the timer to 0, which Update treats as idle. A
@@ -83,7 +83,7 @@ public class FriendRequestNotification : MonoBehaviour
 		if (_requestFrom == null) { return; }
 
 		// Open Buddies only if nothing is showing on the right side
-		if (SidebarUIController.ActiveContentRight == SharedContent.Types.INVALID)
+		if (SidebarUIController.ActiveContentRight == SharedContent.Types.NONE)
 			UIEventManager.Instance.FireSharedContentRequest(SharedContent.Types.FRIENDS);
 
 		UIEventManager.Instance.FireMiniPlayerProfileShowHideEvent(true, _requestFrom);
@@ -269,7 +269,7 @@ public class FriendRequestNotification : MonoBehaviour
 		}
 
 		// Not showing if any dialogs are open
-		if (DialogManager.CurrentDialogType != DialogUIControllerActual.DialogsAvailable.INVALID)
+		if (DialogManager.CurrentDialogType != DialogUIControllerActual.DialogsAvailable.None)
 		{
 			_notificationTimer = _notificationRetryTime;
 			if (PrintDebug) { SELRANEX.Debug.LogWarningFormat("FriendRequestNotification::CanShowNotification: We're showing a dialog, not showing Friend Request Notification at this time", SELRANEX.Debug.cat.INIT); }
@@ -277,7 +277,7 @@ public class FriendRequestNotification : MonoBehaviour
 		}
 
 		// Don't show if Player Profile(s) is open
-		if (SidebarMiniPlayerProfile.ProfileOpenState == SidebarMiniPlayerProfile.ProfileStates.OPEN)
+		if (SidebarMiniPlayerProfile.ProfileOpenState == SidebarMiniPlayerProfile.SidebarDetailOpenStates.OPEN)
 		{
 			_notificationTimer = _notificationRetryTime;
 			if (PrintDebug) { SELRANEX.Debug.LogWarningFormat("FriendRequestNotification::CanShowNotification: Player is viewing someone's Profile, not showing Friend Request Notification at this time", SELRANEX.Debug.cat.INIT); }
@@ -332,7 +332,7 @@ public class FriendRequestNotification : MonoBehaviour
 	/// <summary>
 	/// Method to fill in the notification with details
 	/// </summary>
-	private void PopulateNotification(Player aRequest = null)
+	private void PopulateNotification(IQ.Player aRequest = null)
 	{
 		// A parked request is reused once and then cleared, so it does not block the normal
 		// rotation.

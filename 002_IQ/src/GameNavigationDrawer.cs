@@ -121,7 +121,7 @@ public class GameNavigationDrawer : MonoBehaviour
     /// </summary>
     private int ListItemsPerPage()
     {
-        return MasterUIController.Device == DeviceType.Normal ? 10 : 24;
+        return MasterUIController.Device != MasterUIController.Devices.PHONE ? 10 : 24;
     }
 
     private void PageUpdateCleanUp()
@@ -780,7 +780,7 @@ public class GameNavigationDrawer : MonoBehaviour
         _drawerClosedY = ((RectTransform)_selectedList).anchoredPosition.y;
         _drawerOpenY = _drawerClosedY + _drawerYShift;
         
-        if (MasterUIController.Device == DeviceType.Normal)
+        if (MasterUIController.Device != MasterUIController.Devices.PHONE)
         {
             _drawerOpenY -= 110f;
         }

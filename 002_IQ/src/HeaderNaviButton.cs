@@ -77,7 +77,7 @@ public class HeaderNaviButton : MonoBehaviour, IPointerEnterHandler, IPointerExi
 		if (!_button.interactable) { return; }
 
 		// Revert to un-highlighted state for both sides
-		if (aContentType == SharedContent.Types.INVALID)
+		if (aContentType == SharedContent.Types.NONE)
 		{
 			_selected = false;
 			HiliteButton(false);

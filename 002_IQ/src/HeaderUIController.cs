@@ -50,15 +50,15 @@ public class HeaderUIController : MonoBehaviour
 
 		// If either the sidebar or the fortune browser is open, a tap only closes panels, even if
 		// both are open.
-		if ( (SidebarUIController.SidebarOpenState != SidebarUIController.SidebarOpenStates.CLOSED) ||
+		if ( (SidebarUIController.SidebarOpenState != SidebarUIController.SidebarOpenStates.NONE) ||
 			 (FortuneBrowserUIController.FortuneBrowserOpenState != FortuneBrowserUIController.FortuneBrowserOpenStates.CLOSED) )
 		{
-			UIEventManager.Instance.FireFortuneBrowserOpenCloseEvent(FortuneBrowserUIController.FortuneBrowserOpenStates.CLOSED);
+			UIEventManager.Instance.FireFortuneBrowserOpenCloseEvent(FortuneBrowserUIController.FortuneBrowserOpenStates.CLOSED, null);
 			UIEventManager.Instance.FireSharedContentRequest(SharedContent.Types.NONE);
 		}
 		else
 		{
-			if (MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.LANDSCAPE)
+			if (MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.A16_9)
 			{
 				UIEventManager.Instance.FireSharedContentRequest(SharedContent.Types.ONAIR);
 			}

@@ -275,7 +275,7 @@ public class LeaderboardContent : MonoBehaviour
 
         // Slot buttons are only refreshed while the sidebar is open on the right side. NOTUSED and
         // LEFT skip the work.
-        if (SidebarUIController.SidebarOpenState == SidebarUIController.SidebarOpenStates.NOTUSED 
+        if (SidebarUIController.SidebarOpenState == SidebarUIController.SidebarOpenStates.NONE 
             || SidebarUIController.SidebarOpenState == SidebarUIController.SidebarOpenStates.LEFT)
             return;
 
@@ -287,7 +287,7 @@ public class LeaderboardContent : MonoBehaviour
     /// </summary>
     void HandleGameInitResetEvents()
     {
-        if (SidebarUIController.SidebarOpenState == SidebarUIController.SidebarOpenStates.NOTUSED 
+        if (SidebarUIController.SidebarOpenState == SidebarUIController.SidebarOpenStates.NONE 
             || SidebarUIController.SidebarOpenState == SidebarUIController.SidebarOpenStates.LEFT)
             return;
 
@@ -299,7 +299,7 @@ public class LeaderboardContent : MonoBehaviour
     /// </summary>
     void HandleFriendStateChangedEvent()
     {
-        if (SidebarUIController.SidebarOpenState == SidebarUIController.SidebarOpenStates.NOTUSED 
+        if (SidebarUIController.SidebarOpenState == SidebarUIController.SidebarOpenStates.NONE 
             || SidebarUIController.SidebarOpenState == SidebarUIController.SidebarOpenStates.LEFT)
             return;
 
@@ -331,9 +331,9 @@ public class LeaderboardContent : MonoBehaviour
             case ScoreModel.ScoreType.FRIEND:
 
                 if (aRelatedToRank)
-                    _cachedScoresLists[aScoreType] = _scoreModel.GetFriendScores(0, true) as List<Player>;
+                    _cachedScoresLists[aScoreType] = _scoreModel.GetFriendScores(0, true) as List<IQ.Player>;
                 else
-                    _cachedTopScoresLists[aScoreType] = _scoreModel.GetFriendScores(0, aRelatedToRank) as List<Player>;
+                    _cachedTopScoresLists[aScoreType] = _scoreModel.GetFriendScores(0, aRelatedToRank) as List<IQ.Player>;
 
                 // The own friend rank is always taken in rank-relative form, whichever list
                 // variant arrived. A null result keeps the previous cached rank.
@@ -346,9 +346,9 @@ public class LeaderboardContent : MonoBehaviour
             case ScoreModel.ScoreType.CITY:
 
                 if (aRelatedToRank)
-                    _cachedScoresLists[aScoreType] = _scoreModel.GetCityScores(0, true) as List<Player>;
+                    _cachedScoresLists[aScoreType] = _scoreModel.GetCityScores(0, true) as List<IQ.Player>;
                 else
-                    _cachedTopScoresLists[aScoreType] = _scoreModel.GetCityScores(0, aRelatedToRank) as List<Player>;
+                    _cachedTopScoresLists[aScoreType] = _scoreModel.GetCityScores(0, aRelatedToRank) as List<IQ.Player>;
 
                 _cachedOwnRanks[aScoreType] = PokerIQLogic.Instance.IQFront.playersModel.GetOwnUser().cityRank;
 
@@ -356,9 +356,9 @@ public class LeaderboardContent : MonoBehaviour
             case ScoreModel.ScoreType.COUNTRY:
 
                 if (aRelatedToRank)
-                    _cachedScoresLists[aScoreType] = _scoreModel.GetCountryScores(0, true) as List<Player>;
+                    _cachedScoresLists[aScoreType] = _scoreModel.GetCountryScores(0, true) as List<IQ.Player>;
                 else
-                    _cachedTopScoresLists[aScoreType] = _scoreModel.GetCountryScores(0, aRelatedToRank) as List<Player>;
+                    _cachedTopScoresLists[aScoreType] = _scoreModel.GetCountryScores(0, aRelatedToRank) as List<IQ.Player>;
 
                 _cachedOwnRanks[aScoreType] = PokerIQLogic.Instance.IQFront.playersModel.GetOwnUser().countryrank;
 
@@ -366,9 +366,9 @@ public class LeaderboardContent : MonoBehaviour
             case ScoreModel.ScoreType.WORLD:
 
                 if (aRelatedToRank)
-                    _cachedScoresLists[aScoreType] = _scoreModel.GetWorldScores(0, true) as List<Player>;
+                    _cachedScoresLists[aScoreType] = _scoreModel.GetWorldScores(0, true) as List<IQ.Player>;
                 else
-                    _cachedTopScoresLists[aScoreType] = _scoreModel.GetWorldScores(0, aRelatedToRank) as List<Player>;
+                    _cachedTopScoresLists[aScoreType] = _scoreModel.GetWorldScores(0, aRelatedToRank) as List<IQ.Player>;
 
                 _cachedOwnRanks[aScoreType] = PokerIQLogic.Instance.IQFront.playersModel.GetOwnUser().worldrank;
 
@@ -407,7 +407,7 @@ public class LeaderboardContent : MonoBehaviour
     /// </summary>
     void HandlePlayersAtTableChanged()
     {
-        if (SidebarUIController.SidebarOpenState == SidebarUIController.SidebarOpenStates.NOTUSED 
+        if (SidebarUIController.SidebarOpenState == SidebarUIController.SidebarOpenStates.NONE 
             || SidebarUIController.SidebarOpenState == SidebarUIController.SidebarOpenStates.LEFT)
             return;
 
@@ -552,8 +552,8 @@ public class LeaderboardContent : MonoBehaviour
                 // pre-round values until the winner is revealed.
                 if (!_roundEnding)
                 {
-                    _cachedScoresLists[aScoreType] = _scoreModel.GetFriendScores(0, true) as List<Player>;
-                    _cachedTopScoresLists[aScoreType] = _scoreModel.GetFriendScores(0, false) as List<Player>;
+                    _cachedScoresLists[aScoreType] = _scoreModel.GetFriendScores(0, true) as List<IQ.Player>;
+                    _cachedTopScoresLists[aScoreType] = _scoreModel.GetFriendScores(0, false) as List<IQ.Player>;
                 }
 
                 Title.text = "BUDDIES";
@@ -591,8 +591,8 @@ public class LeaderboardContent : MonoBehaviour
 
                 if (!_roundEnding)
                 {
-                    _cachedScoresLists[aScoreType] = _scoreModel.GetCityScores(0, true) as List<Player>;
-                    _cachedTopScoresLists[aScoreType] = _scoreModel.GetCityScores(0, false) as List<Player>;
+                    _cachedScoresLists[aScoreType] = _scoreModel.GetCityScores(0, true) as List<IQ.Player>;
+                    _cachedTopScoresLists[aScoreType] = _scoreModel.GetCityScores(0, false) as List<IQ.Player>;
                 }
 
                 Title.text = _tempPlayerCity;
@@ -627,8 +627,8 @@ public class LeaderboardContent : MonoBehaviour
 
                 if (!_roundEnding)
                 {
-                    _cachedScoresLists[aScoreType] = _scoreModel.GetCountryScores(0, true) as List<Player>;
-                    _cachedTopScoresLists[aScoreType] = _scoreModel.GetCountryScores(0, false) as List<Player>;
+                    _cachedScoresLists[aScoreType] = _scoreModel.GetCountryScores(0, true) as List<IQ.Player>;
+                    _cachedTopScoresLists[aScoreType] = _scoreModel.GetCountryScores(0, false) as List<IQ.Player>;
                 }
 
                 Title.text = _tempPlayerCountry;
@@ -644,8 +644,8 @@ public class LeaderboardContent : MonoBehaviour
 
                 if (!_roundEnding)
                 {
-                    _cachedScoresLists[aScoreType] = _scoreModel.GetWorldScores(0, true) as List<Player>;
-                    _cachedTopScoresLists[aScoreType] = _scoreModel.GetWorldScores(0, false) as List<Player>;
+                    _cachedScoresLists[aScoreType] = _scoreModel.GetWorldScores(0, true) as List<IQ.Player>;
+                    _cachedTopScoresLists[aScoreType] = _scoreModel.GetWorldScores(0, false) as List<IQ.Player>;
                 }
 
                 Title.text = "WORLD";
@@ -661,7 +661,7 @@ public class LeaderboardContent : MonoBehaviour
             default:
                 // Unsupported types get an empty list with no rank offset.
                 Title.text = "UNDEFINED";
-                SidebarScrollList.InitWith(aScoreType, new List<Player>(), 0);
+                SidebarScrollList.InitWith(aScoreType, new List<IQ.Player>(), 0);
                 break;
         }
     }
@@ -672,7 +672,7 @@ public class LeaderboardContent : MonoBehaviour
     /// <returns>The scores list.</returns>
     /// <param name="aScores">A scores.</param>
     /// <param name="oSkippedRanks">O skipped ranks.</param>
-    IList<Player> LimitScoresList(IList<Player> aScores, ScoreModel.ScoreType aScoreType, out int oSkippedRanks)
+    IList<IQ.Player> LimitScoresList(IList<IQ.Player> aScores, ScoreModel.ScoreType aScoreType, out int oSkippedRanks)
     {
         // Returns at most LEADERBOARD_LIST_LIMIT entries. If the own player is found past position
         // 10 (LIMIT - 5), the window is shifted so the player sits 10th, with five rows below.
@@ -764,10 +764,10 @@ public class LeaderboardContent : MonoBehaviour
     /// </summary>
     /// <returns>The own position on list.</returns>
     /// <param name="aScores">A scores.</param>
-    int? GetOwnPositionOnGivenList(IList<Player> aScores)
+    int? GetOwnPositionOnGivenList(IList<IQ.Player> aScores)
     {
         int? oPosition = null;
-        Player tempLocalPlayer = PokerIQLogic.Instance.IQFront.playersModel.GetOwnUser();
+        IQ.Player tempLocalPlayer = PokerIQLogic.Instance.IQFront.playersModel.GetOwnUser();
         
         if (tempLocalPlayer != null && aScores != null)
         {
@@ -875,8 +875,8 @@ public class LeaderboardContent : MonoBehaviour
         _scoreModel = PokerIQLogic.Instance.IQFront.scoreModel;
 
         //Try cache our related value maps
-        _cachedScoresLists = new Dictionary<ScoreModel.ScoreType, List<Player>>();
-        _cachedTopScoresLists = new Dictionary<ScoreModel.ScoreType, List<Player>>();
+        _cachedScoresLists = new Dictionary<ScoreModel.ScoreType, List<IQ.Player>>();
+        _cachedTopScoresLists = new Dictionary<ScoreModel.ScoreType, List<IQ.Player>>();
         _cachedOwnRanks = new Dictionary<ScoreModel.ScoreType, int>();
 
         //Maps actions

@@ -60,7 +60,7 @@ public class LobbyLocation : MonoBehaviour
         if (!PlayerCanAccessLocation())
             return;
 
-        PlayerState.RequestState(PlayerState.States.QuickPlay);
+        PlayerState.RequestState(PlayerState.States.QuickPlay, true);
         PokerIQLogic.Instance.LobbyController.SetPlayerLocation(Location);
 
         // Only the first location click after entering the lobby is reported; the flag is then

@@ -187,7 +187,7 @@ public class LobbyUIController : MonoBehaviour, IPokerUI
 		{
 			DialogManager.ShowDialog(_newFeatureAdDialog);
 		}
-		else if (MasterUIController.Device == MasterUIController.Devices.IOS && 
+		else if (MasterUIController.Device != MasterUIController.Devices.WEBGL && 
 				PlayerPrefs.GetInt("GameRated", 0) == 0 && 
 				PokerIQLogic.Instance.BuddyModel.GetAnyUserStats(PokerIQLogic.Instance.IQFront.playersModel.GetOwnUser().id).handsplayed >= 50)
 		{

@@ -82,7 +82,7 @@ public class MasterUIController : MonoBehaviour {
 
     void Update() {
         if (Input.GetKeyDown(KeyCode.Escape)) {
-            if (DialogManager.CurrentDialogType == DialogUIControllerActual.DialogsAvailable.NONE) {
+            if (DialogManager.CurrentDialogType == DialogUIControllerActual.DialogsAvailable.None) {
                 if (StateEngine.CurrentState == StateEngine.LOBBY) { //If we are in lobby and we press escape there is no other screen to take us back. Show confirm quit window.
                     DialogManager.ShowDialog(DialogUIControllerActual.DialogsAvailable.ConfirmQuitGame, new PokerDialogParameters(), true);
                 }

@@ -65,7 +65,7 @@ public class MiniPlayerInfo : MonoBehaviour {
 	public virtual void MiniInfoClicked() {
 		// A second click on one's own open profile closes it and restores the sidebar content that
 		// was showing before.
-		if(SidebarMiniPlayerProfile.ProfileOpenState == SidebarMiniPlayerProfile.OpenStates.OPEN && SidebarMiniPlayerProfile.ProfilePlayer.id == _player.id) {
+		if(SidebarMiniPlayerProfile.ProfileOpenState == SidebarMiniPlayerProfile.SidebarDetailOpenStates.OPEN && SidebarMiniPlayerProfile.ProfilePlayer.id == _player.id) {
 			// NONE means nothing was saved, so the current right-hand content is requested again.
 			if(_previousActiveContent == SharedContent.Types.NONE) {
 				UIEventManager.Instance.FireSharedContentRequest(SidebarUIController.ActiveContentRight, null);

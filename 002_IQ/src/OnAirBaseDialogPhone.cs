@@ -67,7 +67,7 @@ public class OnAirBaseDialogPhone : AbstractPokerDialog
         {
             _OnAirMessagePrefab = GameObject.Instantiate(Resources.Load("GUIPhone/Dialog/OnAirBase/OnAirGlobalPodiumPositionPhone")) as GameObject;
         }
-        else if (_OnAirMessageData.message_type == OnAirMessage.MessageTypes.usergotitem)
+        else if (_OnAirMessageData.message_type == OnAirMessage.MessageTypes.usergotfortuneitem)
         {
             _OnAirMessagePrefab = GameObject.Instantiate(Resources.Load("GUIPhone/Dialog/OnAirBase/OnAirUserGotFortuneItemPhone")) as GameObject;
 

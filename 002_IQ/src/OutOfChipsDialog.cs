@@ -45,7 +45,7 @@ public class OutOfChipsDialog : AbstractPokerDialog
         // If more than one product has this type, the last one wins.
         for (int i = 0; i < PokerIQLogic.Instance.FortuneModel.FreeProducts.Count; i++)
         {
-            if (PokerIQLogic.Instance.FortuneModel.FreeProducts[i].Type == FreeProduct.FREE_TYPES.LOW_CHIPS_DIALOG)
+            if (PokerIQLogic.Instance.FortuneModel.FreeProducts[i].Type == FreeProduct.FreeProductTypes.LowChips)
             {
                 _lowChipsProduct = PokerIQLogic.Instance.FortuneModel.FreeProducts[i];
             }

@@ -130,7 +130,7 @@ public class OwnPlayerUIController : PlayerUIControllerBase, IPlayerUIController
 
 		_ownPlayerUIMapping.ownPlayerButtonsView.CallAmount = aMinBet;
 		_ownPlayerUIMapping.ownPlayerButtonsView.CallButtonVisible = aMinBet > 0;
-		_ownPlayerUIMapping.ownPlayerButtonsView.RaiseState = raiseAvailable ? OwnPlayerButtonsView.RaiseButtonState.Active : OwnPlayerButtonsView.RaiseButtonState.InActive;
+		_ownPlayerUIMapping.ownPlayerButtonsView.RaiseState = raiseAvailable ? OwnPlayerButtonsView.RaiseButtonState.Active : OwnPlayerButtonsView.RaiseButtonState.Inactive;
 		_ownPlayerUIMapping.raiseSliderView.IsInteractable = raiseAvailable;
 
 		long ownChips = _playerUIMapping.physicalChipStackGroupView.GetTotalAmountOfChipsInChipStacks();

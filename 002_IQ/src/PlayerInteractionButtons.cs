@@ -103,7 +103,7 @@ public class PlayerInteractionButtons : MonoBehaviour
 
 	private _buttonFunctions _buttonLeftFunction;
 	private _buttonFunctions _buttonRightFunction;
-	private Player _player;
+	private IQ.Player _player;
 	private bool _sendGiftInProgress;
 	private bool _sendGiftRecipientsUpdated;
 	private bool _sendGiftSuccessful;
@@ -584,7 +584,7 @@ public class PlayerInteractionButtons : MonoBehaviour
 	/// Configures before subscribing. Unsubscribing first keeps repeated Init calls from stacking
 	/// duplicate handlers for these two events.
 	/// </summary>
-	public void Init(Player aPlayer)
+	public void Init(IQ.Player aPlayer)
 	{
 		_player = aPlayer;
 		ConfigureInteractionButtons();

@@ -4,7 +4,6 @@ using System.Linq;
 using IQ;
 using IQ.JSON;
 using SELRANEX;
-using SampleClassLibrary;
 using Newtonsoft.Json;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
@@ -446,7 +445,7 @@ public class PlayerModel : IPlayerModel
 			{
 				//serialize player into a Json from messages[i].player, then get player from pim
 				IQUserResponse response = JsonConvert.DeserializeObject<IQUserResponse>(messages[i].player.ToString());
-				Player player = PokerIQLogic.Instance.IQFront.playersModel.GetPlayer(response.id, false);
+				IQ.Player player = PokerIQLogic.Instance.IQFront.playersModel.GetPlayer(response.id, false);
 				if(player==null)
 					player = PokerIQLogic.Instance.IQFront.playersModel.AddPlayer(response, false, response.type);
 				

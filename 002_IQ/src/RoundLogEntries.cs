@@ -16,6 +16,13 @@ public class RoundLogEntries
         _foldCount = 0;
     }
 
+    List<PlayerEntry> _players;
+    Dictionary<Player, PlayerEntry> _playerDict;
+    string _title;
+    string _subtitle;
+    TableCardsEntry _tableCards;
+    int _foldCount;
+
     public event PokerDelegates.PlayerEntryHandler PlayerAddedEvent;
     public event PokerDelegates.PlayerEntryHandler PlayerRemovedEvent;
 

@@ -2,7 +2,7 @@ using System.ComponentModel;
 using UnityEngine;
 using System;
 using FB = Facebook.Unity;
-using IQ.OpenGraphManager;
+using static IQ.OpenGraphManager;
 
 /// <summary>
 /// Interactive options to drive your game. See example scene and script - simple to use, but very powerful.

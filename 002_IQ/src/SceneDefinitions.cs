@@ -6,37 +6,37 @@ public class SceneDefinitions {
 
     public static string LAUNCHER {
         get {
-            return MasterUIController.Device == SCREEN_SIZE.Phone ? "LauncherPhone" : "Launcher";
+            return MasterUIController.Device == MasterUIController.Devices.PHONE ? "LauncherPhone" : "Launcher";
         }
     }
 
     public static string LOBBY {
         get {
-            return MasterUIController.Device == SCREEN_SIZE.Phone ? "LobbyUIPhone" : "LobbyUI";
+            return MasterUIController.Device == MasterUIController.Devices.PHONE ? "LobbyUIPhone" : "LobbyUI";
         }
     }
 
     public static string SHARED {
         get {
-            return MasterUIController.Device == SCREEN_SIZE.Phone ? "SharedUIPhone" : "SharedUI";
+            return MasterUIController.Device == MasterUIController.Devices.PHONE ? "SharedUIPhone" : "SharedUI";
         }
     }
 
     public static string DIALOG {
         get {
-            return MasterUIController.Device == SCREEN_SIZE.Phone ? "DialogUIPhone" : "DialogUI";
+            return MasterUIController.Device == MasterUIController.Devices.PHONE ? "DialogUIPhone" : "DialogUI";
         }
     }
 
     public static string GAME {
         get {
-            return MasterUIController.Device == SCREEN_SIZE.Phone ? "GameUIPhone" : "GameUI";
+            return MasterUIController.Device == MasterUIController.Devices.PHONE ? "GameUIPhone" : "GameUI";
         }
     }
 
     public static string FORTUNEBROWSER {
         get {
-            return MasterUIController.Device == SCREEN_SIZE.Phone ? "FortuneBrowserUIPhone" : "FortuneBrowserUI";
+            return MasterUIController.Device == MasterUIController.Devices.PHONE ? "FortuneBrowserUIPhone" : "FortuneBrowserUI";
         }
     }
 

@@ -217,7 +217,7 @@ public class SendGiftsDialog : AbstractPokerDialog
 	/// <param name="aKeyType"></param>
 	private void HandleGiftRecipientsChangedEvent(IQ.GiftModel.KeyType aKeyType)
 	{
-		if (aKeyType != IQ.GiftModel.KeyType.GIFT_RECEIPIENTS)
+		if (aKeyType != IQ.GiftModel.KeyType.GiftRecipients)
 		{
 			return;
 		}

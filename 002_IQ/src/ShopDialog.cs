@@ -226,7 +226,7 @@ public class ShopDialog : AbstractPokerDialog
 			// with stale state.
 			ButtonGifts.SetActive(false);
 
-			if (MasterUIController.Device != MasterUIController.Devices.Tablet)
+			if (MasterUIController.Device != MasterUIController.Devices.TABLET)
 			{
 				GiftsInfo.text = "CHECKING GIFTS...";
 			}
@@ -244,7 +244,7 @@ public class ShopDialog : AbstractPokerDialog
 				// change button state / appearance
 				GiftsAlertAnimator.SetBool("Alert", true);
 
-				if (MasterUIController.Device != MasterUIController.Devices.Tablet)
+				if (MasterUIController.Device != MasterUIController.Devices.TABLET)
 				{
 					GiftsInfo.text = "YOU'VE RECEIVED GIFTS!";
 				}
@@ -257,7 +257,7 @@ public class ShopDialog : AbstractPokerDialog
 			{
 				GiftsAlertAnimator.SetBool("Alert", false);
 
-				if (MasterUIController.Device != MasterUIController.Devices.Tablet)
+				if (MasterUIController.Device != MasterUIController.Devices.TABLET)
 				{
 					GiftsInfo.text = "SEND FREE CASH TO YOUR BUDDIES!";
 				}

@@ -195,10 +195,10 @@ public class ShopStatusDialog : AbstractPokerDialog
         ShopStatusDialogParams p = (ShopStatusDialogParams)aParams;
 
         // The phone check runs second, so a 4:3 phone still uses the phone destination.
-        if (MasterUIController.ScreenAspect == MasterUIController.Aspect.Aspect4_3)
+        if (MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.A4_3)
             _pileDestination = _pileDestination43;
 
-        if (MasterUIController.Device == MasterUIController.DeviceType.Phone)
+        if (MasterUIController.Device == MasterUIController.Devices.PHONE)
             _pileDestination = _pileDestinationPhone;
 
         UIEventManager.Instance.FireShopStatusPending();

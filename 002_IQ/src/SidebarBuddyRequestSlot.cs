@@ -12,7 +12,7 @@ public class SidebarBuddyRequestSlot : MonoBehaviour
     public Image Avatar;
     
     // Private properties
-    private Player _buddyUser;
+    private IQ.Player _buddyUser;
     
     // Constant strings
     private const string SIDEBARBUDDYREQUESTSLOT_PREFABKEY = "sidebarbuddyrequestslotprefab";
@@ -70,7 +70,7 @@ public class SidebarBuddyRequestSlot : MonoBehaviour
     }
 
     // Initialize buddy request slot
-    public void Init(Player aBuddyUser)
+    public void Init(IQ.Player aBuddyUser)
     {
         // Store the requesting buddy
         _buddyUser = aBuddyUser;

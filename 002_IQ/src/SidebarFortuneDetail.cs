@@ -137,7 +137,7 @@ public class SidebarFortuneDetail : SidebarDetailView
             else
             {
                 // Close right sidebar if it's open (on mobile)
-                if (MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.PORTRAIT && 
+                if (MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.A4_3 && 
                     SidebarUIController.SidebarOpenState == SidebarUIController.SidebarOpenStates.RIGHT)
                 {
                     UIEventManager.Instance.RequestSidebarOpenClose(SidebarUIController.SidebarOpenActions.CLOSE, SidebarUIController.SidebarOpenStates.RIGHT);
@@ -196,7 +196,7 @@ public class SidebarFortuneDetail : SidebarDetailView
         // Hide the FortuneDetailView when either left or right sidebar opens (on desktop/tablet)
         if (aSidebarOpenState == SidebarUIController.SidebarOpenStates.LEFT || 
             aSidebarOpenState == SidebarUIController.SidebarOpenStates.RIGHT ||
-            (aSidebarOpenState == SidebarUIController.SidebarOpenStates.BOTH && MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.PORTRAIT))
+            (aSidebarOpenState == SidebarUIController.SidebarOpenStates.BOTH && MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.A4_3))
         {
             FortuneImage.color = _hiddenColor;
             OpenCloseUI(SidebarDetailOpenStates.CLOSED);
@@ -204,7 +204,7 @@ public class SidebarFortuneDetail : SidebarDetailView
         }
 
         // Ensure that BOTH sidebars can never remain open after having opened the FortuneDetailView
-        if (aSidebarOpenState == SidebarUIController.SidebarOpenStates.BOTH && MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.PORTRAIT)
+        if (aSidebarOpenState == SidebarUIController.SidebarOpenStates.BOTH && MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.A4_3)
         {
             UIEventManager.Instance.RequestSidebarOpenClose(SidebarUIController.SidebarOpenActions.CLOSE, SidebarUIController.SidebarOpenStates.LEFT);
         }

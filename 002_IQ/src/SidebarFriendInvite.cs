@@ -35,7 +35,7 @@ public class SidebarFriendInvite : MonoBehaviour
         // first, and the dialog opens only if that permission is granted.
         if (PokerIQLogic.Instance.IQFront.facebookManager.Permissions.Contains(PokerMisc.EnumToString(FacebookManager.FacebookReadPermissions.user_friends)))
         {
-            var lParams = new InviteFriendsDialogParameters();
+            var lParams = new InviteFriendsDialogParameters(null, true);
             DialogManager.ShowDialog(DialogUIControllerActual.DialogsAvailable.InviteFriends, lParams);
         }
         else
@@ -51,7 +51,7 @@ public class SidebarFriendInvite : MonoBehaviour
     {
         if (PokerIQLogic.Instance.IQFront.facebookManager.Permissions.Contains(PokerMisc.EnumToString(FacebookManager.FacebookReadPermissions.user_friends)))
         {
-            var lParams = new InviteFriendsDialogParameters();
+            var lParams = new InviteFriendsDialogParameters(null, true);
             DialogManager.ShowDialog(DialogUIControllerActual.DialogsAvailable.InviteFriends, lParams);
         }
     }

@@ -99,7 +99,7 @@ public class SidebarMiniPlayerProfile : SidebarDetailView
 	{
 		SELRANEXAnalytics.SendEventAll( "UIEvent", new Dictionary< string, object >() { { AnalyticsLocation.ToString(), UIAnalyticsConfig.UIActionIDs.FortuneBrowserClicked.ToString() } } );
 
-		if( MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.PORTRAIT )
+		if( MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.A4_3 )
 		{
 			UIEventManager.Instance.RequestSidebarOpenClose( SidebarUIController.SidebarOpenActions.CLOSE, SidebarUIController.SidebarOpenStates.RIGHT );
 		}
@@ -117,7 +117,7 @@ public class SidebarMiniPlayerProfile : SidebarDetailView
 
 	private void HandleSidebarOpenStateChange( SidebarUIController.SidebarOpenStates aSidebarOpenState )
 	{
-		if( aSidebarOpenState == SidebarUIController.SidebarOpenStates.CLOSED || aSidebarOpenState == SidebarUIController.SidebarOpenStates.LEFT )
+		if( aSidebarOpenState == SidebarUIController.SidebarOpenStates.NONE || aSidebarOpenState == SidebarUIController.SidebarOpenStates.LEFT )
 		{
 			// If the sidebar is closed (by the user), make sure to also close the detail view if it's still open
 			if( SidebarDetailOpenState == SidebarDetailOpenStates.OPEN )

@@ -157,7 +157,7 @@ public class SidebarOnAirCarousel : SidebarDetailView
 	{
 		// Any state without the left sidebar stops rotation; nothing is built or shown while it
 		// cannot be seen.
-		if(SidebarUIController.SidebarOpenState == SidebarUIController.SidebarOpenStates.RIGHT || SidebarUIController.SidebarOpenState == SidebarUIController.SidebarOpenStates.CLOSED)
+		if(SidebarUIController.SidebarOpenState == SidebarUIController.SidebarOpenStates.RIGHT || SidebarUIController.SidebarOpenState == SidebarUIController.SidebarOpenStates.NONE)
 		{
 			_rotationTimer = 0.0f;
 			return;
@@ -204,7 +204,7 @@ public class SidebarOnAirCarousel : SidebarDetailView
 	{
 		// Mirrors the sidebar state into this detail view's state; closing releases item model
 		// requests made under the "OnAir" key.
-		if(SidebarDetailOpenState == SidebarDetailOpenStates.OPEN && (aSidebarOpenState == SidebarUIController.SidebarOpenStates.CLOSED || aSidebarOpenState == SidebarUIController.SidebarOpenStates.RIGHT))
+		if(SidebarDetailOpenState == SidebarDetailOpenStates.OPEN && (aSidebarOpenState == SidebarUIController.SidebarOpenStates.NONE || aSidebarOpenState == SidebarUIController.SidebarOpenStates.RIGHT))
 		{
 			SidebarDetailOpenState = SidebarDetailOpenStates.CLOSED;
 			FortuneViewer.Instance.ReleaseRequests("OnAir");

@@ -127,7 +127,7 @@ public class SidebarScrollList : MonoBehaviour
 		_buddyRequestSlotCounter = 0;
 
 		// Add buddy requests in case we are viewing global scores
-		if (aScoreType == ScoreModel.ScoreType.GLOBAL &&
+		if (aScoreType == ScoreModel.ScoreType.WORLD &&
 			PokerIQLogic.Instance.IQFront.playersModel.BuddyRequests.Count > 0)
 		{
 			// Get the buddy requests (move in reverse order since we are setting sibling index of the last ones be => top of the list)

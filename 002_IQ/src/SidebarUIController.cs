@@ -3,7 +3,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using DarkTonic.MasterAudio;
-using PokerDelegates;
 
 
 /// <summary>
@@ -162,7 +161,7 @@ public class SidebarUIController : MonoBehaviour
 				
 				// In portrait only one side should be open, so re-requesting the active left
 				// content toggles the left panel closed.
-				if(MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.PORTRAIT &&
+				if(MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.A4_3 &&
 					ActiveContentLeft != SharedContent.Types.NONE)
 				{
 					HeaderNaviExecute(ActiveContentLeft);
@@ -173,7 +172,7 @@ public class SidebarUIController : MonoBehaviour
 				ActiveContentRight = aContentType;
 				UIEventManager.Instance.RequestSidebarOpenClose(SidebarOpenActions.OPEN, SidebarOpenStates.RIGHT);
 				
-				if(MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.PORTRAIT &&
+				if(MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.A4_3 &&
 					ActiveContentLeft != SharedContent.Types.NONE)
 				{
 					HeaderNaviExecute(ActiveContentLeft);
@@ -184,7 +183,7 @@ public class SidebarUIController : MonoBehaviour
 				ActiveContentRight = aContentType;
 				UIEventManager.Instance.RequestSidebarOpenClose(SidebarOpenActions.OPEN, SidebarOpenStates.RIGHT);
 				
-				if(MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.PORTRAIT && 
+				if(MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.A4_3 && 
 					ActiveContentLeft != SharedContent.Types.NONE)
 				{
 					HeaderNaviExecute(ActiveContentLeft);
@@ -195,7 +194,7 @@ public class SidebarUIController : MonoBehaviour
 				ActiveContentRight = aContentType;
 				UIEventManager.Instance.RequestSidebarOpenClose(SidebarOpenActions.OPEN, SidebarOpenStates.RIGHT);
 				
-				if(MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.PORTRAIT &&
+				if(MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.A4_3 &&
 					ActiveContentLeft != SharedContent.Types.NONE)
 				{
 					HeaderNaviExecute(ActiveContentLeft);
@@ -206,7 +205,7 @@ public class SidebarUIController : MonoBehaviour
 				ActiveContentRight = aContentType;
 				UIEventManager.Instance.RequestSidebarOpenClose(SidebarOpenActions.OPEN, SidebarOpenStates.RIGHT);
 				
-				if(MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.PORTRAIT &&
+				if(MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.A4_3 &&
 					ActiveContentLeft != SharedContent.Types.NONE)
 				{
 					HeaderNaviExecute(ActiveContentLeft);
@@ -217,7 +216,7 @@ public class SidebarUIController : MonoBehaviour
 				ActiveContentRight = aContentType;
 				UIEventManager.Instance.RequestSidebarOpenClose(SidebarOpenActions.OPEN, SidebarOpenStates.RIGHT);
 				
-				if(MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.PORTRAIT &&
+				if(MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.A4_3 &&
 					ActiveContentLeft != SharedContent.Types.NONE)
 				{
 					HeaderNaviExecute(ActiveContentLeft);
@@ -230,7 +229,7 @@ public class SidebarUIController : MonoBehaviour
 				
 				// Mirror of the right-side cases: opening OnAir in portrait closes whatever is on
 				// the right by re-requesting it as a toggle.
-				if(MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.PORTRAIT &&
+				if(MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.A4_3 &&
 					ActiveContentRight != SharedContent.Types.NONE)
 				{
 					HeaderNaviExecute(ActiveContentRight);
@@ -506,7 +505,7 @@ public class SidebarUIController : MonoBehaviour
 	{
 		// Default panels apply only off mobile and tablet; on those devices this does nothing at
 		// all.
-		if(MasterUIController.Device == MasterUIController.Devices.MOBILE ||
+		if(MasterUIController.Device == MasterUIController.Devices.PHONE ||
 			MasterUIController.Device == MasterUIController.Devices.TABLET)
 			return;
 		

@@ -46,7 +46,7 @@ public class SidebarUnknownCity : MonoBehaviour
 			{
 				UIEventManager.Instance.FireSharedContentRequest(SharedContent.Types.CITYLEADERBOARD, null, true);
 			}
-			else if(MasterUIController.Device == MasterUIController.Devices.MOBILE)
+			else if(MasterUIController.Device == MasterUIController.Devices.PHONE)
 			{
 				if(DialogManager.CurrentDialogType == DialogUIControllerActual.DialogsAvailable.Leaderboard)
 				{

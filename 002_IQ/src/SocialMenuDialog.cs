@@ -107,13 +107,13 @@ public class SocialMenuDialog : AbstractPokerDialog
 
         if (ClaimGiftsDialog.gameObject.activeSelf && !_claimGiftsInitialized)
         {
-            ClaimGiftsDialog.GetComponent<ClaimGiftsDialog>().Init();
+            ClaimGiftsDialog.GetComponent<ClaimGiftsDialog>().Init(null);
             _claimGiftsInitialized = true;
         }
 
         if (InviteFriendsDialog.gameObject.activeSelf && !_inviteFriendsInitialized)
         {
-            InviteFriendsDialog.GetComponent<InviteFriendsDialog>().Init(new InviteFriendsDialogParameters());
+            InviteFriendsDialog.GetComponent<InviteFriendsDialog>().Init(new InviteFriendsDialogParameters(null, true));
             _inviteFriendsInitialized = true;
         }
 

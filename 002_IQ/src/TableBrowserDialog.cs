@@ -52,7 +52,7 @@ public class TableBrowserDialog : AbstractPokerDialog
         if (!ClickGuard.Check(ClickGuard.ButtonIDs.TableBrowserAny, 1))
             return;
 
-        if (MasterUIController.Device == MasterUIController.DeviceType.Phone)
+        if (MasterUIController.Device == MasterUIController.Devices.PHONE)
         {
             PlayerProfileDialog.SetPlayer(PokerIQLogic.Instance.IQFront.playersModel.GetOwnUser());
             DialogManager.ShowDialog(DialogUIControllerActual.DialogsAvailable.PlayerProfile);
@@ -60,7 +60,7 @@ public class TableBrowserDialog : AbstractPokerDialog
         else
         {
             //make sure the friends list is visible
-            if (SidebarUIController.ActiveContentRight == SidebarUIController.RightContentTypes.Closed)
+            if (SidebarUIController.ActiveContentRight == SharedContent.Types.NONE)
                 UIEventManager.Instance.FireSharedContentRequest(SharedContent.Types.FRIENDS);
 
             //show player top profile

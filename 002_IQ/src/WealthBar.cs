@@ -45,7 +45,7 @@ public class WealthBar : MonoBehaviour
     void HandleScoreChanged(ScoreModel.ScoreType aType, bool aRelatedToRank)
     {
         // Only OCTAVE score changes rebuild the bar.
-        if (aType != ScoreModel.ScoreType.OCTAVE) return;
+        if (aType != ScoreModel.ScoreType.FRIEND) return;
 
         //clear the avatars
         foreach (Transform child in avatars.transform)
@@ -57,12 +57,12 @@ public class WealthBar : MonoBehaviour
         }
 
         Debug.Log("Score Changed ---------------------------");
-        Player user = PokerIQLogic.Instance.IQFront.playersModel.GetOwnUser();
-        IList<Player> friendScores = PokerIQLogic.Instance.IQFront.scoreModel.GetFriendScores(ScoreModel.ScoreType.OCTAVE, true);
+        IQ.Player user = PokerIQLogic.Instance.IQFront.playersModel.GetOwnUser();
+        IList<IQ.Player> friendScores = PokerIQLogic.Instance.IQFront.scoreModel.GetFriendScores(0, true);
 
         // now build list of friends to display:
         // - three friends with scores just below (or equal to) current player
-        Player bestFriend = friendScores.FirstOrDefault(player => player.Score > user.Score);
+        IQ.Player bestFriend = friendScores.FirstOrDefault(player => player.Score > user.Score);
         // Excludes the user and keeps at most three friends. The last one kept sets the bar's
         // minimum.
         var lowerFriends = friendScores.Where(player => player.id != user.id && player.Score <= user.Score).Take(3).ToList();

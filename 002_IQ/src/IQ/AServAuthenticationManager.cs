@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using SELRANEX;
-using SELRANEX.Models;
 using IQ.JSON;
 using Facebook.Unity;
 

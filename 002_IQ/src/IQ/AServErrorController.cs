@@ -4,7 +4,7 @@ using Debug = UnityEngine.Debug;
 
 namespace IQ {
 	public class AServErrorController : AbstractAServServerController {
-		public AServErrorController() {
+		public AServErrorController(IQFront aIQ) : base(aIQ) {
 		}
 
 		/// <summary>

@@ -52,7 +52,7 @@ namespace IQ {
             if (m.type == "action")
                 return ((IQFrontAServ)IQ).aservActionController;
 
-			string key = GetType().Namespace + ".AServ" + m.type + "Controller";
+			string key = (GetType().Namespace + ".AServ" + m.type + "Controller").ToLower();
 
 			IServerController controller;
 			if (!controllers.TryGetValue (key, out controller)) {

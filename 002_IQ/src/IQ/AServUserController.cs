@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using SELRANEX;
-using SELRANEX.Models;
 using IQ.JSON;
 using Newtonsoft.Json;
 using Debug = UnityEngine.Debug;

@@ -1,11 +1,20 @@
 using System;
 using System.Collections.Generic;
 using SELRANEX;
-using SELRANEX.Models;
 using IQ.JSON;
 
 namespace IQ {
 	public abstract class AuthenticationManager : ServerController {
+		/// <summary>
+		/// Disconnect codes the server warns with; 10 is the one PokerErrorManager knows as a login
+		/// from another device, 13 and 14 (AServConnController) follow them.
+		/// </summary>
+		public enum WarningCodes {
+			ANOTHER_CLIENT_LOGGED_IN = 10,
+			GAME_TIMEOUT = 11,
+			RESTART = 12
+		}
+
 		public event Action InvalidAccessTokenEvent;
 		public event Action ReconnectFailedEvent;
 		public event Action ReconnectSuccessEvent;

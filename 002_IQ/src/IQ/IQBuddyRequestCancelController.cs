@@ -20,9 +20,8 @@ namespace IQ
 
     public void RequestBuddyRequestCancel(int aUserID)
     {
-      // Reuses the accept request type, so the user goes in author_id.
-      IQBuddyRequestAcceptRequest data = new IQBuddyRequestAcceptRequest();
-      data.author_id = aUserID;
+      IQBuddyRequestCancelRequest data = new IQBuddyRequestCancelRequest();
+      data.receiver_id = aUserID;
 
       IQSingleMessage msg = new IQSingleMessage("buddyrequestcancel", data);
 

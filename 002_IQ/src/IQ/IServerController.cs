@@ -1,5 +1,3 @@
-using SampleClassLibrary;
-
 namespace IQ
 {
 	public interface IServerController

@@ -1,6 +1,5 @@
 using IQ;
 using System.Collections.Generic;
-using SimpleJSON;
 
 namespace IQ
 {
@@ -90,6 +89,13 @@ namespace IQ
 	{
 		public bool success;
 	}
+
+	// Server -> Client: a cryptkey above zero turns encryption on
+	public class AServWelcomeResponse : AServData
+	{
+		public string connectionid;
+		public string cryptkey;
+	}
 	#endregion
 
 	#region Client -> Server requests
@@ -152,6 +158,18 @@ namespace IQ
 		public AServNewAccessTokenRequest()
 		{
 			cmd = "newaccesstoken";
+		}
+	}
+
+	// Client -> Server
+	public class AServSetEnvRequest : AServData
+	{
+		public string env;
+
+		public AServSetEnvRequest(string aEnv)
+		{
+			cmd = "setenv";
+			env = aEnv;
 		}
 	}
 

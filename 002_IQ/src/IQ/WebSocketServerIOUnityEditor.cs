@@ -96,7 +96,7 @@ namespace IQ {
             }
             var message = pendingMessage;
             pendingMessage = null;
-            Send(message);
+            if (message != null) Send(message);
         }
 
 		public void SetEncryption(int aCryptKey) {
@@ -108,9 +108,10 @@ namespace IQ {
 		}
 
         private void StartClient() {
-            SELRANEX.Debug.LogFormat("Connecting to {0}:{1}", address, port);
+            // ASERV_URL (e.g. ws://127.0.0.1:4278) points the client at another server.
+            var url = Environment.GetEnvironmentVariable("ASERV_URL") ?? address + ":" + port;
+            SELRANEX.Debug.LogFormat("Connecting to {0}", url);
             try {
-                var url = address + ":" + port;
                 client = new WebSocket(new Uri(url));
                 Loom.Current.StartCoroutine(Connect());
 			    Loom.Current.StartCoroutine(HandleReceive());								
@@ -180,6 +181,8 @@ namespace IQ {
                     HandleResponse(parsedMessage);
                 } catch (UnhandledCommandException e) {
                     SELRANEX.Debug.LogError("Handle response failed: " + e.ToString());
+                } catch (Exception e) {
+                    SELRANEX.Debug.LogError("Handle response failed: " + e.ToString());
                 }
                 startIndex = index+1;
             }
@@ -199,7 +202,7 @@ namespace IQ {
         private void Send(Message aMessage) {
             string s;
             if (aMessage.GetType() == typeof(IQMessage) || aMessage.GetType() == typeof(IQSingleMessage) ||
-                aMessage.GetType() == typeof(IQListMessage<>) || aMessage.GetType() == typeof(IQSingleMessageHTTPRequest)) {
+                (aMessage.GetType().IsGenericType && aMessage.GetType().GetGenericTypeDefinition() == typeof(IQListMessage<>)) || aMessage.GetType() == typeof(IQSingleMessageHTTPRequest)) {
                 SELRANEX.Debug.LogFormat("It seems we're talking to AServ with IQ message. Serializing the message with our special AServ JSON converter (type: {0}).", aMessage.GetType());
                 s = JsonConvert.SerializeObject(aMessage, _responseConverter);
             } else {

@@ -54,7 +54,7 @@ namespace MyGame {
 			} else if (Input.GetKeyDown(KeyCode.F)) {
 				var players = IQAserv.playersModel.playersCurrent;
 				int playerId = players.Keys.ToList()[new System.Random().Next(players.Count)];
-				Player player = players[playerId];
+				IQ.Player player = players[playerId];
 				Debug.Log("Random player: " + player.firstName);
 				ProfilePictureCache.Instance.LoadProfilePictureToImage(player, faceSprite.GetComponent<Image>(), null, false);
 			} else if (Input.GetKeyDown(KeyCode.G)) {

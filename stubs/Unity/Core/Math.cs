@@ -100,6 +100,7 @@ namespace UnityEngine
             }
             set { this = Euler(value); }
         }
+        public static Quaternion Inverse(Quaternion q) { float n = Dot(q, q); return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n); }
         public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
         {

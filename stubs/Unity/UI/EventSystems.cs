@@ -3,6 +3,7 @@ namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
     {
+        public bool IsDestroyed() { return this == null; }
     }
 
     public abstract class BaseEventData

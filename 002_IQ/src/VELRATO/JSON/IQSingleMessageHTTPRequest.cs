@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace VELRATO.JSON {
+namespace IQ.JSON {
 public class IQSingleMessageHTTPRequest : IQSingleMessage {
   //Linked messages
   public IList<IQSingleMessage> include;

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WealthStatusBackgroundList : WealthStatusSpriteList
+{
+    public Sprite GetBackgroundByIndex(int aWealthIndex)
+    {
+        return GetSpriteByIndex(aWealthIndex);
+    }
+}

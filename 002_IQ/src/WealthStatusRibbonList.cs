@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WealthStatusRibbonList : WealthStatusSpriteList
+{
+    public Sprite GetRibbonByIndex(int aWealthIndex)
+    {
+        return GetSpriteByIndex(aWealthIndex);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WealthStatusStarList : WealthStatusSpriteList
+{
+    public Sprite GetStarByIndex(int aWealthIndex)
+    {
+        return GetSpriteByIndex(aWealthIndex);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WealthStatusTitleList : WealthStatusSpriteList
+{
+    public Sprite GetTitleByIndex(int aWealthIndex)
+    {
+        return GetSpriteByIndex(aWealthIndex);
+    }
+}

@@ -1,0 +1,222 @@
+// Stand-in for UnityEngine.SceneManagement, Resources and WWW: scenes built from the host's scene table, placeholder assets, real HTTP.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single, Additive }
+
+    public struct Scene
+    {
+        internal Scene(string name) { this.name = name; }
+        public string name { get; }
+        public bool isLoaded => SceneManager._loaded.Contains(name);
+        public bool IsValid() => name != null;
+        public GameObject[] GetRootGameObjects() { var n = name; return Engine.Live().Where(g => g._transform._parent == null && g._scene == n).ToArray(); }
+    }
+
+    public static class SceneManager
+    {
+        internal static readonly List<string> _loaded = new List<string>();
+        static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> _pending = new List<(string, LoadSceneMode, AsyncOperation)>();
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
+        public static event Action<Scene> sceneUnloaded;
+        public static int sceneCount => _loaded.Count;
+
+        public static Scene GetActiveScene() => new Scene(Engine.ActiveScene);
+        public static Scene GetSceneByName(string name) => new Scene(name);
+        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => _pending.Add((sceneName, mode, new AsyncOperation()));
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        {
+            var op = new AsyncOperation();
+            _pending.Add((sceneName, mode, op));
+            return op;
+        }
+
+        internal static void Reset() { _loaded.Clear(); _pending.Clear(); sceneLoaded = null; sceneUnloaded = null; }
+
+        internal static void ProcessPending()
+        {
+            foreach (var p in _pending.ToList())
+            {
+                if (!p.op.allowSceneActivation) { p.op._progress = 0.9f; continue; }
+                _pending.Remove(p);
+                Load(p.name, p.mode);
+                p.op.Finish();
+            }
+        }
+
+        internal static void Load(string name, LoadSceneMode mode)
+        {
+            if (!UnityHost.Scenes.TryGetValue(name, out var roots)) { Debug.LogError($"Scene '{name}' couldn't be loaded because it is not in the host's scene table"); return; }
+            if (mode == LoadSceneMode.Single)
+            {
+                foreach (var g in Engine.Live().Where(g => g._transform._parent == null && g._scene != Engine.DontDestroyScene)) Engine.DestroyNow(g);
+                foreach (var s in _loaded.ToList()) { _loaded.Remove(s); sceneUnloaded?.Invoke(new Scene(s)); }
+            }
+            string active = Engine.ActiveScene;
+            Engine.ActiveScene = name;
+            var built = new List<(GameObject go, Component c)>();
+            foreach (var entry in roots)
+            {
+                var parts = entry.Split('#');
+                var type = Engine.FindType(parts[0], typeof(Component));
+                var go = new GameObject(parts[0]) { _activeSelf = false };
+                if (parts.Length > 1) go.tag = parts[1];
+                Component c = null;
+                if (type == null) Debug.LogWarning($"Scene '{name}': no class {parts[0]}");
+                else c = Engine.AddComponent(go, type, false);
+                built.Add((go, c));
+            }
+            foreach (var b in built) if (b.c != null) Engine.Fill(b.c, 0);
+            foreach (var b in built) b.go.SetActive(true);
+            if (mode == LoadSceneMode.Additive) Engine.ActiveScene = active;
+            _loaded.Add(name);
+            sceneLoaded?.Invoke(new Scene(name), mode);
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    public class ResourceRequest : AsyncOperation
+    {
+        internal Object _asset;
+        public Object asset => _asset;
+    }
+
+    public static class Resources
+    {
+        static readonly Dictionary<(string, Type), Object> _cache = new Dictionary<(string, Type), Object>();
+        internal static void Reset() => _cache.Clear();
+
+        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
+        public static Object Load(string path) => Load(path, typeof(Object));
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            var type = systemTypeInstance == typeof(Object) ? typeof(GameObject) : systemTypeInstance;
+            if (_cache.TryGetValue((path, type), out var hit)) return hit;
+            string last = path.Substring(path.LastIndexOf('/') + 1);
+            Object asset;
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                var go = Template(path, last);
+                asset = type == typeof(GameObject) ? go : go.GetComponent(type) ?? Engine.AddComponent(go, type, false);
+            }
+            else
+            {
+                asset = (Object)Activator.CreateInstance(type, true);
+                asset.name = last;
+            }
+            return _cache[(path, type)] = asset;
+        }
+        static GameObject Template(string path, string last)
+        {
+            if (_cache.TryGetValue((path, typeof(GameObject)), out var hit)) return (GameObject)hit;
+            Engine.BuildingAsset = true;
+            try
+            {
+                var go = new GameObject(last);
+                var type = Engine.FindType(last, typeof(MonoBehaviour));
+                if (type != null) Engine.Fill(Engine.AddComponent(go, type, false), 0);
+                _cache[(path, typeof(GameObject))] = go;
+                return go;
+            }
+            finally { Engine.BuildingAsset = false; }
+        }
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
+        public static ResourceRequest LoadAsync(string path, Type type)
+        {
+            var r = new ResourceRequest { _asset = Load(path, type) };
+            r.Finish();
+            return r;
+        }
+        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
+    }
+
+    public class AssetBundleRequest : AsyncOperation
+    {
+        internal Object _asset;
+        public Object asset => _asset;
+    }
+
+    /// A downloaded bundle; its assets are blank placeholders named like the asked asset.
+    public class AssetBundle : Object
+    {
+        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object
+        {
+            var a = (Object)Activator.CreateInstance(typeof(T), true);
+            a.name = name;
+            var r = new AssetBundleRequest { _asset = a };
+            r.Finish();
+            return r;
+        }
+    }
+
+    public static class Caching
+    {
+        internal static readonly HashSet<(string, int)> _cached = new HashSet<(string, int)>();
+        public static bool IsVersionCached(string url, int version) { lock (_cached) return _cached.Contains((url, version)); }
+        public static bool CleanCache() { lock (_cached) _cached.Clear(); return true; }
+    }
+
+    public sealed class WWWForm
+    {
+        internal readonly List<KeyValuePair<string, string>> _fields = new List<KeyValuePair<string, string>>();
+        public void AddField(string fieldName, string value) => _fields.Add(new KeyValuePair<string, string>(fieldName, value));
+        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
+        public byte[] data => new FormUrlEncodedContent(_fields).ReadAsByteArrayAsync().Result;
+    }
+
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        static readonly HttpClient _http = new HttpClient();
+        readonly Task _task;
+        byte[] _bytes;
+        string _error;
+        public string url { get; }
+        public WWW(string url) : this(url, (HttpContent)null, null) { }
+        public WWW(string url, WWWForm form) : this(url, new FormUrlEncodedContent(form._fields), null) { }
+        public WWW(string url, byte[] postData) : this(url, new ByteArrayContent(postData ?? new byte[0]), null) { }
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, new ByteArrayContent(postData ?? new byte[0]), headers) { }
+        WWW(string url, HttpContent content, Dictionary<string, string> headers)
+        {
+            this.url = url;
+            _task = Task.Run(async () =>
+            {
+                try
+                {
+                    var req = new HttpRequestMessage(content == null ? HttpMethod.Get : HttpMethod.Post, url) { Content = content };
+                    if (headers != null)
+                        foreach (var h in headers)
+                            if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value)) content?.Headers.TryAddWithoutValidation(h.Key, h.Value);
+                    var resp = await _http.SendAsync(req);
+                    _bytes = await resp.Content.ReadAsByteArrayAsync();
+                    if (!resp.IsSuccessStatusCode) _error = $"{(int)resp.StatusCode} {resp.ReasonPhrase}";
+                }
+                catch (Exception e) { _error = e.GetBaseException().Message; _bytes = new byte[0]; }
+            });
+        }
+        public bool isDone => _task.IsCompleted;
+        public override bool keepWaiting => !isDone;
+        public float progress => isDone ? 1 : 0;
+        public string error => isDone ? _error : null;
+        public byte[] bytes => isDone ? _bytes : new byte[0];
+        public string text => isDone && _bytes != null ? System.Text.Encoding.UTF8.GetString(_bytes) : "";
+        public Texture2D texture { get { var t = new Texture2D(2, 2) { name = url }; t.LoadImage(bytes); return t; } }
+        public Texture2D textureNonReadable => texture;
+        public void LoadImageIntoTexture(Texture2D tex) => tex.LoadImage(bytes);
+        public void Dispose() { }
+        public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? "");
+        public AssetBundle assetBundle => isDone && _error == null ? new AssetBundle { name = url } : null;
+        public static WWW LoadFromCacheOrDownload(string url, int version)
+        {
+            var w = new WWW(url);
+            w._task.ContinueWith(_ => { if (w._error == null) lock (Caching._cached) Caching._cached.Add((url, version)); });
+            return w;
+        }
+    }
+}
