@@ -262,13 +262,23 @@ public class GameUIController : MonoBehaviour, IPokerUI
             return;
         }
 
-        Level level = PokerIQLogic.Instance.LobbyModel.GetLevel(PokerIQLogic.Instance.GameModel.Level);
-        BuyInParameters parameters = new BuyInParameters();
-        parameters.RoomMinimum = level.minchips;
-        parameters.RoomMaximum = level.maxchips;
-        parameters.PlayerChips = PokerIQLogic.Instance.PlayerModel.OwnChipsInStorage;
+        BuyInParameters parameters = CreateBuyInParameters(0);
         parameters.ChipsSelectedEvent = aBuyIn => PokerIQLogic.Instance.GameController.SitDown(aIndex, aBuyIn);
         DialogManager.ShowDialog(DialogUIControllerActual.DialogsAvailable.BuyIn, parameters);
+    }
+
+    /// <summary>
+    /// The table level's buy-in range, raised to aChipsNeeded when that is more, against the
+    /// chips the player has in storage.
+    /// </summary>
+    private BuyInParameters CreateBuyInParameters(long aChipsNeeded)
+    {
+        Level level = PokerIQLogic.Instance.LobbyModel.GetLevel(PokerIQLogic.Instance.GameModel.Level);
+        BuyInParameters parameters = new BuyInParameters();
+        parameters.RoomMinimum = System.Math.Max(level.minchips, aChipsNeeded);
+        parameters.RoomMaximum = level.maxchips;
+        parameters.PlayerChips = PokerIQLogic.Instance.PlayerModel.OwnChipsInStorage;
+        return parameters;
     }
 
     /// <summary>
@@ -440,11 +450,7 @@ public class GameUIController : MonoBehaviour, IPokerUI
     /// </summary>
     private void HandleNotEnoughChipsEvent(long aChipsNeeded, int aSeconds)
     {
-        Level level = PokerIQLogic.Instance.LobbyModel.GetLevel(PokerIQLogic.Instance.GameModel.Level);
-        BuyInParameters parameters = new BuyInParameters();
-        parameters.RoomMinimum = System.Math.Max(level.minchips, aChipsNeeded);
-        parameters.RoomMaximum = level.maxchips;
-        parameters.PlayerChips = PokerIQLogic.Instance.PlayerModel.OwnChipsInStorage;
+        BuyInParameters parameters = CreateBuyInParameters(aChipsNeeded);
         parameters.RebuySeconds = aSeconds;
         parameters.ChipsSelectedEvent = PokerIQLogic.Instance.GameController.AddChipsToGame;
         DialogManager.ShowDialog(DialogUIControllerActual.DialogsAvailable.BuyIn, parameters, true);

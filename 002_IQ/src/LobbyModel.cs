@@ -233,7 +233,7 @@ public class LobbyModel : ILobbyModel
     {
         // The reason argument is not shown; the dialog text is fixed.
         GenericParameters genericParams = new GenericParameters("Table you tried to join was just removed",
-            hasFirstButton: true, textButton1: "OK", hasHTML1: false, anyFunc1: null);
+            aHasConfirmButton: true, aButtonText: "OK", aDialogClosedNotify: null);
         DialogManager.ShowDialog(DialogUIControllerActual.DialogsAvailable.Generic, genericParams);
 
     }

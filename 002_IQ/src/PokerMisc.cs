@@ -83,7 +83,7 @@ public static class PokerMisc
 
     #region Texts
 
-    public static string EnumToString(Enum aValue)
+    public static string EnumToString(this Enum aValue)
     {
         return aValue.ToString();
     }

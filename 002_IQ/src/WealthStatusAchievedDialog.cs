@@ -116,7 +116,7 @@ public class WealthStatusAchievedDialog : AbstractPokerDialog
 				
 				// All right, that was successful, we can continue sharing
 				ShareToFacebook();
-			}, FacebookManager.FacebookWritePermissions.publish_actions.EnumToString());
+			}, new[] { FacebookManager.FacebookWritePermissions.publish_actions.EnumToString() });
 			
 			// Bail!
 			return;

@@ -6,11 +6,11 @@ using IQ;
 /// </summary>
 public class WealthiestPlayerParameters : PokerDialogParameters
 {
-	private Player _player;
+	private IQ.Player _player;
 
-	public Player Player => _player;
+	public IQ.Player Player => _player;
 
-	public WealthiestPlayerParameters(Player aPlayer, Action<CloseReason> aDialogClosedNotify = null)
+	public WealthiestPlayerParameters(IQ.Player aPlayer, Action<CloseReason> aDialogClosedNotify = null)
 		: base(aDialogClosedNotify)
 	{
 		_player = aPlayer;

@@ -1,4 +1,4 @@
-// Stand-in for the game server and the IQ HTTP back end: the start (websocket on 127.0.0.1:port, HTTP on port+1) and the shared state loaded from data.json.
+// Stand-in for the game server and the IQ HTTP back end: the start (websocket on 127.0.0.1:port, HTTP on port+1) and the state loaded from data.json.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,188 +8,150 @@ using System.Threading;
 using Newtonsoft.Json.Linq;
 using WebSocketSharp.Server;
 
-namespace GameServer
-{
-    /// <summary>Starts and stops the stand-in in this process (the program and the tests use it).</summary>
-    public static class GameServerHost
-    {
-        private static WebSocketServer _socketServer;
-        private static HttpBackEnd _httpBackEnd;
+namespace GameServer {
+	/// <summary>Starts and stops the stand-in in this process.</summary>
+	public static class GameServerHost {
+		private static WebSocketServer _socketServer;
+		private static HttpBackEnd _httpBackEnd;
 
-        public static int Port { get; private set; }
-        public static int HttpPort { get; private set; }
+		public static int Port { get; private set; }
+		public static int HttpPort { get; private set; }
+		/// <summary>Milliseconds between the steps of a round; data.json's settings.stepms until set.</summary>
+		public static int StepMs { get { return World.StepMs; } set { World.StepMs = value; } }
 
-        /// <summary>Milliseconds between the steps of a round (bots' moves, deals); data.json's settings.stepms until set.</summary>
-        public static int StepMs { get { return World.StepMs; } set { World.StepMs = value; } }
+		/// <summary>aHttpPort 0 means aPort + 1; aDataPath null means data.json beside the program.</summary>
+		public static void Start(int aPort = 4278, int aHttpPort = 0, string aDataPath = null) {
+			Stop();
+			World.Load(aDataPath ?? Path.Combine(AppContext.BaseDirectory, "data.json"));
+			Port = aPort;
+			HttpPort = aHttpPort > 0 ? aHttpPort : aPort + 1;
+			_socketServer = new WebSocketServer(IPAddress.Loopback, Port);
+			_socketServer.AddWebSocketService<Session>("/");
+			_socketServer.Start();
+			_httpBackEnd = new HttpBackEnd(HttpPort);
+			World.Log("listening on ws://127.0.0.1:" + Port + " and http://127.0.0.1:" + HttpPort);
+		}
 
-        /// <summary>aHttpPort 0 means aPort + 1; aDataPath null means data.json beside the program.</summary>
-        public static void Start(int aPort = 4278, int aHttpPort = 0, string aDataPath = null)
-        {
-            Stop();
-            World.Load(aDataPath ?? Path.Combine(AppContext.BaseDirectory, "data.json"));
-            Port = aPort;
-            HttpPort = aHttpPort > 0 ? aHttpPort : aPort + 1;
-            _socketServer = new WebSocketServer(IPAddress.Loopback, Port);
-            _socketServer.AddWebSocketService<Session>("/");
-            _socketServer.Start();
-            _httpBackEnd = new HttpBackEnd(HttpPort);
-            World.Log("listening on ws://127.0.0.1:" + Port + " and http://127.0.0.1:" + HttpPort);
-        }
+		public static void Stop() {
+			if (_socketServer != null)
+				_socketServer.Stop();
+			if (_httpBackEnd != null)
+				_httpBackEnd.Stop();
+			_socketServer = null;
+			_httpBackEnd = null;
+			World.Reset();
+		}
+	}
 
-        public static void Stop()
-        {
-            if (_socketServer != null)
-                _socketServer.Stop();
-            if (_httpBackEnd != null)
-                _httpBackEnd.Stop();
-            _socketServer = null;
-            _httpBackEnd = null;
-            World.Reset();
-        }
-    }
+	public static class Program {
+		/// <summary>Arguments: [port (4278)] [http port (port+1)]; runs until Ctrl+C or SIGTERM.</summary>
+		public static void Main(string[] aArgs) {
+			var stopped = new ManualResetEventSlim();
+			Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stopped.Set(); };
+			AppDomain.CurrentDomain.ProcessExit += (sender, e) => stopped.Set();
+			GameServerHost.Start(aArgs.Length > 0 ? int.Parse(aArgs[0]) : 4278, aArgs.Length > 1 ? int.Parse(aArgs[1]) : 0);
+			stopped.Wait();
+			GameServerHost.Stop();
+		}
+	}
 
-    public static class Program
-    {
-        /// <summary>Arguments: [port (default 4278)] [http port (default port+1)]. Runs until Ctrl+C or SIGTERM.</summary>
-        public static int Main(string[] aArgs)
-        {
-            int port = aArgs.Length > 0 ? int.Parse(aArgs[0]) : 4278;
-            int httpPort = aArgs.Length > 1 ? int.Parse(aArgs[1]) : 0;
-            var stopped = new ManualResetEventSlim();
-            Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stopped.Set(); };
-            AppDomain.CurrentDomain.ProcessExit += (sender, e) => stopped.Set();
-            GameServerHost.Start(port, httpPort);
-            stopped.Wait();
-            GameServerHost.Stop();
-            return 0;
-        }
-    }
+	/// <summary>All state; every change happens under Sync.</summary>
+	internal static class World {
+		public static readonly object Sync = new object();
+		public static JObject Data, Original;
+		public static List<JObject> Users = new List<JObject>();
+		public static List<GameTable> Tables = new List<GameTable>();
+		public static List<Session> Sessions = new List<Session>();
+		public static int StepMs = 300;
+		private static int _nextTableID = 1000;
+		private static readonly string[] _private = { "token", "gifts", "messages", "dailychallenges", "data", "requests", "claims" };
 
-    /// <summary>All state; every change happens under Sync.</summary>
-    internal static class World
-    {
-        public static readonly object Sync = new object();
-        public static JObject Data;
-        public static JObject Original;
-        public static List<JObject> Users = new List<JObject>();
-        public static List<GameTable> Tables = new List<GameTable>();
-        public static List<Session> Sessions = new List<Session>();
-        public static int StepMs = 300;
-        private static int _nextTableID = 1000;
+		public static void Load(string aPath) {
+			lock (Sync) {
+				Data = JObject.Parse(File.ReadAllText(aPath));
+				Original = (JObject)Data.DeepClone();
+				Users = Data["users"].Children<JObject>().ToList();
+				// The own user is the Facebook stand-in's test user, known by its token.
+				Users.First(u => (string)u["foreign_id"] == Facebook.Unity.FB.TestUserId)["token"] = Facebook.Unity.FB.TestUserToken;
+				Tables = Data["tables"].Children<JObject>().Select(t => new GameTable(t)).ToList();
+				StepMs = (int)Setting("stepms");
+			}
+		}
 
-        // Server-side keys of a user that the IQ user record does not carry.
-        private static readonly string[] _hidden = { "token", "bot", "chips", "gold", "fortuneitems", "vanityitems", "friends", "requests", "gifts", "messages", "dailychallenges", "data", "claims" };
+		public static void Reset() {
+			lock (Sync) {
+				Tables.ForEach(t => t.Closed = true);
+				Tables.Clear();
+				Sessions.Clear();
+				Monitor.PulseAll(Sync);
+			}
+		}
 
-        public static void Load(string aPath)
-        {
-            lock (Sync)
-            {
-                Data = JObject.Parse(File.ReadAllText(aPath));
-                Original = (JObject)Data.DeepClone();
-                Users = Data["users"].Children<JObject>().ToList();
-                // The own user is the Facebook stand-in's test user, known by its token.
-                JObject own = Users.First(u => (string)u["foreign_id"] == Facebook.Unity.FB.TestUserId);
-                own["token"] = Facebook.Unity.FB.TestUserToken;
-                Tables = Data["tables"].Children<JObject>().Select(t => new GameTable(t)).ToList();
-                StepMs = (int?)Data["settings"]["stepms"] ?? 300;
-            }
-        }
+		public static void Log(string aText) {
+			Console.WriteLine("[GameServer] " + aText);
+		}
 
-        public static void Reset()
-        {
-            lock (Sync)
-            {
-                foreach (GameTable table in Tables)
-                    table.Closed = true;
-                Tables.Clear();
-                Sessions.Clear();
-                Monitor.PulseAll(Sync);
-            }
-        }
+		public static JToken Setting(string aKey) {
+			return Data["settings"][aKey];
+		}
 
-        public static void Log(string aText)
-        {
-            Console.WriteLine("[GameServer] " + aText);
-        }
+		public static JObject User(int aID) {
+			return Users.FirstOrDefault(u => (int)u["id"] == aID);
+		}
 
-        public static JToken Setting(string aKey)
-        {
-            return Data["settings"][aKey];
-        }
+		public static JObject UserByToken(string aToken) {
+			return string.IsNullOrEmpty(aToken) ? null : Users.FirstOrDefault(u => (string)u["token"] == aToken);
+		}
 
-        public static JObject User(int aID)
-        {
-            return Users.FirstOrDefault(u => (int)u["id"] == aID);
-        }
+		public static JObject Level(int aID) {
+			return Item("levels", aID) ?? (JObject)Data["levels"][0];
+		}
 
-        public static JObject UserByToken(string aToken)
-        {
-            return string.IsNullOrEmpty(aToken) ? null : Users.FirstOrDefault(u => (string)u["token"] == aToken && u["bot"] == null);
-        }
+		public static JObject Item(string aCatalogue, JToken aID) {
+			return Data[aCatalogue].Children<JObject>().FirstOrDefault(i => i["id"].ToString() == aID.ToString());
+		}
 
-        public static JObject Level(int aID)
-        {
-            return Data["levels"].Children<JObject>().FirstOrDefault(l => (int)l["id"] == aID);
-        }
+		public static int NewTableID() {
+			return ++_nextTableID;
+		}
 
-        public static JObject Item(string aCatalogue, int aID)
-        {
-            return Data[aCatalogue].Children<JObject>().FirstOrDefault(i => (int)i["id"] == aID);
-        }
+		public static void Add(JObject aUser, string aKey, long aAmount) {
+			aUser[aKey] = (long)aUser[aKey] + aAmount;
+		}
 
-        public static int NewTableID()
-        {
-            return ++_nextTableID;
-        }
+		/// <summary>The user as the IQ back end describes it, with the friend flags as aViewer sees them.</summary>
+		public static JObject IqUser(JObject aUser, JObject aViewer = null) {
+			var iqUser = (JObject)aUser.DeepClone();
+			foreach (string key in _private)
+				iqUser.Remove(key);
+			iqUser["iq_friend"] = iqUser["game_friend"] = aViewer != null && IsFriend(aViewer, (int)aUser["id"]);
+			return iqUser;
+		}
 
-        /// <summary>The user as the IQ back end describes it, with the friend flags as aViewer sees them.</summary>
-        public static JObject IqUser(JObject aUser, JObject aViewer = null)
-        {
-            var iqUser = (JObject)aUser.DeepClone();
-            foreach (string key in _hidden)
-                iqUser.Remove(key);
-            if (aViewer != null)
-            {
-                bool friend = IsFriend(aViewer, (int)aUser["id"]);
-                iqUser["iq_friend"] = friend;
-                iqUser["game_friend"] = friend;
-            }
-            return iqUser;
-        }
+		public static List<int> Ids(JObject aUser, string aKey) {
+			return aUser[aKey] == null ? new List<int>() : aUser[aKey].Values<int>().ToList();
+		}
 
-        public static List<int> Ids(JObject aUser, string aKey)
-        {
-            if (aUser[aKey] == null)
-                aUser[aKey] = new JArray();
-            return aUser[aKey].Values<int>().ToList();
-        }
+		public static void SetIds(JObject aUser, string aKey, IEnumerable<int> aIds) {
+			aUser[aKey] = new JArray(aIds.Distinct());
+		}
 
-        public static void SetIds(JObject aUser, string aKey, IEnumerable<int> aIds)
-        {
-            aUser[aKey] = new JArray(aIds.Distinct());
-        }
+		public static bool IsFriend(JObject aUser, int aOtherID) {
+			return Ids(aUser, "friends").Contains(aOtherID);
+		}
 
-        public static bool IsFriend(JObject aUser, int aOtherID)
-        {
-            return Ids(aUser, "friends").Contains(aOtherID);
-        }
+		public static Session SessionOf(int aUserID) {
+			return Sessions.FirstOrDefault(s => s.User != null && s.UserID == aUserID);
+		}
 
-        public static Session SessionOf(int aUserID)
-        {
-            return Sessions.FirstOrDefault(s => s.User != null && (int)s.User["id"] == aUserID);
-        }
+		public static GameTable TableOf(int aUserID) {
+			return Tables.FirstOrDefault(t => t.Holds(aUserID));
+		}
 
-        /// <summary>Where a user is: the table holding it in a seat or watching, or null.</summary>
-        public static GameTable TableOf(int aUserID)
-        {
-            return Tables.FirstOrDefault(t => t.Holds(aUserID));
-        }
-
-        /// <summary>Tells every session in the lobby at aLocation.</summary>
-        public static void LobbyBroadcast(int aLocation, string aCommand, Func<Session, JObject> aBody)
-        {
-            foreach (Session s in Sessions.Where(s => s.User != null && s.Table == null && s.Location == aLocation).ToList())
-                s.Action(aCommand, aBody(s));
-        }
-    }
+		/// <summary>Tells every session in the lobby at aLocation.</summary>
+		public static void LobbyBroadcast(int aLocation, string aCommand, Func<Session, JObject> aBody) {
+			foreach (Session s in Sessions.Where(s => s.User != null && s.Table == null && s.Location == aLocation).ToList())
+				s.Action(aCommand, aBody(s));
+		}
+	}
 }

@@ -1,6 +1,5 @@
 // Stand-in for the game server and the IQ HTTP back end: one websocket client; newline-ended JSON lines, the handshake, login and the IQ calls over the socket.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Newtonsoft.Json;
@@ -8,217 +7,161 @@ using Newtonsoft.Json.Linq;
 using WebSocketSharp;
 using WebSocketSharp.Server;
 
-namespace GameServer
-{
-    public partial class Session : WebSocketBehavior
-    {
-        private readonly StringBuilder _received = new StringBuilder();
-        private int _msgnum;
+namespace GameServer {
+	public partial class Session : WebSocketBehavior {
+		private readonly StringBuilder _received = new StringBuilder();
+		private int _msgnum;
 
-        internal JObject User;
-        internal int Location = 1;
-        internal GameTable Table;
-        internal int Seat = -1;
+		internal JObject User;
+		internal int Location = 1;
+		internal GameTable Table;
+		internal int Seat = -1;
+		internal int UserID { get { return (int)User["id"]; } }
 
-        internal int UserID { get { return (int)User["id"]; } }
+		protected override void OnOpen() {
+			lock (World.Sync)
+				World.Sessions.Add(this);
+		}
 
-        protected override void OnOpen()
-        {
-            lock (World.Sync)
-                World.Sessions.Add(this);
-        }
+		protected override void OnClose(CloseEventArgs e) {
+			lock (World.Sync) {
+				if (Table != null)
+					Table.Leave(this);
+				World.Sessions.Remove(this);
+			}
+		}
 
-        protected override void OnClose(CloseEventArgs e)
-        {
-            lock (World.Sync)
-            {
-                if (Table != null)
-                    Table.Leave(this);
-                World.Sessions.Remove(this);
-            }
-        }
+		/// <summary>Binary frames (the client's) and text frames alike; a line may span frames.</summary>
+		protected override void OnMessage(MessageEventArgs e) {
+			_received.Append(e.IsBinary ? Encoding.UTF8.GetString(e.RawData) : e.Data);
+			int end;
+			while ((end = _received.ToString().IndexOf('\n')) >= 0) {
+				string line = _received.ToString(0, end).Trim();
+				_received.Remove(0, end + 1);
+				if (line.Length > 0)
+					lock (World.Sync) {
+						try {
+							Handle(JObject.Parse(line));
+						} catch (Exception ex) {
+							World.Log("could not handle '" + line + "': " + ex);
+						}
+					}
+			}
+		}
 
-        /// <summary>Binary frames (the client's) and text frames alike; a line may span frames.</summary>
-        protected override void OnMessage(MessageEventArgs e)
-        {
-            _received.Append(e.IsBinary ? Encoding.UTF8.GetString(e.RawData) : e.Data);
-            int end;
-            while ((end = _received.ToString().IndexOf('\n')) >= 0)
-            {
-                string line = _received.ToString(0, end).Trim();
-                _received.Remove(0, end + 1);
-                if (line.Length == 0)
-                    continue;
-                lock (World.Sync)
-                {
-                    try
-                    {
-                        Handle(JObject.Parse(line));
-                    }
-                    catch (Exception ex)
-                    {
-                        World.Log("could not handle '" + line + "': " + ex);
-                    }
-                }
-            }
-        }
+		#region Sending
+		internal void Send(string aType, JObject aData) {
+			var message = new JObject { { "type", aType }, { "data", aData }, { "msgnum", ++_msgnum } };
+			try {
+				Send(Encoding.UTF8.GetBytes(message.ToString(Formatting.None) + "\n"));
+			} catch (Exception ex) {
+				World.Log("send failed: " + ex.Message);
+			}
+		}
 
-        #region Sending
-        internal void Send(string aType, JObject aData)
-        {
-            var message = new JObject { { "type", aType }, { "data", aData }, { "msgnum", ++_msgnum } };
-            try
-            {
-                Send(Encoding.UTF8.GetBytes(message.ToString(Formatting.None) + "\n"));
-            }
-            catch (Exception ex)
-            {
-                World.Log("send failed: " + ex.Message);
-            }
-        }
+		internal static JObject Body(string aCommand, object aFields = null) {
+			JObject body = aFields == null ? new JObject() : JObject.FromObject(aFields);
+			body.AddFirst(new JProperty("cmd", aCommand));
+			return body;
+		}
 
-        internal static JObject Body(string aCommand, object aFields = null)
-        {
-            JObject body = aFields == null ? new JObject() : JObject.FromObject(aFields);
-            body.AddFirst(new JProperty("cmd", aCommand));
-            return body;
-        }
+		internal void Action(string aCommand, object aFields = null) {
+			Send("action", Body(aCommand, aFields));
+		}
 
-        internal void Action(string aCommand, object aFields = null)
-        {
-            Send("action", Body(aCommand, aFields));
-        }
+		private void Error(string aReason) {
+			Send("error", Body("error", new { code = 400, reason = aReason }));
+		}
 
-        internal void PushIq(string aMethod, JToken aJson)
-        {
-            Send("user", Body("iq", new { iqcmd = aMethod, json = aJson }));
-        }
+		internal void PushIq(string aMethod, JToken aJson) {
+			Send("user", Body("iq", new { iqcmd = aMethod, json = aJson }));
+		}
 
-        internal void OwnChips()
-        {
-            long ingame = Table != null && Seat >= 0 ? Table.Seats[Seat].Chips : 0;
-            long instorage = (long)User["chips"];
-            Action("ownchips", new { total = instorage + ingame, ingame, instorage });
-        }
+		internal void OwnChips() {
+			long ingame = Seat >= 0 ? Table.Seats[Seat].Chips : 0, instorage = (long)User["chips"];
+			Action("ownchips", new { total = instorage + ingame, ingame, instorage });
+		}
 
-        internal void OwnGold()
-        {
-            Action("owngold", new { current = (int)User["gold"] });
-        }
-        #endregion
+		internal void OwnGold() {
+			Action("owngold", new { current = (int)User["gold"] });
+		}
+		#endregion
 
-        private void Handle(JObject aMessage)
-        {
-            string type = (string)aMessage["type"];
-            JObject data = aMessage["data"] as JObject ?? new JObject();
-            string command = (string)data["cmd"];
-            // IQ calls come bare ({method, data}) or wrapped in an AServ message.
-            if (type == null && aMessage["method"] != null)
-                Iq((string)aMessage["method"], aMessage["data"], aMessage["include"]);
-            else if (command == "iq" || data["method"] != null)
-                Iq((string)(data["iqcmd"] ?? data["method"]), data["json"] ?? data["data"], data["include"]);
-            else if (type == "conn")
-                Conn(command, data);
-            else if (type == "user" || (type == null && command != null))
-                UserCommand(command, data);
-            else if (type == "action" && User != null)
-                HandleAction(command, data);
-            else
-                Send("error", Body("error", new { code = 400, reason = "Unknown message: " + type + "/" + command }));
-        }
+		private void Handle(JObject aMessage) {
+			string type = (string)aMessage["type"];
+			JObject data = aMessage["data"] as JObject ?? new JObject();
+			string command = (string)data["cmd"];
+			// IQ calls come bare ({method, data}) or inside an AServ message.
+			if (type == null && aMessage["method"] != null)
+				Iq((string)aMessage["method"], aMessage["data"], aMessage["include"]);
+			else if (command == "iq" || data["method"] != null)
+				Iq((string)(data["iqcmd"] ?? data["method"]), data["json"] ?? data["data"], data["include"]);
+			else if (type == "conn" && command == "hello")
+				Send("conn", Body("welcome", new { connectionid = string.IsNullOrEmpty((string)data["connectionid"]) ? ID : (string)data["connectionid"], cryptkey = 0 }));
+			else if (type == "conn")
+				return;
+			else if (command == "setenv")
+				Send("user", Body("setenv", new { success = true }));
+			else if (command == "joinzone")
+				Send("user", Body("joinzone", new { success = (string)data["zone"] == "poker" }));
+			else if (command == "login")
+				Login((string)data["accesstoken"]);
+			else if (User == null)
+				Error("Not logged in");
+			else if (command == "newaccesstoken")
+				User["token"] = data["newtoken"];
+			else if (type == "action")
+				HandleAction(command, data);
+			else
+				Error("Unknown command: " + command);
+		}
 
-        private void Conn(string aCommand, JObject aData)
-        {
-            if (aCommand == "hello")
-                Send("conn", Body("welcome", new { connectionid = string.IsNullOrEmpty((string)aData["connectionid"]) ? ID : (string)aData["connectionid"], cryptkey = 0 }));
-            else if (aCommand == "ping")
-                Send("conn", Body("pong"));
-        }
+		/// <summary>The login reply, then the IQ pushes, the catalogue, the own data and the lobby.</summary>
+		private void Login(string aAccessToken) {
+			JObject user = World.UserByToken(aAccessToken);
+			if (user == null) {
+				Send("user", Body("invalidaccesstoken"));
+				return;
+			}
+			Session old = World.SessionOf((int)user["id"]);
+			if (old != null && old != this) {
+				old.Send("conn", Body("disconnect", new { code = 1, reason = "Logged in elsewhere", message = "You logged in from another place.", disconnect = true }));
+				if (old.Table != null)
+					old.Table.Leave(old);
+				old.User = null;
+			}
+			User = user;
+			Location = (int?)user["location"] ?? 1;
+			User["wealthstatus"] = WealthStatus();
+			Send("user", Body("login", new { success = true, weeklyresetin = (int)World.Setting("weeklyresetin"), previousteamscore = 0 }));
+			foreach (string method in new[] { "achievements", "countries", "products", "bundles" })
+				PushIq(method, IqBackEnd.Reply(User, method, null, this));
+			PushIq("user", World.IqUser(User));
+			PushIq("user", new JArray(World.Users.Where(u => u != User).Select(u => World.IqUser(u, User))));
+			PushIq("scores", IqBackEnd.Reply(User, "scores", null, this));
+			PushIq("config", World.Data["config"]);
+			foreach (string catalogue in new[] { "playerlocations", "levels", "fortuneitems", "golditems", "vanityitems", "fortunesets", "wealthstatuses" })
+				Action(catalogue, new { list = World.Data[catalogue] });
+			OwnChips();
+			OwnGold();
+			Action("ownfortuneitems", new { list = User["fortuneitems"] });
+			Action("ownvanityitems", new { list = User["vanityitems"] });
+			FreeProducts();
+			Action("statuschange", new { newstatus = "lobby" });
+			FriendStates();
+		}
 
-        private void UserCommand(string aCommand, JObject aData)
-        {
-            switch (aCommand)
-            {
-                case "setenv":
-                    Send("user", Body("setenv", new { success = true }));
-                    break;
-                case "joinzone":
-                    Send("user", Body("joinzone", new { success = (string)aData["zone"] == "poker" }));
-                    break;
-                case "login":
-                    Login((string)aData["accesstoken"]);
-                    break;
-                case "newaccesstoken":
-                    if (User != null && aData["newtoken"] != null)
-                        User["token"] = aData["newtoken"];
-                    break;
-                case "bundlebought":
-                    if (User != null)
-                    {
-                        OwnChips();
-                        OwnGold();
-                    }
-                    break;
-                default:
-                    Send("error", Body("error", new { code = 400, reason = "Unknown command: " + aCommand }));
-                    break;
-            }
-        }
-
-        /// <summary>The login reply, then the IQ pushes, the catalogue, the own data and the lobby.</summary>
-        private void Login(string aAccessToken)
-        {
-            JObject user = World.UserByToken(aAccessToken);
-            if (user == null)
-            {
-                Send("user", Body("invalidaccesstoken"));
-                return;
-            }
-            Session old = World.SessionOf((int)user["id"]);
-            if (old != null && old != this)
-            {
-                old.Send("conn", Body("disconnect", new { code = 1, reason = "Logged in elsewhere", message = "You logged in from another place.", disconnect = true }));
-                if (old.Table != null)
-                    old.Table.Leave(old);
-                old.User = null;
-            }
-            User = user;
-            Location = (int?)user["location"] ?? 1;
-            Send("user", Body("login", new { success = true, weeklyresetin = (int)World.Setting("weeklyresetin"), previousteamscore = 0 }));
-
-            foreach (string method in new[] { "achievements", "countries", "products", "bundles" })
-                PushIq(method, IqBackEnd.Reply(User, method, null, this));
-            PushIq("user", World.IqUser(User));
-            PushIq("user", new JArray(World.Users.Where(u => u != User).Select(u => World.IqUser(u, User))));
-            PushIq("scores", IqBackEnd.Reply(User, "scores", new JObject { { "type", "all" } }, this));
-            PushIq("config", IqBackEnd.Reply(User, "config", null, this));
-
-            foreach (string catalogue in new[] { "playerlocations", "levels", "fortuneitems", "golditems", "vanityitems", "fortunesets", "wealthstatuses" })
-                Action(catalogue, new { list = World.Data[catalogue] });
-            OwnChips();
-            OwnGold();
-            Action("ownfortuneitems", new { list = User["fortuneitems"] });
-            Action("ownvanityitems", new { list = User["vanityitems"] });
-            FreeProducts();
-            Action("statuschange", new { newstatus = "lobby" });
-            FriendStates();
-        }
-
-        /// <summary>An IQ call over the socket: the reply as a "user"/"iq" push, a failure as "iqerror".</summary>
-        private void Iq(string aMethod, JToken aData, JToken aInclude)
-        {
-            try
-            {
-                if (User == null)
-                    throw new IqError(401, "Not logged in");
-                JToken reply = IqBackEnd.Reply(User, aMethod, aData, this);
-                IqBackEnd.AddIncludes(User, reply, aInclude, this);
-                PushIq(aMethod, reply);
-            }
-            catch (IqError error)
-            {
-                Send("user", Body("iqerror", new { layerreply = new { method = aMethod, error = error.Code, message = error.Message } }));
-            }
-        }
-    }
+		/// <summary>An IQ call over the socket: the reply as a "user"/"iq" push, a failure as "iqerror".</summary>
+		private void Iq(string aMethod, JToken aData, JToken aInclude) {
+			try {
+				if (User == null)
+					throw new IqError(401, "Not logged in");
+				JToken reply = IqBackEnd.Reply(User, aMethod, aData, this);
+				IqBackEnd.AddIncludes(User, reply, aInclude, this);
+				PushIq(aMethod, reply);
+			} catch (Exception ex) {
+				Send("user", Body("iqerror", new { layerreply = new { method = aMethod, error = ex is IqError error ? error.Code : 400, message = ex.Message } }));
+			}
+		}
+	}
 }
