@@ -13,7 +13,7 @@ namespace GameServer {
 		public List<Card> Hand;
 		public bool Folded;
 		public int Wearing, Consuming;
-		public int Id { get { return (int)User["id"]; } }
+		public int Id => (int)User["id"];
 	}
 
 	public class GameTable {
@@ -42,20 +42,14 @@ namespace GameServer {
 				SeatBot(World.User(bot), Enumerable.Range(0, MaxPlayers).Select(i => i * 2 % MaxPlayers).First(i => Seats[i] == null));
 		}
 
-		internal JObject Level { get { return World.Level(LevelID); } }
-		internal int SeatedCount { get { return Seats.Count(s => s != null); } }
+		internal JObject Level => World.Level(LevelID);
+		internal int SeatedCount => Seats.Count(s => s != null);
 
-		internal int FreeSeat() {
-			return Array.FindIndex(Seats, s => s == null);
-		}
+		internal int FreeSeat() => Array.FindIndex(Seats, s => s == null);
 
-		internal bool Holds(int aUserID) {
-			return Seats.Any(s => s != null && s.Id == aUserID) || Watchers.Any(w => w.UserID == aUserID);
-		}
+		internal bool Holds(int aUserID) => Seats.Any(s => s != null && s.Id == aUserID) || Watchers.Any(w => w.UserID == aUserID);
 
-		internal bool MayJoin(JObject aUser) {
-			return Privacy == 0 || Creator == (int)aUser["id"] || (Privacy == 1 && World.IsFriend(aUser, Creator));
-		}
+		internal bool MayJoin(JObject aUser) => Privacy == 0 || Creator == (int)aUser["id"] || (Privacy == 1 && World.IsFriend(aUser, Creator));
 
 		#region JSON
 		internal JObject Json(JObject aViewer) {
@@ -74,19 +68,21 @@ namespace GameServer {
 			});
 		}
 
-		internal static JToken CardsJson(IEnumerable<Card> aCards) {
-			return aCards == null ? JValue.CreateNull() : new JArray(aCards.Select(CardJson));
-		}
+		internal static JToken CardsJson(IEnumerable<Card> aCards) => aCards == null ? JValue.CreateNull() : new JArray(aCards.Select(CardJson));
 
-		private static JObject CardJson(Card aCard) {
-			return new JObject { { "suite", (int)aCard.suite }, { "value", aCard.value } };
-		}
+		private static JObject CardJson(Card aCard) => new JObject { { "suite", (int)aCard.suite }, { "value", aCard.value } };
 		#endregion
 
 		internal void Broadcast(string aCommand, Func<Session, object> aBody) {
-			foreach (Session watcher in Watchers.ToList())
-				watcher.Action(aCommand, aBody(watcher));
+			foreach (Session watcher in Watchers.ToList()) {
+				object body = aBody(watcher);
+				if (body != null)
+					watcher.Action(aCommand, body);
+			}
 		}
+
+		/// <summary>The seat aWatcher plays in this round, or null.</summary>
+		private Seat InRound(Session aWatcher) => _round != null && _round.TryGetValue(aWatcher.Seat, out Seat seat) && seat.Human == aWatcher ? seat : null;
 
 		private void LobbyChanged() {
 			World.LobbyBroadcast(Location, "tablechange", s => new JObject { { "table", Json(s.User) } });
@@ -200,7 +196,7 @@ namespace GameServer {
 			return true;
 		}
 
-		/// <summary>iddqd_fill seats more bots; iddqd_fastbots, iddqd_fortunes; others set how bots bet.</summary>
+		/// <summary>iddqd_fill seats more bots, iddqd_fortunes spawns an item in the pot; others set how bots bet.</summary>
 		internal void DevCommand(string aCommand) {
 			if (aCommand == "iddqd_fill") {
 				foreach (JObject bot in World.Users.Where(u => u["bot"] != null && !Holds((int)u["id"])).ToList()) {
@@ -212,11 +208,9 @@ namespace GameServer {
 					Broadcast("usersitdown", w => new { playerid = (int)bot["id"], index, chips = Seats[index].Chips });
 				}
 				Kick();
-			} else if (aCommand == "iddqd_fastbots")
-				World.StepMs = 50;
-			else if (aCommand == "iddqd_fortunes") {
+			} else if (aCommand == "iddqd_fortunes") {
 				_spawnItem = (int)World.Data["fortuneitems"][0]["id"];
-				Broadcast("mainpotfreeitemspawn", w => null);
+				Broadcast("mainpotfreeitemspawn", w => new { });
 			} else
 				_botMode = aCommand;
 		}
@@ -231,9 +225,7 @@ namespace GameServer {
 		}
 
 		/// <summary>Rounds follow each other while a human and another player have chips in their seats.</summary>
-		private bool CanPlay() {
-			return !Closed && Seats.Count(s => s != null && s.Chips > 0) >= 2 && Seats.Any(s => s != null && s.Human != null && s.Chips > 0);
-		}
+		private bool CanPlay() => !Closed && Seats.Count(s => s != null && s.Chips > 0) >= 2 && Seats.Any(s => s != null && s.Human != null && s.Chips > 0);
 
 		private void Loop() {
 			lock (World.Sync) {
@@ -258,9 +250,7 @@ namespace GameServer {
 				Monitor.Wait(World.Sync, (int)left);
 		}
 
-		private static int Next(List<int> aOrder, int aIndex) {
-			return aOrder.FirstOrDefault(i => i > aIndex, aOrder[0]);
-		}
+		private static int Next(List<int> aOrder, int aIndex) => aOrder.FirstOrDefault(i => i > aIndex, aOrder[0]);
 
 		/// <summary>The seats still to act, in order from aFirst.</summary>
 		private List<int> From(int aFirst) {
@@ -269,9 +259,7 @@ namespace GameServer {
 			return order.Skip(start).Concat(order.Take(start)).Where(i => !_round[i].Folded && _round[i].Chips > 0).ToList();
 		}
 
-		private int Live() {
-			return _round.Values.Count(s => !s.Folded);
-		}
+		private int Live() => _round.Values.Count(s => !s.Folded);
 
 		/// <summary>roundstart, payblinds, dealhands, owncurrenthand, pots, the streets with their deals, then the winner and wait.</summary>
 		private void PlayRound() {
@@ -298,7 +286,7 @@ namespace GameServer {
 			foreach (Seat seat in _round.Values)
 				seat.Hand = new List<Card> { deck.Pop(), deck.Pop() };
 			foreach (Session watcher in Watchers.ToList())
-				watcher.Action("dealhands", new { toplayers = order, owncards = _round.ContainsKey(watcher.Seat) ? CardsJson(_round[watcher.Seat].Hand) : new JArray() });
+				watcher.Action("dealhands", new { toplayers = order, owncards = InRound(watcher) != null ? CardsJson(InRound(watcher).Hand) : new JArray() });
 			HandTypes();
 			Pots();
 			bool more = Street(Next(order, big), bigBlind, bigBlind);
@@ -340,7 +328,7 @@ namespace GameServer {
 				_pending = null;
 				var raises = new[] { 1, 2, 4 }.Select(k => toCall + k * aBigBlind).Where(a => a <= seat.Chips).ToList();
 				Broadcast("turn", w => new { index, seconds, minbet = toCall, maxbet = seat.Chips, maxfortunebet = 0, raisebets = raises, turnmessageid = _turnMessageID });
-				Pause(seat.Human != null ? seconds * 1000 : World.StepMs, () => seat.Human != null && (_pending != null || seat.Folded));
+				Pause(seat.Human != null ? seconds * 1000 : World.StepMs, () => seat.Folded || (seat.Human != null && _pending != null));
 				_turnIndex = -1;
 				if (seat.Folded || Closed)
 					continue;
@@ -382,13 +370,11 @@ namespace GameServer {
 
 		/// <summary>Each seated human's best hand so far, by Scoring.</summary>
 		private void HandTypes() {
-			foreach (Session watcher in Watchers.Where(w => _round.ContainsKey(w.Seat)).ToList())
-				watcher.Action("owncurrenthand", new { hand = Score.getTypeAsString(Rate(_round[watcher.Seat]).getType()) });
+			foreach (Session watcher in Watchers.Where(w => InRound(w) != null).ToList())
+				watcher.Action("owncurrenthand", new { hand = Score.getTypeAsString(Rate(InRound(watcher)).getType()) });
 		}
 
-		private Score Rate(Seat aSeat) {
-			return Scoring.getScore(_board.Concat(Enumerable.Repeat<Card>(null, 5 - _board.Count)).ToArray(), aSeat.Hand.ToArray());
-		}
+		private Score Rate(Seat aSeat) => Scoring.getScore(_board.Concat(Enumerable.Repeat<Card>(null, 5 - _board.Count)).ToArray(), aSeat.Hand.ToArray());
 
 		/// <summary>showhand of the hands left, winner, chips, wealth, own chips, wait; bots out of chips buy in again.</summary>
 		private void Finish(long aBigBlind) {
@@ -421,7 +407,7 @@ namespace GameServer {
 			_potsTotal += pot;
 			_pot = 0;
 			foreach (int index in Enumerable.Range(0, MaxPlayers).Where(i => Seats[i] != null))
-				Broadcast("wealth", w => new { index, amount = Seats[index].Chips + (long?)Seats[index].User["chips"] ?? 0 });
+				Broadcast("wealth", w => new { index, amount = Seats[index].Chips + ((long?)Seats[index].User["chips"] ?? 0) });
 			foreach (Session watcher in Watchers.ToList()) {
 				watcher.OwnChips();
 				if (watcher.Seat >= 0)

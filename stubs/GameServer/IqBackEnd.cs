@@ -13,203 +13,131 @@ namespace GameServer {
 	internal class IqError : Exception {
 		public readonly int Code;
 
-		public IqError(int aCode, string aMessage) : base(aMessage) {
-			Code = aCode;
-		}
-	}
-
-	/// <summary>Friend lists and buddy requests, changed by the action commands and the IQ buddy methods alike.</summary>
-	internal static class Buddies {
-		public static void Change(JObject aUser, string aCommand, int aOtherID) {
-			JObject other = World.User(aOtherID);
-			if (other == null)
-				throw new IqError(404, "Unknown user " + aOtherID);
-			int userID = (int)aUser["id"];
-			switch (aCommand) {
-				case "dobuddyrequest":
-				case "buddyrequest":
-					// A bot answers at once.
-					if (other["bot"] != null)
-						Befriend(aUser, other);
-					else
-						World.SetIds(other, "requests", World.Ids(other, "requests").Append(userID));
-					break;
-				case "cancelbuddyrequest":
-				case "buddyrequestcancel":
-					World.SetIds(other, "requests", World.Ids(other, "requests").Where(id => id != userID));
-					break;
-				case "buddyrequestaccept":
-					if (World.Ids(aUser, "requests").Contains(aOtherID))
-						Befriend(aUser, other);
-					break;
-				case "buddyrequestreject":
-					World.SetIds(aUser, "requests", World.Ids(aUser, "requests").Where(id => id != aOtherID));
-					break;
-				default:
-					World.SetIds(aUser, "friends", World.Ids(aUser, "friends").Where(id => id != aOtherID));
-					World.SetIds(other, "friends", World.Ids(other, "friends").Where(id => id != userID));
-					break;
-			}
-		}
-
-		private static void Befriend(JObject aUser, JObject aOther) {
-			World.SetIds(aUser, "requests", World.Ids(aUser, "requests").Where(id => id != (int)aOther["id"]));
-			World.SetIds(aOther, "requests", World.Ids(aOther, "requests").Where(id => id != (int)aUser["id"]));
-			World.SetIds(aUser, "friends", World.Ids(aUser, "friends").Append((int)aOther["id"]));
-			World.SetIds(aOther, "friends", World.Ids(aOther, "friends").Append((int)aUser["id"]));
-		}
+		public IqError(int aCode, string aMessage) : base(aMessage) => Code = aCode;
 	}
 
 	internal static class IqBackEnd {
-		/// <summary>The reply data of one IQ method; aSession (null over HTTP) also gets the action pushes a change causes.</summary>
+		/// <summary>The reply data of an IQ method; aSession (null over HTTP) also gets the action pushes a change causes.</summary>
 		public static JToken Reply(JObject aUser, string aMethod, JToken aData, Session aSession) {
 			JObject data = aData as JObject ?? new JObject();
 			int userID = (int)aUser["id"];
-			List<JObject> others = World.Users.Where(u => u["bot"] == null || World.IsFriend(aUser, (int)u["id"])).ToList();
+			Func<string, List<int>> ids = key => data[key] == null ? new List<int>() : data[key].Values<int>().ToList();
+			Func<IEnumerable<JObject>, JArray> users = list => new JArray(list.Where(u => u != null).Select(u => World.IqUser(u, aUser)));
+			var ok = new JObject { { "ok", true } };
 			switch (aMethod) {
 				case "auth":
-					return JObject.FromObject(new { salt = "salt-" + userID, weekly_reset_in = (int)World.Setting("weeklyresetin"), round_id = 1, previous_teamscore = 0, created = false });
+					return JObject.FromObject(new { salt = "salt-" + userID, weekly_reset_in = World.Setting("weeklyresetin"), round_id = 1, previous_teamscore = 0, created = false });
 				case "time":
 					return new JObject { { "unix_time", Session.Now() } };
 				case "achievements":
 				case "products":
 				case "rewards":
-					return World.Data[aMethod];
 				case "config":
-					return World.Data["config"];
+					return World.Data[aMethod];
 				case "bundles":
-					return new JArray(World.Data["bundles"].Children<JObject>().Select(b => JObject.FromObject(new {
-						id = (string)b["id"], label = (string)b["id"], title = (string)b["title"], description = (string)b["title"], price = (float)b["price"], currency = "USD",
-						provider = "store", products = ((JObject)b["products"]).Properties().Select(p => new { product = p.Name, amount = (int)p.Value })
+					return new JArray(World.Data["bundles"].Select(b => JObject.FromObject(new {
+						id = b["id"], label = b["id"], title = b["title"], description = b["title"], price = b["price"], currency = "USD", provider = "store",
+						products = ((JObject)b["products"]).Properties().Select(p => new { product = p.Name, amount = p.Value })
 					})));
 				case "countries":
+				case "cities":
+					string key = aMethod == "countries" ? "country" : "city";
 					return JObject.FromObject(new {
 						previous = false,
-						list = World.Data["countries"].Children<JObject>().Select(c => new {
-							country = (string)c["country"], name = (string)c["name"],
-							score = World.Users.Where(u => (string)u["country"] == (string)c["country"]).Sum(u => (int)u["score"]),
-							n = World.Users.Count(u => (string)u["country"] == (string)c["country"])
+						list = World.Users.GroupBy(u => (string)u[key]).Select(g => new {
+							country = g.Key, name = aMethod == "cities" ? g.Key : (string)World.Data["countries"].FirstOrDefault(c => (string)c["country"] == g.Key)?["name"] ?? g.Key,
+							score = g.Sum(u => (int)u["score"]), n = g.Count()
 						})
 					});
-				case "cities":
-					return JObject.FromObject(new { previous = false, list = World.Users.GroupBy(u => (string)u["city"]).Select(g => new { name = g.Key, score = g.Sum(u => (int)u["score"]) }) });
 				case "user":
-					List<int> ids = data["id"] == null ? new List<int>() : data["id"].Values<int>().ToList();
-					if (ids.Count == 0)
-						return World.IqUser(aUser);
-					return new JArray(ids.Select(World.User).Where(u => u != null).Select(u => World.IqUser(u, aUser)));
+					return ids("id").Count == 0 ? World.IqUser(aUser) : users(ids("id").Select(World.User));
 				case "friends":
 				case "buddylistfull":
-					return new JArray(World.Ids(aUser, "friends").Select(World.User).Where(u => u != null).Select(u => World.IqUser(u, aUser)));
+					return users(World.Ids(aUser, "friends").Select(World.User));
 				case "scores":
 				case "scoresunauthenticated":
 					string type = ((string)data["type"] ?? "all").ToLowerInvariant();
-					int limit = (int?)data["limit"] > 0 ? (int)data["limit"] : 50;
 					return new JArray(new[] { "friends", "city", "country", "world" }.Where(t => type == "all" || type == t).Select(t => JObject.FromObject(new {
 						type = t, previous = (bool?)data["previous"] ?? false, related_to_rank = false,
-						list = others.Where(u => t == "world" || (t == "friends" ? u == aUser || World.IsFriend(aUser, (int)u["id"]) : (string)u[t] == (string)aUser[t]))
-							.OrderByDescending(u => (int)u["score"]).Take(limit).Select(u => World.IqUser(u, aUser))
+						list = users(World.Users.Where(u => t == "world" || (t == "friends" ? u == aUser || World.IsFriend(aUser, (int)u["id"]) : (string)u[t] == (string)aUser[t]))
+							.OrderByDescending(u => (int)u["score"]).Take((int?)data["limit"] > 0 ? (int)data["limit"] : 50))
 					})));
 				case "stats":
 					return JObject.FromObject(new {
 						country_score = World.Users.Where(u => (string)u["country"] == (string)aUser["country"]).Sum(u => (int)u["score"]),
-						peer_average_score = (int)World.Users.Average(u => (int)u["score"]),
-						previous = false,
+						peer_average_score = (int)World.Users.Average(u => (int)u["score"]), previous = false,
 						genders = World.Users.GroupBy(u => (string)u["gender"]).Select(g => new {
-							gender = g.Key, score = g.Sum(u => (int)u["score"]), n = g.Count(),
-							leader = new[] { World.IqUser(g.OrderByDescending(u => (int)u["score"]).First(), aUser) }
+							gender = g.Key, score = g.Sum(u => (int)u["score"]), n = g.Count(), leader = users(g.OrderByDescending(u => (int)u["score"]).Take(1))
 						})
 					});
 				case "messages":
 					return JObject.FromObject(new { ok = true, messages = aUser["messages"] });
 				case "buddyrequests":
-					return JObject.FromObject(new {
-						request_senders = World.Ids(aUser, "requests").Select(World.User).Where(u => u != null).Select(u => World.IqUser(u, aUser)),
-						request_receivers = World.Users.Where(u => World.Ids(u, "requests").Contains(userID)).Select(u => World.IqUser(u, aUser))
-					});
+					return new JObject { { "request_senders", users(World.Ids(aUser, "requests").Select(World.User)) }, { "request_receivers", users(World.Users.Where(u => World.Ids(u, "requests").Contains(userID))) } };
 				case "buddyrequest":
 				case "buddyrequestcancel":
-					Buddies.Change(aUser, aMethod, (int)data["receiver_id"]);
-					return new JObject { { "ok", true } };
 				case "buddyrequestaccept":
 				case "buddyrequestreject":
-					Buddies.Change(aUser, aMethod, (int)data["author_id"]);
-					return new JObject { { "ok", true } };
 				case "buddyremove":
-					Buddies.Change(aUser, aMethod, (int)data["user_id"]);
-					return new JObject { { "ok", true } };
+					Buddy(aUser, aMethod, (int)(data["receiver_id"] ?? data["author_id"] ?? data["user_id"]));
+					return ok;
 				case "giftlist":
-					return JObject.FromObject(new {
-						gifts = aUser["gifts"].Children<JObject>().Select(g => new {
-							id = (int)g["id"], type = "gift", created = (int)g["created"], from = World.IqUser(World.User((int)g["from"]), aUser),
-							bundle = ((JArray)Reply(aUser, "bundles", null, null)).First(b => (string)b["id"] == (string)g["bundle"])
-						})
-					});
+					return new JObject { { "gifts", new JArray(aUser["gifts"].Select(g => JObject.FromObject(new {
+						id = g["id"], type = "gift", created = g["created"], from = World.IqUser(World.User((int)g["from"]), aUser),
+						bundle = Reply(aUser, "bundles", null, null).First(b => (string)b["id"] == (string)g["bundle"])
+					}))) } };
 				case "giftrecipients":
-					return JObject.FromObject(new { gift_recipients = World.Ids(aUser, "giftssent") });
+					return new JObject { { "gift_recipients", new JArray(World.Ids(aUser, "giftssent")) } };
 				case "sendgift":
-					List<int> to = data["user_ids"] == null ? new List<int>() : data["user_ids"].Values<int>().ToList();
-					World.SetIds(aUser, "giftssent", World.Ids(aUser, "giftssent").Concat(to));
-					foreach (JObject receiver in to.Select(World.User).Where(u => u != null))
-						((JArray)(receiver["gifts"] ?? (receiver["gifts"] = new JArray()))).Add(new JObject { { "id", Session.Now() % 100000 + receiver["gifts"].Count() }, { "from", userID }, { "bundle", data["bundle_id"] }, { "created", Session.Now() } });
-					return JObject.FromObject(new { ok = true, bundle_id = (string)data["bundle_id"], type = (string)data["type"], user_ids = to });
+					World.SetIds(aUser, "giftssent", World.Ids(aUser, "giftssent").Concat(ids("user_ids")));
+					foreach (JObject receiver in ids("user_ids").Select(World.User).Where(u => u != null && u["gifts"] != null))
+						((JArray)receiver["gifts"]).Add(new JObject { { "id", World.NewTableID() }, { "from", userID }, { "bundle", data["bundle_id"] }, { "created", Session.Now() } });
+					return JObject.FromObject(new { ok = true, bundle_id = data["bundle_id"], type = data["type"], user_ids = ids("user_ids") });
 				case "acceptgift":
-					List<int> giftIDs = data["gift_ids"] == null ? new List<int>() : data["gift_ids"].Values<int>().ToList();
-					List<JObject> accepted = aUser["gifts"].Children<JObject>().Where(g => giftIDs.Contains((int)g["id"])).ToList();
-					foreach (JObject gift in accepted) {
+					List<JToken> accepted = aUser["gifts"].Where(g => ids("gift_ids").Contains((int)g["id"])).ToList();
+					foreach (JToken gift in accepted) {
 						Credit(aUser, (string)gift["bundle"]);
 						gift.Remove();
 					}
-					if (aSession != null)
-						aSession.OwnChips();
-					return JObject.FromObject(new { ok = true, gift_ids = accepted.Select(g => (int)g["id"]), failed_gift_ids = giftIDs.Except(accepted.Select(g => (int)g["id"])) });
+					aSession?.OwnChips();
+					return JObject.FromObject(new { ok = true, gift_ids = accepted.Select(g => g["id"]), failed_gift_ids = ids("gift_ids").Except(accepted.Select(g => (int)g["id"])) });
 				case "purchase":
-					// Only a paid purchase reaches here; it credits the bundle.
-					JObject bundle = World.Data["bundles"].Children<JObject>().FirstOrDefault(b => (string)b["id"] == (string)data["bundle_id"]);
-					if (bundle == null || string.IsNullOrEmpty((string)data["payment_id"]))
+					// Only a purchase the store has paid comes here; it credits the bundle.
+					if (string.IsNullOrEmpty((string)data["payment_id"]) || !Credit(aUser, (string)data["bundle_id"]))
 						throw new IqError(402, "Payment not found");
-					Credit(aUser, (string)bundle["id"]);
-					if (aSession != null) {
-						aSession.OwnChips();
-						aSession.OwnGold();
-					}
-					return new JObject { { "ok", true } };
+					aSession?.OwnChips();
+					aSession?.OwnGold();
+					return ok;
 				case "data":
-					JObject store = aUser["data"] as JObject ?? (JObject)(aUser["data"] = new JObject());
+					JObject store = (JObject)(aUser["data"] ?? (aUser["data"] = new JObject()));
 					if (data["value"] != null)
 						store[(string)data["key"]] = data["value"];
-					return JObject.FromObject(new { ok = true, key = (string)data["key"], value = (string)store[(string)data["key"]] });
+					return JObject.FromObject(new { ok = true, key = data["key"], value = store[(string)data["key"]] });
 				case "multidata":
 					return JObject.FromObject(new { ok = true, list = (aData as JArray ?? new JArray()).Select(k => Reply(aUser, "data", k, aSession)).Select(r => new { key = r["key"], value = r["value"] }) });
 				case "queue":
-					return JObject.FromObject(new { list = data["list"].Children<JObject>().Select(i => new { method = (string)i["method"], data = Reply(aUser, (string)i["method"], i["data"], aSession) }) });
+					return JObject.FromObject(new { list = data["list"].Select(i => new { method = i["method"], data = Reply(aUser, (string)i["method"], i["data"], aSession) }) });
 				case "score":
 					aUser["score"] = Math.Max((int)aUser["score"], (int?)data["score"] ?? 0);
 					return JObject.FromObject(new { ok = true, feed_context = "score" });
 				case "awardachievement":
-					JArray achievements = (JArray)(aUser["achievements"] ?? (aUser["achievements"] = new JArray()));
-					if (!achievements.Any(a => (int)a["id"] == (int)data["id"]))
-						achievements.Add(new JObject { { "id", data["id"] }, { "ts", Session.Now() } });
-					return new JObject { { "ok", true } };
+					if (!aUser["achievements"].Any(a => (int)a["id"] == (int)data["id"]))
+						((JArray)aUser["achievements"]).Add(new JObject { { "id", data["id"] }, { "ts", Session.Now() } });
+					return ok;
 				case "awardlevel":
 					aUser["level"] = Math.Max((int)aUser["level"], (int?)data["id"] ?? 0);
-					return new JObject();
+					return ok;
 				case "consume":
 				case "log":
-					return new JObject { { "ok", true } };
+					return ok;
 				case "longlivedaccesstoken":
-					return JObject.FromObject(new { access_token = (string)aUser["token"], expires_in = 60 * 24 * 3600 });
+					return JObject.FromObject(new { access_token = aUser["token"], expires_in = 60 * 24 * 3600 });
 				case "apprequest":
-					List<int> recipients = data["to"] == null ? new List<int>() : data["to"].Values<int>().ToList();
-					return JObject.FromObject(new {
-						title = "Poker", message = (string)aUser["first_name"] + " invites you to play.", referrer = (string)data["context"], method = "apprequests", data = (string)data["context"],
-						to = recipients.Select(World.User).Where(u => u != null).Select(u => ulong.Parse((string)u["foreign_id"]))
-					});
 				case "feed":
-					JObject friend = (int?)data["to"] > 0 ? World.User((int)data["to"]) : null;
+					JObject to = World.User((int?)(data["to"] is JArray list ? list.FirstOrDefault() : data["to"]) ?? 0);
 					return JObject.FromObject(new {
-						name = (string)data["context"], link = "https://127.0.0.1/" + (string)data["context"], picture = (string)aUser["picture"], caption = (string)data["context"],
-						description = (string)aUser["first_name"] + ": " + (string)data["context"], method = "feed", id = (string)data["context"], to = friend == null ? null : (string)friend["foreign_id"]
+						title = "Poker", name = data["context"], caption = data["context"], message = aUser["first_name"] + " invites you to play.", referrer = data["context"], data = data["context"],
+						method = aMethod == "feed" ? "feed" : "apprequests", id = data["context"], link = "https://127.0.0.1/", to = to == null ? null : aMethod == "feed" ? to["foreign_id"] : new JArray(ulong.Parse((string)to["foreign_id"]))
 					});
 				default:
 					throw new IqError(404, "Unknown method: " + aMethod);
@@ -218,23 +146,38 @@ namespace GameServer {
 
 		/// <summary>Answers the calls included with a request inside its reply, under each call's method name.</summary>
 		public static void AddIncludes(JObject aUser, JToken aReply, JToken aInclude, Session aSession) {
-			if (!(aReply is JObject reply) || !(aInclude is JArray includes))
-				return;
-			foreach (JObject include in includes.Children<JObject>())
-				reply[(string)include["method"]] = Reply(aUser, (string)include["method"], include["data"], aSession);
+			if (aReply is JObject reply && aInclude is JArray includes)
+				foreach (JToken include in includes)
+					reply[(string)include["method"]] = Reply(aUser, (string)include["method"], include["data"], aSession);
 		}
 
-		/// <summary>Adds a bundle's chips_N and gold_N products to the user.</summary>
-		private static void Credit(JObject aUser, string aBundleID) {
-			JObject bundle = World.Data["bundles"].Children<JObject>().FirstOrDefault(b => (string)b["id"] == aBundleID);
-			if (bundle == null)
-				return;
-			foreach (JProperty product in ((JObject)bundle["products"]).Properties()) {
-				string[] parts = product.Name.Split('_');
-				long amount = parts.Length == 2 && long.TryParse(parts[1], out long each) ? each * (int)product.Value : 0;
-				if (parts[0] == "chips" || parts[0] == "gold")
-					aUser[parts[0]] = (long)aUser[parts[0]] + amount;
+		/// <summary>Friends and buddy requests, changed by the action commands and the IQ methods alike; a bot accepts at once.</summary>
+		public static void Buddy(JObject aUser, string aCommand, int aOtherID) {
+			JObject other = World.User(aOtherID) ?? throw new IqError(404, "Unknown user " + aOtherID);
+			int userID = (int)aUser["id"];
+			bool ask = aCommand == "buddyrequest" || aCommand == "dobuddyrequest";
+			bool befriend = (ask && other["bot"] != null) || (aCommand == "buddyrequestaccept" && World.Ids(aUser, "requests").Contains(aOtherID));
+			if (ask && !befriend)
+				World.SetIds(other, "requests", World.Ids(other, "requests").Append(userID));
+			if (aCommand.Contains("cancel") || befriend)
+				World.SetIds(other, "requests", World.Ids(other, "requests").Where(id => id != userID));
+			if (aCommand.Contains("reject") || befriend)
+				World.SetIds(aUser, "requests", World.Ids(aUser, "requests").Where(id => id != aOtherID));
+			if (aCommand.Contains("remove") || befriend) {
+				World.SetIds(aUser, "friends", World.Ids(aUser, "friends").Where(id => id != aOtherID).Concat(befriend ? new[] { aOtherID } : new int[0]));
+				World.SetIds(other, "friends", World.Ids(other, "friends").Where(id => id != userID).Concat(befriend ? new[] { userID } : new int[0]));
 			}
+		}
+
+		/// <summary>Adds a bundle's chips_N and gold_N products to the user; false for an unknown bundle.</summary>
+		private static bool Credit(JObject aUser, string aBundleID) {
+			JToken bundle = World.Data["bundles"].FirstOrDefault(b => (string)b["id"] == aBundleID);
+			foreach (JProperty product in bundle == null ? new JProperty[0] : ((JObject)bundle["products"]).Properties()) {
+				string[] parts = product.Name.Split('_');
+				if (parts[0] == "chips" || parts[0] == "gold")
+					World.Add(aUser, parts[0], long.Parse(parts[1]) * (int)product.Value);
+			}
+			return bundle != null;
 		}
 	}
 
@@ -248,9 +191,7 @@ namespace GameServer {
 			Task.Run(Serve);
 		}
 
-		public void Stop() {
-			_listener.Close();
-		}
+		public void Stop() => _listener.Close();
 
 		private async Task Serve() {
 			while (_listener.IsListening) {
@@ -264,6 +205,7 @@ namespace GameServer {
 					Answer(context);
 				} catch (Exception ex) {
 					World.Log("http: " + ex.Message);
+					context.Response.Abort();
 				}
 			}
 		}
@@ -271,7 +213,7 @@ namespace GameServer {
 		private void Answer(HttpListenerContext aContext) {
 			HttpListenerResponse response = aContext.Response;
 			response.AddHeader("Access-Control-Allow-Origin", "*");
-			string body;
+			string body = "Not found";
 			if (aContext.Request.Url.AbsolutePath.EndsWith("crossdomain.xml")) {
 				response.ContentType = "text/xml";
 				body = "<?xml version=\"1.0\"?>\n<cross-domain-policy><allow-access-from domain=\"*\"/></cross-domain-policy>\n";
@@ -282,23 +224,20 @@ namespace GameServer {
 				if (!text.TrimStart().StartsWith("{"))
 					text = WebUtility.UrlDecode(text.Substring(text.IndexOf('=') + 1));
 				body = Call(JObject.Parse(text)).ToString(Formatting.None);
-			} else {
+			} else
 				response.StatusCode = 404;
-				body = "Not found";
-			}
 			byte[] bytes = Encoding.UTF8.GetBytes(body);
 			response.ContentLength64 = bytes.Length;
 			response.OutputStream.Write(bytes, 0, bytes.Length);
 			response.Close();
 		}
 
+		/// <summary>The wrapper's access token names the user; auth's reply also carries the data a login gets.</summary>
 		private static JObject Call(JObject aRequest) {
 			string method = (string)aRequest["method"];
 			lock (World.Sync) {
 				try {
-					JObject user = World.UserByToken((string)aRequest["access_token"]);
-					if (user == null && method == "scoresunauthenticated")
-						user = World.Users.First();
+					JObject user = World.UserByToken((string)aRequest["access_token"]) ?? (method == "scoresunauthenticated" || method == "time" ? World.Users[0] : null);
 					if (user == null)
 						throw new IqError(401, "Invalid access token");
 					JToken reply = IqBackEnd.Reply(user, method, aRequest["data"], null);
@@ -309,8 +248,8 @@ namespace GameServer {
 					}
 					IqBackEnd.AddIncludes(user, reply, aRequest["include"], null);
 					return new JObject { { "method", method }, { "data", reply } };
-				} catch (IqError error) {
-					return new JObject { { "error", error.Code }, { "method", method }, { "message", error.Message } };
+				} catch (Exception ex) {
+					return new JObject { { "error", ex is IqError error ? error.Code : 400 }, { "method", method }, { "message", ex.Message } };
 				}
 			}
 		}

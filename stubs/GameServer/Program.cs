@@ -13,6 +13,7 @@ namespace GameServer {
 	public static class GameServerHost {
 		private static WebSocketServer _socketServer;
 		private static HttpBackEnd _httpBackEnd;
+		private static Timer _pingTimer;
 
 		public static int Port { get; private set; }
 		public static int HttpPort { get; private set; }
@@ -29,6 +30,8 @@ namespace GameServer {
 			_socketServer.AddWebSocketService<Session>("/");
 			_socketServer.Start();
 			_httpBackEnd = new HttpBackEnd(HttpPort);
+			int pingMs = (int)World.Setting("pingseconds") * 1000;
+			_pingTimer = new Timer(state => World.Ping(), null, pingMs, pingMs);
 			World.Log("listening on ws://127.0.0.1:" + Port + " and http://127.0.0.1:" + HttpPort);
 		}
 
@@ -37,6 +40,9 @@ namespace GameServer {
 				_socketServer.Stop();
 			if (_httpBackEnd != null)
 				_httpBackEnd.Stop();
+			if (_pingTimer != null)
+				_pingTimer.Dispose();
+			_pingTimer = null;
 			_socketServer = null;
 			_httpBackEnd = null;
 			World.Reset();
@@ -64,7 +70,8 @@ namespace GameServer {
 		public static List<Session> Sessions = new List<Session>();
 		public static int StepMs = 300;
 		private static int _nextTableID = 1000;
-		private static readonly string[] _private = { "token", "gifts", "messages", "dailychallenges", "data", "requests", "claims" };
+		// Server-side keys, some named like the includes the client looks for in an IQ reply.
+		private static readonly string[] _private = { "token", "gifts", "messages", "dailychallenges", "data", "requests", "claims", "friends", "stats", "giftssent", "rewardedsets" };
 
 		public static void Load(string aPath) {
 			lock (Sync) {
@@ -87,37 +94,28 @@ namespace GameServer {
 			}
 		}
 
-		public static void Log(string aText) {
-			Console.WriteLine("[GameServer] " + aText);
+		/// <summary>The keep-alive: each logged-in client gets a ping and answers pong.</summary>
+		public static void Ping() {
+			lock (Sync)
+				foreach (Session s in Sessions.Where(s => s.User != null))
+					s.Send("conn", Session.Body("ping"));
 		}
 
-		public static JToken Setting(string aKey) {
-			return Data["settings"][aKey];
-		}
+		public static void Log(string aText) => Console.WriteLine("[GameServer] " + aText);
 
-		public static JObject User(int aID) {
-			return Users.FirstOrDefault(u => (int)u["id"] == aID);
-		}
+		public static JToken Setting(string aKey) => Data["settings"][aKey];
 
-		public static JObject UserByToken(string aToken) {
-			return string.IsNullOrEmpty(aToken) ? null : Users.FirstOrDefault(u => (string)u["token"] == aToken);
-		}
+		public static JObject User(int aID) => Users.FirstOrDefault(u => (int)u["id"] == aID);
 
-		public static JObject Level(int aID) {
-			return Item("levels", aID) ?? (JObject)Data["levels"][0];
-		}
+		public static JObject UserByToken(string aToken) => string.IsNullOrEmpty(aToken) ? null : Users.FirstOrDefault(u => (string)u["token"] == aToken);
 
-		public static JObject Item(string aCatalogue, JToken aID) {
-			return Data[aCatalogue].Children<JObject>().FirstOrDefault(i => i["id"].ToString() == aID.ToString());
-		}
+		public static JObject Level(int aID) => Item("levels", aID) ?? (JObject)Data["levels"][0];
 
-		public static int NewTableID() {
-			return ++_nextTableID;
-		}
+		public static JObject Item(string aCatalogue, JToken aID) => Data[aCatalogue].Children<JObject>().FirstOrDefault(i => i["id"].ToString() == aID.ToString());
 
-		public static void Add(JObject aUser, string aKey, long aAmount) {
-			aUser[aKey] = (long)aUser[aKey] + aAmount;
-		}
+		public static int NewTableID() => ++_nextTableID;
+
+		public static void Add(JObject aUser, string aKey, long aAmount) => aUser[aKey] = (long)aUser[aKey] + aAmount;
 
 		/// <summary>The user as the IQ back end describes it, with the friend flags as aViewer sees them.</summary>
 		public static JObject IqUser(JObject aUser, JObject aViewer = null) {
@@ -128,25 +126,15 @@ namespace GameServer {
 			return iqUser;
 		}
 
-		public static List<int> Ids(JObject aUser, string aKey) {
-			return aUser[aKey] == null ? new List<int>() : aUser[aKey].Values<int>().ToList();
-		}
+		public static List<int> Ids(JObject aUser, string aKey) => aUser[aKey] == null ? new List<int>() : aUser[aKey].Values<int>().ToList();
 
-		public static void SetIds(JObject aUser, string aKey, IEnumerable<int> aIds) {
-			aUser[aKey] = new JArray(aIds.Distinct());
-		}
+		public static void SetIds(JObject aUser, string aKey, IEnumerable<int> aIds) => aUser[aKey] = new JArray(aIds.Distinct());
 
-		public static bool IsFriend(JObject aUser, int aOtherID) {
-			return Ids(aUser, "friends").Contains(aOtherID);
-		}
+		public static bool IsFriend(JObject aUser, int aOtherID) => Ids(aUser, "friends").Contains(aOtherID);
 
-		public static Session SessionOf(int aUserID) {
-			return Sessions.FirstOrDefault(s => s.User != null && s.UserID == aUserID);
-		}
+		public static Session SessionOf(int aUserID) => Sessions.FirstOrDefault(s => s.User != null && s.UserID == aUserID);
 
-		public static GameTable TableOf(int aUserID) {
-			return Tables.FirstOrDefault(t => t.Holds(aUserID));
-		}
+		public static GameTable TableOf(int aUserID) => Tables.FirstOrDefault(t => t.Holds(aUserID));
 
 		/// <summary>Tells every session in the lobby at aLocation.</summary>
 		public static void LobbyBroadcast(int aLocation, string aCommand, Func<Session, JObject> aBody) {

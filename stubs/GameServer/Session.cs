@@ -16,7 +16,7 @@ namespace GameServer {
 		internal int Location = 1;
 		internal GameTable Table;
 		internal int Seat = -1;
-		internal int UserID { get { return (int)User["id"]; } }
+		internal int UserID => (int)User["id"];
 
 		protected override void OnOpen() {
 			lock (World.Sync)
@@ -98,14 +98,16 @@ namespace GameServer {
 				Iq((string)(data["iqcmd"] ?? data["method"]), data["json"] ?? data["data"], data["include"]);
 			else if (type == "conn" && command == "hello")
 				Send("conn", Body("welcome", new { connectionid = string.IsNullOrEmpty((string)data["connectionid"]) ? ID : (string)data["connectionid"], cryptkey = 0 }));
+			else if (type == "conn" && command == "ping")
+				Send("conn", Body("pong"));
 			else if (type == "conn")
 				return;
 			else if (command == "setenv")
 				Send("user", Body("setenv", new { success = true }));
 			else if (command == "joinzone")
 				Send("user", Body("joinzone", new { success = (string)data["zone"] == "poker" }));
-			else if (command == "login")
-				Login((string)data["accesstoken"]);
+			else if (command == "login" || (command == "newaccesstoken" && User == null))
+				Login((string)(data["accesstoken"] ?? data["newtoken"]));
 			else if (User == null)
 				Error("Not logged in");
 			else if (command == "newaccesstoken")
@@ -122,13 +124,6 @@ namespace GameServer {
 			if (user == null) {
 				Send("user", Body("invalidaccesstoken"));
 				return;
-			}
-			Session old = World.SessionOf((int)user["id"]);
-			if (old != null && old != this) {
-				old.Send("conn", Body("disconnect", new { code = 1, reason = "Logged in elsewhere", message = "You logged in from another place.", disconnect = true }));
-				if (old.Table != null)
-					old.Table.Leave(old);
-				old.User = null;
 			}
 			User = user;
 			Location = (int?)user["location"] ?? 1;

@@ -198,9 +198,7 @@ namespace GameServer {
 			});
 		}
 
-		private int WaitLeft(JObject aProduct) {
-			return Math.Max(0, ((int?)User["claims"]?[aProduct["id"].ToString()] ?? 0) + (int)aProduct["waitseconds"] - Now());
-		}
+		private int WaitLeft(JObject aProduct) => Math.Max(0, ((int?)User["claims"]?[aProduct["id"].ToString()] ?? 0) + (int)aProduct["waitseconds"] - Now());
 
 		private void FreeProducts() {
 			Action("freeproducts", new { list = World.Data["freeproducts"].Select(p => new { id = p["id"], chips = p["chips"], gold = p["gold"], limit = p["limit"], waitsecondsleft = WaitLeft((JObject)p) }) });
@@ -296,6 +294,9 @@ namespace GameServer {
 				case "timedoutfromgame":
 					Action(words[0]);
 					break;
+				case "iddqd_fastbots":
+					World.StepMs = 50;
+					break;
 				default:
 					if (words[0].StartsWith("iddqd_") && Table != null)
 						Table.DevCommand(words[0]);
@@ -305,9 +306,7 @@ namespace GameServer {
 			}
 		}
 
-		internal static int Now() {
-			return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-		}
+		internal static int Now() => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		#endregion
 	}
 }

@@ -18,7 +18,7 @@ static class Program
         UnityHost.Scenes["LobbyUI"] = new[] { "LobbyUIController" };
         UnityHost.Scenes["SharedUI"] = new[] { "SharedUIController" };
         UnityHost.Scenes["DialogUI"] = new[] { "DialogUIController" };
-        UnityHost.Scenes["GameUI"] = new[] { "GameUIController" };
+        UnityHost.Scenes["GameUI"] = new[] { "GameUIController", "Camera#MainCamera" };
         UnityHost.Scenes["FortuneBrowserUI"] = new[] { "FortuneBrowserUIController" };
 
         var lines = new ConcurrentQueue<string>();

@@ -96,7 +96,7 @@ namespace UnityEngine
             if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError($"AddComponent: cannot add {type.Name}"); return null; }
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var rt in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (rt != null && go.GetComponent(rt) == null) AddComponent(go, rt, lifecycle);
+                    if (rt != null && go.Find(rt) == null) AddComponent(go, rt, lifecycle);
             var c = Attach(go, type);
             if (lifecycle && go.activeInHierarchy) Awaken(c);
             return c;
@@ -244,7 +244,7 @@ namespace UnityEngine
         }
         static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map, Transform parent)
         {
-            var go = new GameObject(src.name) { tag = src.tag, layer = src.layer, _activeSelf = src._activeSelf };
+            var go = new GameObject(src.name) { tag = src.tag, layer = src.layer, _activeSelf = src._activeSelf, _placeholder = src._placeholder };
             if (parent != null) { go._transform._parent = parent; parent._children.Add(go._transform); go._scene = parent.gameObject._scene; }
             map[src] = go; map[src._transform] = go._transform;
             CopyFields(src._transform, go._transform, map);
@@ -258,6 +258,14 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) yield return f;
         }
         static bool IsStub(Type t) => t.Assembly == typeof(Engine).Assembly;
+        internal static Component PlaceholderComponent(GameObject go, Type t)
+        {
+            if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract || typeof(Transform).IsAssignableFrom(t) || RootTypes.Contains(t)) return null;
+            var c = AddComponent(go, t, false);
+            Fill(c, 1);
+            if (go.activeInHierarchy) ActivateTree(go);
+            return c;
+        }
         internal static bool Serialized(FieldInfo f) => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
         static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
         {
@@ -302,13 +310,18 @@ namespace UnityEngine
         internal static void ResetRootTypes() => _rootTypes = null;
         /// The classes that are roots of some scene in the host's table: only the same scene's instance may fill a field of such a type.
         static HashSet<Type> RootTypes => _rootTypes ??= new HashSet<Type>(UnityHost.Scenes.Values.SelectMany(v => v)
-            .Select(e => FindType(e.Split('#')[0], typeof(MonoBehaviour))).Where(t => t != null));
+            .Select(e => FindType(e.Split('#')[0], typeof(Component))).Where(t => t != null));
 
         /// Gives the null serialized fields of a component made from a scene or a placeholder prefab the values a loaded scene would have:
         /// "" for strings, empty arrays and lists, new serializable objects, and blank placeholders for Unity object references.
+        static readonly HashSet<Type> _filling = new HashSet<Type>();
         internal static void Fill(Component c, int depth)
         {
-            if (depth > 2 || !(c is MonoBehaviour) || IsStub(c.GetType())) return;
+            if (!(c is MonoBehaviour) || IsStub(c.GetType()) || !_filling.Add(c.GetType())) return;
+            try { FillFields(c, depth); } finally { _filling.Remove(c.GetType()); }
+        }
+        static void FillFields(Component c, int depth)
+        {
             foreach (var f in Fields(c.GetType(), typeof(MonoBehaviour)))
             {
                 var ft = f.FieldType;
@@ -330,9 +343,10 @@ namespace UnityEngine
                     if (RootTypes.Contains(ft))
                     {
                         var same = All.Where(g => !g._destroyed && !c.gameObject._isAsset && g._scene == c.gameObject._scene).SelectMany(g => g._components).FirstOrDefault(x => x.GetType() == ft);
-                        if (same != null) f.SetValue(c, same);
-                        continue;
+                        if (same != null) { f.SetValue(c, same); continue; }
+                        if (!IsStub(ft)) continue;
                     }
+                    if ((depth >= UnityHost.PlaceholderDepth || _filling.Contains(ft)) && !IsStub(ft)) continue;
                     var nc = AddComponent(Child(c, f.Name), ft, false);
                     f.SetValue(c, nc);
                     if (nc != null) Fill(nc, depth + 1);
@@ -346,11 +360,11 @@ namespace UnityEngine
                 }
             }
         }
-        static GameObject Child(Component c, string name)
+        internal static GameObject Child(Component c, string name)
         {
             bool asset = BuildingAsset;
             BuildingAsset = c.gameObject._isAsset;
-            var go = new GameObject(name);
+            var go = new GameObject(name) { _placeholder = true };
             BuildingAsset = asset;
             go._scene = c.gameObject._scene;
             go._transform._parent = c.transform;

@@ -12,13 +12,8 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public static Camera main => GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>();
-        public float orthographicSize = 5, fieldOfView = 60, depth;
-        public bool orthographic;
-        public Color backgroundColor = Color.black;
         public RenderTexture targetTexture;
-        public Vector3 WorldToScreenPoint(Vector3 p) => p;
         public Vector3 WorldToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
-        public Vector3 ScreenToWorldPoint(Vector3 p) => p;
     }
 
     public class Animator : Behaviour
@@ -30,11 +25,7 @@ namespace UnityEngine
         public void SetTrigger(string name) => Triggers.Add(name);
         public void ResetTrigger(string name) => Triggers.Remove(name);
         public void SetBool(string name, bool value) => _params[name] = value;
-        public bool GetBool(string name) => _params.TryGetValue(name, out var v) && v is bool b && b;
-        public void SetInteger(string name, int value) => _params[name] = value;
-        public int GetInteger(string name) => _params.TryGetValue(name, out var v) && v is int i ? i : 0;
         public void SetFloat(string name, float value) => _params[name] = value;
-        public float GetFloat(string name) => _params.TryGetValue(name, out var v) && v is float f ? f : 0;
         public void Play(string stateName, int layer = -1, float normalizedTime = 0) => CurrentState = stateName;
         /// The stand-in plays no frames: the current state counts as played to its end.
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(CurrentState, 1);
@@ -53,9 +44,7 @@ namespace UnityEngine
         readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
         public bool isPlaying { get; private set; }
         public AnimationState this[string name] => _states.TryGetValue(name, out var s) ? s : _states[name] = new AnimationState { name = name };
-        public bool Play() => isPlaying = true;
         public bool Play(string animation) { var s = this[animation]; s.time = s.speed < 0 ? 0 : s.length; return isPlaying = true; }
-        public void Stop() => isPlaying = false;
     }
     public class AnimationState
     {
@@ -67,9 +56,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material = new Material();
-        public Material sharedMaterial { get => material; set => material = value; }
-        public int sortingOrder;
-        public Bounds bounds;
     }
     public class MeshRenderer : Renderer { }
 
@@ -77,32 +63,10 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 
     public class ReflectionProbe : Behaviour { public float intensity = 1; }
-    public class Light : Behaviour { public Color color = Color.white; public float intensity = 1; }
-
-    public class AudioClip : Object { public float length; }
-    public class AudioSource : Behaviour
-    {
-        public AudioClip clip;
-        public float volume = 1;
-        public bool loop, mute;
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip clip) { }
-    }
-
-    public struct Bounds
-    {
-        public Vector3 center, size;
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 extents => size * 0.5f;
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
-    }
+    public class Light : Behaviour { public float intensity = 1; }
 
     [Serializable]
     public class RectOffset
@@ -110,15 +74,10 @@ namespace UnityEngine
         public int left, right, top, bottom;
         public RectOffset() { }
         public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-        public int horizontal => left + right;
-        public int vertical => top + bottom;
     }
 
     [Serializable]
-    public class AnimationCurve
-    {
-        public float Evaluate(float time) => time;
-    }
+    public class AnimationCurve { }
 
     public static class SystemInfo
     {

@@ -13,21 +13,13 @@ namespace UnityEngine.SceneManagement
     {
         internal Scene(string name) { this.name = name; }
         public string name { get; }
-        public bool isLoaded => SceneManager._loaded.Contains(name);
-        public bool IsValid() => name != null;
-        public GameObject[] GetRootGameObjects() { var n = name; return Engine.Live().Where(g => g._transform._parent == null && g._scene == n).ToArray(); }
     }
 
     public static class SceneManager
     {
-        internal static readonly List<string> _loaded = new List<string>();
         static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> _pending = new List<(string, LoadSceneMode, AsyncOperation)>();
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
-        public static int sceneCount => _loaded.Count;
 
         public static Scene GetActiveScene() => new Scene(Engine.ActiveScene);
-        public static Scene GetSceneByName(string name) => new Scene(name);
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => _pending.Add((sceneName, mode, new AsyncOperation()));
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
@@ -36,7 +28,7 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        internal static void Reset() { _loaded.Clear(); _pending.Clear(); sceneLoaded = null; sceneUnloaded = null; }
+        internal static void Reset() => _pending.Clear();
 
         internal static void ProcessPending()
         {
@@ -55,7 +47,6 @@ namespace UnityEngine.SceneManagement
             if (mode == LoadSceneMode.Single)
             {
                 foreach (var g in Engine.Live().Where(g => g._transform._parent == null && g._scene != Engine.DontDestroyScene)) Engine.DestroyNow(g);
-                foreach (var s in _loaded.ToList()) { _loaded.Remove(s); sceneUnloaded?.Invoke(new Scene(s)); }
             }
             string active = Engine.ActiveScene;
             Engine.ActiveScene = name;
@@ -64,7 +55,7 @@ namespace UnityEngine.SceneManagement
             {
                 var parts = entry.Split('#');
                 var type = Engine.FindType(parts[0], typeof(Component));
-                var go = new GameObject(parts[0]) { _activeSelf = false };
+                var go = new GameObject(parts[0]) { _activeSelf = false, _placeholder = true };
                 if (parts.Length > 1) go.tag = parts[1];
                 Component c = null;
                 if (type == null) Debug.LogWarning($"Scene '{name}': no class {parts[0]}");
@@ -74,8 +65,6 @@ namespace UnityEngine.SceneManagement
             foreach (var b in built) if (b.c != null) Engine.Fill(b.c, 0);
             foreach (var b in built) b.go.SetActive(true);
             if (mode == LoadSceneMode.Additive) Engine.ActiveScene = active;
-            _loaded.Add(name);
-            sceneLoaded?.Invoke(new Scene(name), mode);
         }
     }
 }
@@ -119,7 +108,7 @@ namespace UnityEngine
             Engine.BuildingAsset = true;
             try
             {
-                var go = new GameObject(last);
+                var go = new GameObject(last) { _placeholder = true };
                 var type = Engine.FindType(last, typeof(MonoBehaviour));
                 if (type != null) Engine.Fill(Engine.AddComponent(go, type, false), 0);
                 _cache[(path, typeof(GameObject))] = go;
@@ -163,14 +152,6 @@ namespace UnityEngine
         public static bool CleanCache() { lock (_cached) _cached.Clear(); return true; }
     }
 
-    public sealed class WWWForm
-    {
-        internal readonly List<KeyValuePair<string, string>> _fields = new List<KeyValuePair<string, string>>();
-        public void AddField(string fieldName, string value) => _fields.Add(new KeyValuePair<string, string>(fieldName, value));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public byte[] data => new FormUrlEncodedContent(_fields).ReadAsByteArrayAsync().Result;
-    }
-
     public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient _http = new HttpClient();
@@ -178,22 +159,14 @@ namespace UnityEngine
         byte[] _bytes;
         string _error;
         public string url { get; }
-        public WWW(string url) : this(url, (HttpContent)null, null) { }
-        public WWW(string url, WWWForm form) : this(url, new FormUrlEncodedContent(form._fields), null) { }
-        public WWW(string url, byte[] postData) : this(url, new ByteArrayContent(postData ?? new byte[0]), null) { }
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, new ByteArrayContent(postData ?? new byte[0]), headers) { }
-        WWW(string url, HttpContent content, Dictionary<string, string> headers)
+        public WWW(string url)
         {
             this.url = url;
             _task = Task.Run(async () =>
             {
                 try
                 {
-                    var req = new HttpRequestMessage(content == null ? HttpMethod.Get : HttpMethod.Post, url) { Content = content };
-                    if (headers != null)
-                        foreach (var h in headers)
-                            if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value)) content?.Headers.TryAddWithoutValidation(h.Key, h.Value);
-                    var resp = await _http.SendAsync(req);
+                    var resp = await _http.GetAsync(url);
                     _bytes = await resp.Content.ReadAsByteArrayAsync();
                     if (!resp.IsSuccessStatusCode) _error = $"{(int)resp.StatusCode} {resp.ReasonPhrase}";
                 }
@@ -202,7 +175,6 @@ namespace UnityEngine
         }
         public bool isDone => _task.IsCompleted;
         public override bool keepWaiting => !isDone;
-        public float progress => isDone ? 1 : 0;
         public string error => isDone ? _error : null;
         public byte[] bytes => isDone ? _bytes : new byte[0];
         public string text => isDone && _bytes != null ? System.Text.Encoding.UTF8.GetString(_bytes) : "";

@@ -14,6 +14,8 @@ namespace UnityEngine
 
         /// What Application.srcValue reports (the page's player address with its query, e.g. "?ticket=...").
         public static string SrcValue = "";
+        /// How deep placeholders of the project's own classes nest (besides, a placeholder never nests a class it is inside of).
+        public static int PlaceholderDepth = 8;
         public static bool IsQuit => Application._quit;
 
         public static void Start(string firstScene)
