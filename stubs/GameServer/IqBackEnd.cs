@@ -31,7 +31,6 @@ namespace GameServer {
 					return new JObject { { "unix_time", Session.Now() } };
 				case "achievements":
 				case "products":
-				case "rewards":
 				case "config":
 					return World.Data[aMethod];
 				case "bundles":
@@ -40,36 +39,23 @@ namespace GameServer {
 						products = ((JObject)b["products"]).Properties().Select(p => new { product = p.Name, amount = p.Value })
 					})));
 				case "countries":
-				case "cities":
-					string key = aMethod == "countries" ? "country" : "city";
 					return JObject.FromObject(new {
 						previous = false,
-						list = World.Users.GroupBy(u => (string)u[key]).Select(g => new {
-							country = g.Key, name = aMethod == "cities" ? g.Key : (string)World.Data["countries"].FirstOrDefault(c => (string)c["country"] == g.Key)?["name"] ?? g.Key,
-							score = g.Sum(u => (int)u["score"]), n = g.Count()
+						list = World.Users.GroupBy(u => (string)u["country"]).Select(g => new {
+							country = g.Key, name = (string)World.Data["countries"].FirstOrDefault(c => (string)c["country"] == g.Key)?["name"], score = g.Sum(u => (int)u["score"]), n = g.Count()
 						})
 					});
 				case "user":
 					return ids("id").Count == 0 ? World.IqUser(aUser) : users(ids("id").Select(World.User));
-				case "friends":
 				case "buddylistfull":
 					return users(World.Ids(aUser, "friends").Select(World.User));
 				case "scores":
-				case "scoresunauthenticated":
 					string type = ((string)data["type"] ?? "all").ToLowerInvariant();
 					return new JArray(new[] { "friends", "city", "country", "world" }.Where(t => type == "all" || type == t).Select(t => JObject.FromObject(new {
 						type = t, previous = (bool?)data["previous"] ?? false, related_to_rank = false,
 						list = users(World.Users.Where(u => t == "world" || (t == "friends" ? u == aUser || World.IsFriend(aUser, (int)u["id"]) : (string)u[t] == (string)aUser[t]))
 							.OrderByDescending(u => (int)u["score"]).Take((int?)data["limit"] > 0 ? (int)data["limit"] : 50))
 					})));
-				case "stats":
-					return JObject.FromObject(new {
-						country_score = World.Users.Where(u => (string)u["country"] == (string)aUser["country"]).Sum(u => (int)u["score"]),
-						peer_average_score = (int)World.Users.Average(u => (int)u["score"]), previous = false,
-						genders = World.Users.GroupBy(u => (string)u["gender"]).Select(g => new {
-							gender = g.Key, score = g.Sum(u => (int)u["score"]), n = g.Count(), leader = users(g.OrderByDescending(u => (int)u["score"]).Take(1))
-						})
-					});
 				case "messages":
 					return JObject.FromObject(new { ok = true, messages = aUser["messages"] });
 				case "buddyrequests":
@@ -117,9 +103,6 @@ namespace GameServer {
 					return JObject.FromObject(new { ok = true, list = (aData as JArray ?? new JArray()).Select(k => Reply(aUser, "data", k, aSession)).Select(r => new { key = r["key"], value = r["value"] }) });
 				case "queue":
 					return JObject.FromObject(new { list = data["list"].Select(i => new { method = i["method"], data = Reply(aUser, (string)i["method"], i["data"], aSession) }) });
-				case "score":
-					aUser["score"] = Math.Max((int)aUser["score"], (int?)data["score"] ?? 0);
-					return JObject.FromObject(new { ok = true, feed_context = "score" });
 				case "awardachievement":
 					if (!aUser["achievements"].Any(a => (int)a["id"] == (int)data["id"]))
 						((JArray)aUser["achievements"]).Add(new JObject { { "id", data["id"] }, { "ts", Session.Now() } });
@@ -223,7 +206,7 @@ namespace GameServer {
 				// A form post carries the JSON as a field's value.
 				if (!text.TrimStart().StartsWith("{"))
 					text = WebUtility.UrlDecode(text.Substring(text.IndexOf('=') + 1));
-				body = Call(JObject.Parse(text)).ToString(Formatting.None);
+				body = Call(text).ToString(Formatting.None);
 			} else
 				response.StatusCode = 404;
 			byte[] bytes = Encoding.UTF8.GetBytes(body);
@@ -233,20 +216,22 @@ namespace GameServer {
 		}
 
 		/// <summary>The wrapper's access token names the user; auth's reply also carries the data a login gets.</summary>
-		private static JObject Call(JObject aRequest) {
-			string method = (string)aRequest["method"];
+		private static JObject Call(string aRequest) {
+			string method = null;
 			lock (World.Sync) {
 				try {
-					JObject user = World.UserByToken((string)aRequest["access_token"]) ?? (method == "scoresunauthenticated" || method == "time" ? World.Users[0] : null);
+					JObject request = JObject.Parse(aRequest);
+					method = (string)request["method"];
+					JObject user = World.UserByToken((string)request["access_token"]) ?? (method == "time" ? World.Users[0] : null);
 					if (user == null)
 						throw new IqError(401, "Invalid access token");
-					JToken reply = IqBackEnd.Reply(user, method, aRequest["data"], null);
+					JToken reply = IqBackEnd.Reply(user, method, request["data"], null);
 					if (method == "auth") {
 						foreach (string include in new[] { "achievements", "countries", "products", "bundles", "config" })
 							reply[include] = IqBackEnd.Reply(user, include, null, null);
 						reply["user"] = World.IqUser(user);
 					}
-					IqBackEnd.AddIncludes(user, reply, aRequest["include"], null);
+					IqBackEnd.AddIncludes(user, reply, request["include"], null);
 					return new JObject { { "method", method }, { "data", reply } };
 				} catch (Exception ex) {
 					return new JObject { { "error", ex is IqError error ? error.Code : 400 }, { "method", method }, { "message", ex.Message } };

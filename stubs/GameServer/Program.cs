@@ -28,6 +28,7 @@ namespace GameServer {
 			HttpPort = aHttpPort > 0 ? aHttpPort : aPort + 1;
 			_socketServer = new WebSocketServer(IPAddress.Loopback, Port);
 			_socketServer.AddWebSocketService<Session>("/");
+			_socketServer.Log.Output = (aData, aFile) => World.Log(aData.Level + ": " + aData.Message.Split('\n')[0]);
 			_socketServer.Start();
 			_httpBackEnd = new HttpBackEnd(HttpPort);
 			int pingMs = (int)World.Setting("pingseconds") * 1000;

@@ -280,7 +280,7 @@ namespace GameServer {
 					OwnGold();
 					break;
 				case "iddqd_dropme":
-					Context.WebSocket.Close();
+					Context.WebSocket.CloseAsync();
 					break;
 				case "ping":
 					Send("conn", Body("ping"));

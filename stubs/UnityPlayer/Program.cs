@@ -5,11 +5,11 @@ using System.Diagnostics;
 using System.Threading;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
-    static int Main()
+    /// The scenes the player knows: scene name -> its root scripts ("Class#Tag" tags the root).
+    public static void AddScenes()
     {
-        Console.WriteLine("UnityPlayer: stands in for the Unity player (scenes from a table, scripts run frame by frame).");
         System.Reflection.Assembly.Load("Game");
         UnityHost.Scenes["Bootstrap"] = new[] { "Bootstrap", "LifetimeObject" };
         UnityHost.Scenes["MasterUI"] = new[] { "MasterUIController" };
@@ -20,6 +20,12 @@ static class Program
         UnityHost.Scenes["DialogUI"] = new[] { "DialogUIController" };
         UnityHost.Scenes["GameUI"] = new[] { "GameUIController", "Camera#MainCamera" };
         UnityHost.Scenes["FortuneBrowserUI"] = new[] { "FortuneBrowserUIController" };
+    }
+
+    static int Main()
+    {
+        Console.WriteLine("UnityPlayer: stands in for the Unity player (scenes from a table, scripts run frame by frame).");
+        AddScenes();
 
         var lines = new ConcurrentQueue<string>();
         bool eof = false;
