@@ -23,6 +23,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            foreach (var g in All.Where(g => !g._destroyed && g._transform._parent == null).ToList()) DestroyNow(g);
             foreach (var g in All) { g._destroyed = true; foreach (var c in g._components) c._destroyed = true; }
             All.Clear(); Behaviours.Clear(); Coroutines.Clear(); Invokes.Clear(); PendingDestroy.Clear();
             ActiveScene = ""; BuildingAsset = false; NextOwner = null;
