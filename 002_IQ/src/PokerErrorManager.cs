@@ -149,7 +149,7 @@ public class PokerErrorManager
             SELRANEX.Debug.LogFormat("Retrying connection (retry: #{0})", _connectionRetries);
 
             // Disconnect first
-            PokerIQLogic.Instance.IQFront.server.CloseConnection();
+            PokerIQLogic.Instance.IQFront.Disconnect();
 
             // Wait a small moment
             yield return new WaitForSeconds(.5f);

@@ -21,7 +21,7 @@ namespace GameServer {
 		public static JToken Reply(JObject aUser, string aMethod, JToken aData, Session aSession) {
 			JObject data = aData as JObject ?? new JObject();
 			int userID = (int)aUser["id"];
-			Func<string, List<int>> ids = key => data[key] == null ? new List<int>() : data[key].Values<int>().ToList();
+			Func<string, List<int>> ids = key => data[key] is JArray list ? list.Values<int>().ToList() : new List<int>();
 			Func<IEnumerable<JObject>, JArray> users = list => new JArray(list.Where(u => u != null).Select(u => World.IqUser(u, aUser)));
 			var ok = new JObject { { "ok", true } };
 			switch (aMethod) {
@@ -50,12 +50,16 @@ namespace GameServer {
 				case "buddylistfull":
 					return users(World.Ids(aUser, "friends").Select(World.User));
 				case "scores":
-					string type = ((string)data["type"] ?? "all").ToLowerInvariant();
-					return new JArray(new[] { "friends", "city", "country", "world" }.Where(t => type == "all" || type == t).Select(t => JObject.FromObject(new {
-						type = t, previous = (bool?)data["previous"] ?? false, related_to_rank = false,
-						list = users(World.Users.Where(u => t == "world" || (t == "friends" ? u == aUser || World.IsFriend(aUser, (int)u["id"]) : (string)u[t] == (string)aUser[t]))
-							.OrderByDescending(u => (int)u["score"]).Take((int?)data["limit"] > 0 ? (int)data["limit"] : 50))
-					})));
+					string type = string.IsNullOrEmpty((string)data["type"]) ? "all" : ((string)data["type"]).ToLowerInvariant();
+					int limit = (int?)data["limit"] > 0 ? (int)data["limit"] : 50;
+					// Each list twice: its top, and the part around the own rank (related_to_rank).
+					return new JArray(new[] { "friends", "city", "country", "world" }.Where(t => type == "all" || type == t).SelectMany(t => {
+						List<JObject> ranked = World.Users.Where(u => t == "world" || (t == "friends" ? u == aUser || World.IsFriend(aUser, (int)u["id"]) : (string)u[t] == (string)aUser[t]))
+							.OrderByDescending(u => (int)u["score"]).ToList();
+						return new[] { 0, Math.Max(0, ranked.IndexOf(aUser) - limit / 2) }.Select((skip, related) => JObject.FromObject(new {
+							type = t, previous = (bool?)data["previous"] ?? false, related_to_rank = related == 1, list = users(ranked.Skip(skip).Take(limit))
+						}));
+					}));
 				case "messages":
 					return JObject.FromObject(new { ok = true, messages = aUser["messages"] });
 				case "buddyrequests":
@@ -65,7 +69,9 @@ namespace GameServer {
 				case "buddyrequestaccept":
 				case "buddyrequestreject":
 				case "buddyremove":
-					Buddy(aUser, aMethod, (int)(data["receiver_id"] ?? data["author_id"] ?? data["user_id"]));
+					// Requests and their cancels name the receiver, accepts and rejects the author.
+					string field = aMethod == "buddyremove" ? "user_id" : aMethod.EndsWith("accept") || aMethod.EndsWith("reject") ? "author_id" : "receiver_id";
+					Buddy(aUser, aMethod, (int?)data[field] ?? throw new IqError(400, "Missing " + field));
 					return ok;
 				case "giftlist":
 					return new JObject { { "gifts", new JArray(aUser["gifts"].Select(g => JObject.FromObject(new {
@@ -120,7 +126,7 @@ namespace GameServer {
 					JObject to = World.User((int?)(data["to"] is JArray list ? list.FirstOrDefault() : data["to"]) ?? 0);
 					return JObject.FromObject(new {
 						title = "Poker", name = data["context"], caption = data["context"], message = aUser["first_name"] + " invites you to play.", referrer = data["context"], data = data["context"],
-						method = aMethod == "feed" ? "feed" : "apprequests", id = data["context"], link = "https://127.0.0.1/", to = to == null ? null : aMethod == "feed" ? to["foreign_id"] : new JArray(ulong.Parse((string)to["foreign_id"]))
+						method = aMethod == "feed" ? "feed" : "apprequests", id = data["context"], link = "https://127.0.0.1/", picture = "https://127.0.0.1/feed.png", description = data["context"], to = to == null ? null : aMethod == "feed" ? to["foreign_id"] : new JArray(ulong.Parse((string)to["foreign_id"]))
 					});
 				default:
 					throw new IqError(404, "Unknown method: " + aMethod);
@@ -150,6 +156,8 @@ namespace GameServer {
 				World.SetIds(aUser, "friends", World.Ids(aUser, "friends").Where(id => id != aOtherID).Concat(befriend ? new[] { aOtherID } : new int[0]));
 				World.SetIds(other, "friends", World.Ids(other, "friends").Where(id => id != userID).Concat(befriend ? new[] { userID } : new int[0]));
 			}
+			World.SessionOf(userID)?.Buddies();
+			World.SessionOf(aOtherID)?.Buddies();
 		}
 
 		/// <summary>Adds a bundle's chips_N and gold_N products to the user; false for an unknown bundle.</summary>

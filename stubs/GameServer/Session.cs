@@ -142,17 +142,22 @@ namespace GameServer {
 			Action("ownfortuneitems", new { list = User["fortuneitems"] });
 			Action("ownvanityitems", new { list = User["vanityitems"] });
 			FreeProducts();
+			Action("dailychallenges", new { list = User["dailychallenges"], secondsleft = 86400 - Now() % 86400, major = true });
 			Action("statuschange", new { newstatus = "lobby" });
-			FriendStates();
+			PushIq("messages", IqBackEnd.Reply(User, "messages", null, this));
+			Buddies();
 		}
 
 		/// <summary>An IQ call over the socket: the reply as a "user"/"iq" push, a failure as "iqerror".</summary>
 		private void Iq(string aMethod, JToken aData, JToken aInclude) {
 			try {
-				if (User == null)
-					throw new IqError(401, "Not logged in");
-				JToken reply = IqBackEnd.Reply(User, aMethod, aData, this);
-				IqBackEnd.AddIncludes(User, reply, aInclude, this);
+				// A long-lived token is asked for with the Facebook token, also before the login.
+				bool byToken = aMethod == "longlivedaccesstoken";
+				JObject user = byToken ? World.UserByToken((string)aData?["access_token"]) : User;
+				if (user == null)
+					throw new IqError(401, byToken ? "Invalid access token" : "Not logged in");
+				JToken reply = IqBackEnd.Reply(user, aMethod, aData, this);
+				IqBackEnd.AddIncludes(user, reply, aInclude, this);
 				PushIq(aMethod, reply);
 			} catch (Exception ex) {
 				Send("user", Body("iqerror", new { layerreply = new { method = aMethod, error = ex is IqError error ? error.Code : 400, message = ex.Message } }));

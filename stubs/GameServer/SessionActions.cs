@@ -112,7 +112,6 @@ namespace GameServer {
 				case "buddyrequestaccept":
 				case "buddyrequestreject":
 					IqBackEnd.Buddy(User, aCommand, userID);
-					FriendStates();
 					break;
 				case "inviteusertoplay":
 					Session invited = World.SessionOf(userID);
@@ -183,6 +182,13 @@ namespace GameServer {
 			World.Tables.Add(table);
 			World.LobbyBroadcast(aLocation, "tableadd", s => new JObject { { "newtable", table.Json(s.User) } });
 			return table;
+		}
+
+		/// <summary>The buddy list, the buddy requests both ways and the friends' states, after the login and each change.</summary>
+		internal void Buddies() {
+			PushIq("buddylistfull", IqBackEnd.Reply(User, "buddylistfull", null, this));
+			PushIq("buddyrequests", IqBackEnd.Reply(User, "buddyrequests", null, this));
+			FriendStates();
 		}
 
 		internal void FriendStates() {
@@ -276,11 +282,12 @@ namespace GameServer {
 					JObject original = World.Original["users"].Children<JObject>().First(u => (int)u["id"] == UserID);
 					User["chips"] = original["chips"];
 					User["gold"] = original["gold"];
+					User["wealthstatus"] = WealthStatus();
 					OwnChips();
 					OwnGold();
 					break;
 				case "iddqd_dropme":
-					Context.WebSocket.CloseAsync();
+					System.Threading.Tasks.Task.Run(() => Context.WebSocket.Close());
 					break;
 				case "ping":
 					Send("conn", Body("ping"));

@@ -12,7 +12,7 @@ public static class Program
     {
         System.Reflection.Assembly.Load("Game");
         UnityHost.Scenes["Bootstrap"] = new[] { "Bootstrap", "LifetimeObject" };
-        UnityHost.Scenes["MasterUI"] = new[] { "MasterUIController" };
+        UnityHost.Scenes["MasterUI"] = new[] { "MasterUIController", "PokerAnalyticsListener" };
         UnityHost.Scenes["Launcher"] = new[] { "Launcher", "LauncherDialogs", "Camera#UICamera" };
         UnityHost.Scenes["Sounds"] = new[] { "SoundManager", "AudioBank" };
         UnityHost.Scenes["LobbyUI"] = new[] { "LobbyUIController" };

@@ -74,8 +74,8 @@ namespace Game.Tests
 		[Fact]
 		public void IQRepliesOverAServUpdateTheirModels()
 		{
-			IQFrontAServ iq = Logic().IQFront;
-			iq.Reset();
+			// A layer of its own: the program's one has its own user already.
+			IQFrontAServ iq = new IQFrontAServ();
 
 			Receive(iq, "{\"type\":\"user\",\"data\":{\"cmd\":\"iq\",\"iqcmd\":\"countries\",\"json\":[{\"country\":\"q7\",\"name\":\"Qland\",\"score\":121}]}}");
 			Assert.Equal("Qland", iq.countriesModel.GetCountry("q7").name);

@@ -186,6 +186,8 @@ namespace UnityEngine
                 if (y is WaitForSeconds ws) co._until = Time.time + ws._seconds;
                 return;
             }
+            // As in Unity, a coroutine waiting on this one goes on in the same frame.
+            foreach (var waiting in Coroutines.Where(c => c._wait == co).ToList()) { waiting._wait = null; Step(waiting, endOfFrame); }
         }
         #endregion
 

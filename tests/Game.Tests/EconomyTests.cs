@@ -1,0 +1,351 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Fortune items, free products, the shop, daily challenges, wealth status, analytics and the settings, through the running program.
+	[Collection("Program")]
+	public class EconomyTests
+	{
+		readonly ProgramFixture _program;
+
+		public EconomyTests(ProgramFixture aProgram)
+		{
+			_program = aProgram;
+			BackToLobby();
+		}
+
+		static PokerIQLogic Logic { get { return ProgramFixture.Logic; } }
+
+		static IPokerDialog CurrentDialog { get { return DialogUIController.Instance.Actual == null ? null : DialogUIController.Instance.Actual.CurrentDialog; } }
+
+		/// <summary>Waits for a dialog of type T to be shown and returns it.</summary>
+		T WaitForDialog<T>(double aSeconds = 10) where T : class
+		{
+			Assert.True(_program.RunUntil(() => CurrentDialog is T, aSeconds), "no " + typeof(T).Name + "; showing " + (CurrentDialog == null ? "nothing" : CurrentDialog.DialogType.ToString()));
+			return CurrentDialog as T;
+		}
+
+		/// <summary>Dismisses the shown dialog and each one queued behind it.</summary>
+		void CloseDialogs()
+		{
+			for (int i = 0; i < 10 && CurrentDialog != null; i++)
+			{
+				((AbstractPokerDialog)CurrentDialog).DismissDialog();
+				_program.Run(0.1);
+			}
+		}
+
+		/// <summary>Back to the lobby: every dialog dismissed, chips and gold as the server's data has them.</summary>
+		void BackToLobby()
+		{
+			CloseDialogs();
+			Logic.GameController.DevCmd("iddqd_reset");
+			Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnChipsTotal == 250000 && Logic.PlayerModel.OwnGold == 40 && CurrentDialog == null));
+			Assert.Equal("lobby", StateEngine.CurrentState);
+		}
+
+		/// <summary>A component of type T as its scene or prefab would make it (the stand-in's placeholder prefab).</summary>
+		static T FromPrefab<T>() where T : Component
+		{
+			return UnityEngine.Object.Instantiate(Resources.Load("Test/" + typeof(T).Name, typeof(GameObject)) as GameObject).GetComponent<T>();
+		}
+
+		/// <summary>Runs aAction while standard output is captured; returns what was written.</summary>
+		static string CaptureOutput(Action aAction)
+		{
+			TextWriter original = Console.Out;
+			var captured = new StringWriter();
+			Console.SetOut(TextWriter.Synchronized(captured));
+			try
+			{
+				aAction();
+			}
+			finally
+			{
+				Console.SetOut(original);
+				original.Write(captured.ToString());
+			}
+			return captured.ToString();
+		}
+
+		[Fact]
+		public void BuyingTheMissingFortuneItemCompletesTheSetAndPaysItsReward()
+		{
+			int setRewarded = 0;
+			long setChips = 0;
+			FortuneModel.FortuneSetRewardReceivedDelegate listener = (aSetID, aChips) => { setRewarded = aSetID; setChips = aChips; };
+			Logic.FortuneModel.FortuneSetRewardReceivedEvent += listener;
+			try
+			{
+				Logic.CommonController.BuyFortuneItem(2, 1);
+				Assert.True(_program.RunUntil(() => setRewarded == 1 && Logic.PlayerModel.OwnGold == 25), "no set reward; gold " + Logic.PlayerModel.OwnGold);
+			}
+			finally
+			{
+				Logic.FortuneModel.FortuneSetRewardReceivedEvent -= listener;
+			}
+			Assert.Equal(100000, setChips);
+			Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnChipsTotal == 350000));
+			Assert.Contains(Logic.PlayerModel.OwnFortunes, f => f.id == 2);
+
+			Logic.CommonController.SellFortuneItem(2, 1);
+			Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnGold == 33 && !Logic.PlayerModel.OwnFortunes.Any(f => f.id == 2)));
+			BackToLobby();
+		}
+
+		[Fact]
+		public void BuyingBeyondTheGoldAndSellingWhatIsNotOwnedFail()
+		{
+			string buyFailed = null, sellFailed = null;
+			Action<string> onBuy = r => buyFailed = r, onSell = r => sellFailed = r;
+			Logic.CommonController.BuyFortuneItemFailedEvent += onBuy;
+			Logic.CommonController.SellFortuneItemFailedEvent += onSell;
+			try
+			{
+				Logic.CommonController.BuyFortuneItem(3, 1);
+				Logic.CommonController.SellFortuneItem(3, 1);
+				Assert.True(_program.RunUntil(() => buyFailed != null && sellFailed != null));
+			}
+			finally
+			{
+				Logic.CommonController.BuyFortuneItemFailedEvent -= onBuy;
+				Logic.CommonController.SellFortuneItemFailedEvent -= onSell;
+			}
+			Assert.Equal(40, Logic.PlayerModel.OwnGold);
+			Assert.DoesNotContain(Logic.PlayerModel.OwnFortunes, f => f.id == 3);
+			BackToLobby();
+		}
+
+		[Fact]
+		public void FortuneBrowserOpensWithThePlayersFortunesAndCloses()
+		{
+			IQ.Player own = Logic.IQFront.playersModel.GetOwnUser();
+			// The flags asset holds at least the default flag.
+			var flags = Resources.Load<FlagSpriteReference>("Flags/FlagSpriteReference");
+			if (!flags.Flags.Any(f => f.name == "00"))
+			{
+				Sprite defaultFlag = Sprite.Create(null, new Rect(), Vector2.zero);
+				defaultFlag.name = "00";
+				flags.Flags.Add(defaultFlag);
+			}
+			UIEventManager.Instance.FireFortuneBrowserOpenCloseEvent(FortuneBrowserUIController.FortuneBrowserOpenStates.OPEN, own);
+			Assert.True(_program.RunUntil(() => FortuneBrowserUIController.FortuneBrowserOpenState == FortuneBrowserUIController.FortuneBrowserOpenStates.OPEN, 20), "the browser did not open");
+			var browser = UnityEngine.Object.FindObjectOfType<FortuneBrowserUIController>();
+			Assert.True(_program.RunUntil(() => !browser.LoadingIndicator.activeSelf));
+			Assert.False(browser.UserError.activeSelf);
+			Assert.Equal(own.firstName.ToUpper(), browser.PlayerName.text);
+			Assert.NotNull(Logic.BuddyModel.GetAnyUserStats(own.id));
+
+			browser.CloseClicked();
+			Assert.True(_program.RunUntil(() => !browser.FortuneBrowserCanvas.gameObject.activeSelf));
+			Assert.Equal(FortuneBrowserUIController.FortuneBrowserOpenStates.CLOSED, FortuneBrowserUIController.FortuneBrowserOpenState);
+			BackToLobby();
+		}
+
+		[Fact]
+		public void ClaimingTheFreeChipsInTheShopCreditsThemAndStartsTheWait()
+		{
+			DialogManager.ShowDialog(DialogUIControllerActual.DialogsAvailable.Shop);
+			ShopDialog shop = WaitForDialog<ShopDialog>();
+			ShopProductFree free = shop.FreeChipProduct;
+			free.FreeProductType = FreeProduct.FreeProductTypes.FreeChips;
+			free.Init();
+			Assert.True(free.ButtonClaim.activeSelf);
+
+			free.ClaimButtonClicked();
+			Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnChipsTotal == 252000), "chips " + Logic.PlayerModel.OwnChipsTotal);
+			Assert.True(_program.RunUntil(() => free.ButtonWait.gameObject.activeSelf && !free.ButtonClaim.activeSelf));
+			Assert.True(_program.RunUntil(() => Logic.FortuneModel.FreeProductsRaw.Single(p => p.id == 1).waitsecondsleft > 0));
+			BackToLobby();
+		}
+
+		[Fact]
+		public void LowChipsBoostIsRefusedToAPlayerWithChips()
+		{
+			int refused = -1;
+			Action<int, string, int> listener = (aID, aReason, aWait) => refused = aID;
+			Logic.CommonController.BuyFreeProductFailedEvent += listener;
+			try
+			{
+				// The low-chips boost is for players below the smallest buy-in only.
+				Logic.CommonController.BuyFreeProduct(FreeProduct.FreeProductTypes.LowChips);
+				Assert.True(_program.RunUntil(() => refused == 0));
+			}
+			finally
+			{
+				Logic.CommonController.BuyFreeProductFailedEvent -= listener;
+			}
+			Assert.Equal(250000, Logic.PlayerModel.OwnChipsTotal);
+			BackToLobby();
+		}
+
+		[Fact]
+		public void UnpaidPurchaseShowsTheFailureAndPaidOneCreditsTheBundle()
+		{
+			IQ.Bundle bundle = Logic.IQFront.bundleModel.GetBundle("dollar_bundle_xs");
+			DialogManager.ShowDialog(DialogUIControllerActual.DialogsAvailable.Shop);
+			ShopDialog shop = WaitForDialog<ShopDialog>();
+			shop.BuyProduct(bundle);
+			ShopStatusDialog status = WaitForDialog<ShopStatusDialog>();
+			Assert.True(status.Failure.activeSelf);
+			Assert.False(status.Success.activeSelf);
+			Assert.True(_program.RunUntil(() => CurrentDialog is ShopDialog), "the failure did not close");
+			Assert.Equal(250000, Logic.PlayerModel.OwnChipsTotal);
+
+			Billing.Store.SetPaidForTest(true);
+			try
+			{
+				string output = CaptureOutput(() =>
+				{
+					shop.BuyProduct(bundle);
+					Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnChipsTotal == 350000), "chips " + Logic.PlayerModel.OwnChipsTotal);
+					WaitForDialog<ClaimChipsAnimationDialog>();
+				});
+				// The analytics listener reports the purchase to Mixpanel.
+				Assert.Contains("[Mixpanel] track Transaction", output);
+				Assert.Contains("dollar_bundle_xs", output);
+			}
+			finally
+			{
+				Billing.Store.SetPaidForTest(false);
+			}
+			BackToLobby();
+		}
+
+		[Fact]
+		public void DailyChallengesShowAndAFinishedOneIsClaimed()
+		{
+			var notification = FromPrefab<DailyChallengeNotification>();
+			try
+			{
+				notification.OpenDailyChallenges();
+				DailyChallengesDialog dialog = WaitForDialog<DailyChallengesDialog>();
+				Assert.True(_program.RunUntil(() => Logic.PlayerModel.DailyChallenges != null && dialog.ChallengeContainer.childCount == 2));
+				DailyChallengesSlot slot = dialog.ChallengeContainer.GetChild(0).GetComponent<DailyChallengesSlot>();
+				slot.ClaimButtonClicked();
+				Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnChipsTotal == 252000));
+				Assert.False(slot.ButtonClaim.activeSelf);
+			}
+			finally
+			{
+				UnityEngine.Object.Destroy(notification.gameObject);
+			}
+			BackToLobby();
+		}
+
+		[Fact]
+		public void UnfinishedDailyChallengeCannotBeClaimed()
+		{
+			string failed = null;
+			PokerDelegates.StringHandler listener = r => failed = r;
+			Logic.UserInfoController.ClaimDailyChallengeFailedEvent += listener;
+			try
+			{
+				Logic.UserInfoController.ClaimDailyChallengeReward("use_any_emoticon");
+				Assert.True(_program.RunUntil(() => failed != null));
+			}
+			finally
+			{
+				Logic.UserInfoController.ClaimDailyChallengeFailedEvent -= listener;
+			}
+			Assert.Equal(250000, Logic.PlayerModel.OwnChipsTotal);
+			BackToLobby();
+		}
+
+		[Fact]
+		public void RicherAfterARoundTheAchievedDialogShowsAndItsRewardIsClaimedOnce()
+		{
+			// Chips bought in the shop lift the wealth over the next status's limit (1000000).
+			Billing.Store.SetPaidForTest(true);
+			try
+			{
+				Logic.IQFront.productManager.PurchaseProduct(Logic.IQFront.bundleModel.GetBundle("dollar_bundle_l"));
+				Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnChipsTotal == 1750000), "chips " + Logic.PlayerModel.OwnChipsTotal);
+			}
+			finally
+			{
+				Billing.Store.SetPaidForTest(false);
+			}
+			WaitForDialog<ClaimChipsAnimationDialog>();
+			CloseDialogs();
+
+			bool ready = false;
+			PokerDelegates.VoidHandler onReady = () => ready = true;
+			PokerDelegates.TurnHandler onTurn = (aIndex, aSeconds, aMinBet, aMaxBet, aMaxFortuneBet, aRaises, aTurnID) =>
+			{
+				if (aIndex == Logic.GameModel.OwnSlot)
+					Logic.RoundController.Fold();
+			};
+			var claims = new System.Collections.Generic.List<Tuple<bool, long>>();
+			Action<bool, long> onClaimed = (aSuccess, aReward) => claims.Add(Tuple.Create(aSuccess, aReward));
+			Logic.GameModel.GameInitReadyEvent += onReady;
+			Logic.RoundModel.TurnEvent += onTurn;
+			Logic.CommonController.WealthStatusRewardClaimedEvent += onClaimed;
+			try
+			{
+				LoadingUIController.Instance.LoadSceneAndThen(SceneDefinitions.GAME, typeof(GameUIController), Logic.LobbyController.GotoNewGame, 1, 5);
+				Assert.True(_program.RunUntil(() => ready && StateEngine.CurrentState == StateEngine.GAME), "the table was not shown");
+				Logic.GameController.SitDown(-1, 2000);
+				// After the round the server tells of the new status, and the dialog offers its reward.
+				WealthStatusAchievedDialog achieved = WaitForDialog<WealthStatusAchievedDialog>(30);
+				Logic.RoundModel.TurnEvent -= onTurn;
+				achieved.ClaimButtonClicked();
+				WaitForDialog<ClaimChipsAnimationDialog>();
+				Logic.CommonController.ClaimWealthStatusReward();
+				Assert.True(_program.RunUntil(() => claims.Count == 2));
+			}
+			finally
+			{
+				Logic.GameModel.GameInitReadyEvent -= onReady;
+				Logic.RoundModel.TurnEvent -= onTurn;
+				Logic.CommonController.WealthStatusRewardClaimedEvent -= onClaimed;
+				CloseDialogs();
+				Logic.GameController.LeaveGame();
+				Assert.True(_program.RunUntil(() => StateEngine.CurrentState == StateEngine.LOBBY));
+			}
+			Assert.Equal(Tuple.Create(true, 100000L), claims[0]);
+			Assert.Equal(Tuple.Create(false, 0L), claims[1]);
+			BackToLobby();
+		}
+
+		[Fact]
+		public void SoundAndChatTogglesMuteAndHideAndAreKept()
+		{
+			PokerConfig.SetSounds(true);
+			PokerConfig.SetChat(true);
+			var sounds = FromPrefab<HeaderSoundsOnOff>();
+			var chat = FromPrefab<HeaderChatOnOff>();
+			_program.Run(0.1);
+			float volume = DarkTonic.MasterAudio.MasterAudio.MasterVolumeLevel;
+			try
+			{
+				sounds.SoundToggleClicked();
+				chat.ChatToggleClicked();
+				Assert.Equal(0f, DarkTonic.MasterAudio.MasterAudio.MasterVolumeLevel);
+				Assert.Same(sounds.SoundOffSprite, sounds.Icon.sprite);
+				Assert.Same(chat.ChatOffSprite, chat.Icon.sprite);
+				Assert.Equal(0, PlayerPrefs.GetInt("SoundsEnabled", 1));
+				Assert.False(PokerConfig.GetChat());
+				Assert.Equal(0, PlayerPrefs.GetInt("ChatEnabled", 1));
+
+				sounds.SoundToggleClicked();
+				chat.ChatToggleClicked();
+				Assert.Equal(volume, DarkTonic.MasterAudio.MasterAudio.MasterVolumeLevel);
+				Assert.Same(sounds.SoundOnSprite, sounds.Icon.sprite);
+				Assert.True(PokerConfig.GetChat());
+			}
+			finally
+			{
+				PokerConfig.SetSounds(true);
+				PokerConfig.SetChat(true);
+				UnityEngine.Object.Destroy(sounds.gameObject);
+				UnityEngine.Object.Destroy(chat.gameObject);
+			}
+			BackToLobby();
+		}
+	}
+}

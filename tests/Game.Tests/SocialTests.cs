@@ -1,0 +1,269 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using Facebook.Unity;
+using IQ.JSON;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Buddies, profile stats, leaderboards, gifts, Facebook invites, feed and token, on-air messages, through the running program.
+	[Collection("Program")]
+	public class SocialTests
+	{
+		readonly ProgramFixture _program;
+
+		public SocialTests(ProgramFixture aProgram)
+		{
+			_program = aProgram;
+		}
+
+		static PokerIQLogic Logic { get { return ProgramFixture.Logic; } }
+
+		static IQ.IQFront IQ { get { return Logic.IQFront; } }
+
+		static IPokerDialog CurrentDialog { get { return DialogUIController.Instance.Actual == null ? null : DialogUIController.Instance.Actual.CurrentDialog; } }
+
+		/// <summary>An IQ call to the server's back end over HTTP as the user of aToken; the reply's data.</summary>
+		static JToken Backend(string aMethod, object aData, string aToken = null)
+		{
+			var request = new JObject { { "method", aMethod }, { "access_token", aToken ?? FB.TestUserToken }, { "data", JObject.FromObject(aData) } };
+			using (var client = new HttpClient())
+			{
+				var reply = client.PostAsync(Environment.GetEnvironmentVariable("IQ_API_URL"), new StringContent(request.ToString(), Encoding.UTF8, "application/json")).Result;
+				return JObject.Parse(reply.Content.ReadAsStringAsync().Result)["data"];
+			}
+		}
+
+		/// <summary>Back to the lobby: chips and gold as the server's data has them, no dialog.</summary>
+		void BackToLobby()
+		{
+			for (int i = 0; i < 10 && CurrentDialog != null; i++)
+			{
+				((AbstractPokerDialog)CurrentDialog).DismissDialog();
+				_program.Run(0.1);
+			}
+			Logic.GameController.DevCmd("iddqd_reset");
+			Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnChipsTotal == 250000 && CurrentDialog == null), "chips " + Logic.PlayerModel.OwnChipsTotal + ", dialog " + CurrentDialog);
+			Assert.Equal("lobby", StateEngine.CurrentState);
+		}
+
+		/// <summary>Runs aAction while standard output is captured; returns what was written.</summary>
+		static string CaptureOutput(Action aAction)
+		{
+			TextWriter original = Console.Out;
+			var captured = new StringWriter();
+			Console.SetOut(TextWriter.Synchronized(captured));
+			try
+			{
+				aAction();
+			}
+			finally
+			{
+				Console.SetOut(original);
+			}
+			return captured.ToString();
+		}
+
+		[Fact]
+		public void BuddyRequestIsAcceptedIntoTheBuddyListAndTheBuddyRemoved()
+		{
+			Backend("buddyrequest", new { receiver_id = 1 }, "STANDIN-TOKEN-3");
+			Assert.True(_program.RunUntil(() => IQ.playersModel.GetBuddyRequestByID(3) != null), "the request was not pushed");
+
+			Logic.CommonController.BuddyRequestAccept(3);
+			Assert.True(_program.RunUntil(() => IQ.playersModel.IsGameFriend(3) && IQ.playersModel.GetBuddyRequestByID(3) == null));
+			Assert.True(Logic.PlayerModel.IsFriendOnline(2) == false && IQ.playersModel.IsGameFriend(2));
+
+			Logic.CommonController.InviteUserToPlay(3);
+			Assert.True(IQ.playersModel.IsGameInvited(3));
+
+			Logic.CommonController.RemoveBuddy(3);
+			Assert.True(_program.RunUntil(() => !IQ.playersModel.IsGameFriend(3)));
+			Assert.DoesNotContain(Backend("buddylistfull", new { }, "STANDIN-TOKEN-3"), u => (int)u["id"] == 1);
+			BackToLobby();
+		}
+
+		[Fact]
+		public void BuddyRequestsRejectedOrCancelledMakeNoBuddyAndABotAcceptsAtOnce()
+		{
+			Backend("buddyrequest", new { receiver_id = 1 }, "STANDIN-TOKEN-3");
+			Assert.True(_program.RunUntil(() => IQ.playersModel.GetBuddyRequestByID(3) != null));
+			Logic.CommonController.BuddyRequestReject(3);
+			Assert.True(_program.RunUntil(() => IQ.playersModel.GetBuddyRequestByID(3) == null));
+			Assert.False(IQ.playersModel.IsGameFriend(3));
+
+			Logic.CommonController.DoBuddyRequest(3);
+			Assert.True(IQ.playersModel.IsFriendInvited(3));
+			Assert.True(_program.RunUntil(() => IQ.playersModel.OwnBuddyRequestsSentToOthers.Any(p => p.id == 3)));
+			Logic.CommonController.CancelBuddyRequest(3);
+			Assert.False(IQ.playersModel.IsFriendInvited(3));
+			Assert.True(_program.RunUntil(() => IQ.playersModel.OwnBuddyRequestsSentToOthers.Count == 0));
+			Assert.Empty(Backend("buddyrequests", new { }, "STANDIN-TOKEN-3")["request_senders"]);
+
+			Logic.CommonController.DoBuddyRequest(103);
+			Assert.True(_program.RunUntil(() => IQ.playersModel.IsGameFriend(103)));
+			Logic.CommonController.RemoveBuddy(103);
+			Assert.True(_program.RunUntil(() => !IQ.playersModel.IsGameFriend(103)));
+			BackToLobby();
+		}
+
+		[Fact]
+		public void BuddyCallsOfTheIQLayerSendRequestCancelAcceptAndRemove()
+		{
+			IQ.GetController<global::IQ.IQBuddyRequestController>().RequestBuddyRequest(3);
+			Assert.True(_program.RunUntil(() => IQ.playersModel.OwnBuddyRequestsSentToOthers.Any(p => p.id == 3)));
+			IQ.GetController<global::IQ.IQBuddyRequestCancelController>().RequestBuddyRequestCancel(3);
+			Assert.True(_program.RunUntil(() => IQ.playersModel.OwnBuddyRequestsSentToOthers.Count == 0));
+
+			Backend("buddyrequest", new { receiver_id = 1 }, "STANDIN-TOKEN-3");
+			Assert.True(_program.RunUntil(() => IQ.playersModel.GetBuddyRequestByID(3) != null));
+			IQ.GetController<global::IQ.IQBuddyRequestAcceptController>().RequestBuddyRequestAccept(3);
+			Assert.True(_program.RunUntil(() => IQ.playersModel.IsGameFriend(3)));
+			IQ.GetController<global::IQ.IQBuddyRemoveController>().RequestBuddyRemove(3);
+			Assert.True(_program.RunUntil(() => !IQ.playersModel.IsGameFriend(3)));
+			BackToLobby();
+		}
+
+		[Fact]
+		public void ProfileStatsOfAPlayerComeIntoTheBuddyModelAndAnUnknownOneAsNone()
+		{
+			int changed = 0;
+			BuddyModel.AnyUserChangedDelegate listener = aUserID => changed = aUserID;
+			Logic.BuddyModel.AnyUserChangedEvent += listener;
+			try
+			{
+				Logic.CommonController.RequestUserStats(2);
+				Assert.True(_program.RunUntil(() => changed == 2));
+				Assert.Equal(80000, Logic.BuddyModel.GetAnyUserStats(2).chips);
+
+				Logic.CommonController.RequestUserStats(999);
+				Assert.True(_program.RunUntil(() => changed == 999));
+				Assert.Null(Logic.BuddyModel.GetAnyUserStats(999));
+			}
+			finally
+			{
+				Logic.BuddyModel.AnyUserChangedEvent -= listener;
+			}
+			BackToLobby();
+		}
+
+		[Fact]
+		public void TopListRequestFillsTheLeaderboardsBestFirst()
+		{
+			Logic.CommonController.TopListRequest();
+			Assert.True(_program.RunUntil(() => IQ.scoreModel.GetWorldScores(0, false).Count == 7));
+			Assert.Equal(new[] { 101, 102, 1 }, IQ.scoreModel.GetWorldScores(3, false).Select(p => p.id));
+			Assert.Equal(new[] { 101, 1, 2 }, IQ.scoreModel.GetFriendScores(0, false).Select(p => p.id));
+			// Top3Dialog shows the lists around the own rank.
+			Assert.Equal(new[] { 101, 1, 104 }, IQ.scoreModel.GetCountryScores(3).Select(p => p.id));
+
+			BackToLobby();
+		}
+
+		[Fact]
+		public void GiftIsClaimedForItsChipsAndOneSentReachesTheFriend()
+		{
+			IQ.giftListController.RequestGiftList(86400, IQ.playersModel.GetOwnUser().id);
+			Assert.True(_program.RunUntil(() => IQ.giftModel.gifts != null && IQ.giftModel.gifts.Any(g => g.id == 1)));
+			IQAcceptGiftResponse accepted = null;
+			global::IQ.IQAcceptGiftController.HandleAcceptGiftSuccess listener = aResponse => accepted = aResponse;
+			IQ.acceptGiftController.AcceptGiftSuccessEvent += listener;
+			try
+			{
+				IQ.acceptGiftController.AcceptGift(new[] { 1, 77 });
+				Assert.True(_program.RunUntil(() => accepted != null && Logic.PlayerModel.OwnChipsTotal == 255000));
+			}
+			finally
+			{
+				IQ.acceptGiftController.AcceptGiftSuccessEvent -= listener;
+			}
+			Assert.Equal(new[] { 1 }, accepted.gift_ids);
+			Assert.Equal(new[] { 77 }, accepted.failed_gift_ids);
+
+			IQSendGiftResponse sent = null;
+			global::IQ.IQSendGiftController.HandleSendGiftSuccess sentListener = aResponse => sent = aResponse;
+			IQ.sendGiftController.SendGiftSuccessEvent += sentListener;
+			try
+			{
+				var gift = IQ.bundleModel.GetBundle("gift_dollar_s");
+				IQ.sendGiftController.SendGift(new[] { 2 }, gift, gift.id);
+				Assert.True(_program.RunUntil(() => sent != null));
+			}
+			finally
+			{
+				IQ.sendGiftController.SendGiftSuccessEvent -= sentListener;
+			}
+			Assert.Contains(Backend("giftlist", new { }, "STANDIN-TOKEN-2")["gifts"], g => (int)g["from"]["id"] == 1);
+			IQ.giftRecipientsController.RequestGiftRecipients(86400, "gift_dollar_s");
+			Assert.True(_program.RunUntil(() => IQ.giftModel.giftRecipients.Contains(2)));
+			BackToLobby();
+		}
+
+		[Fact]
+		public void InviteAndFeedGoThroughFacebookAndAreLoggedAndTheTokenIsMadeLongLived()
+		{
+			IAppRequestResult invite = null;
+			string sent = CaptureOutput(() =>
+			{
+				IQ.facebookManager.ApprequestByContext("INVITE", aResult => invite = aResult, new System.Collections.Generic.List<string> { "2" });
+				Assert.True(_program.RunUntil(() => invite != null));
+				_program.Run(0.3);
+			});
+			Assert.False(invite.Cancelled);
+			Assert.Equal(new[] { "100000000000002" }, invite.To);
+			Assert.Contains(sent.Split('\n'), l => l.Contains("==>") && l.Contains("\"type\":\"facebook.apprequest\"") && l.Contains("100000000000002"));
+
+			IShareResult shared = null;
+			IQ.facebookManager.PublishFeed("Player", null, aResult => shared = aResult);
+			Assert.True(_program.RunUntil(() => shared != null));
+			Assert.False(string.IsNullOrEmpty(shared.PostId));
+
+			IQ.facebookManager.SetAccessToken(FB.TestUserToken, false);
+			IQ.longLivedAccessTokenController.RequestLongLivedAccessToken(FB.TestUserToken);
+			Assert.True(_program.RunUntil(() => IQ.facebookManager.IsAccessTokenLongLived));
+			BackToLobby();
+		}
+
+		[Fact]
+		public void LongLivedTokenIsRefusedForAnUnknownToken()
+		{
+			bool failed = false;
+			Action listener = () => failed = true;
+			IQ.longLivedAccessTokenController.LongLivedAccessTokenFailedEvent += listener;
+			try
+			{
+				IQ.facebookManager.SetAccessToken(FB.TestUserToken, false);
+				IQ.longLivedAccessTokenController.RequestLongLivedAccessToken("NO-SUCH-TOKEN");
+				Assert.True(_program.RunUntil(() => failed));
+			}
+			finally
+			{
+				IQ.longLivedAccessTokenController.LongLivedAccessTokenFailedEvent -= listener;
+			}
+			Assert.False(IQ.facebookManager.IsAccessTokenLongLived);
+			Assert.Equal(FB.TestUserToken, IQ.facebookManager.AccessToken);
+			BackToLobby();
+		}
+
+		[Fact]
+		public void OnAirMessageIsRewardedOnceWhenReadAndThenDeleted()
+		{
+			Assert.True(_program.RunUntil(() => Logic.PlayerModel.GetOwnMessages().Any(m => m.message_id == 1)));
+			Logic.CommonController.OnAirMessageRead(1);
+			Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnChipsTotal == 255000));
+			Logic.CommonController.OnAirMessageRead(1);
+			_program.Run(0.5);
+			Assert.Equal(255000, Logic.PlayerModel.OwnChipsTotal);
+
+			Assert.True(Logic.PlayerModel.RemoveOwnOnAirMessage(1));
+			Logic.CommonController.OnAirMessageDelete(1);
+			Assert.True(_program.RunUntil(() => ((JArray)Backend("messages", new { })["messages"]).Count == 0));
+			Assert.Empty(Logic.PlayerModel.GetOwnMessages());
+			BackToLobby();
+		}
+	}
+}
