@@ -157,6 +157,7 @@ namespace Game.Tests
 
 			_logic.GameController.LeaveGame();
 			Assert.True(_program.RunUntil(() => StateEngine.CurrentState == StateEngine.LOBBY));
+			Settle();
 			LoadingUIController.Instance.LoadSceneAndThen(SceneDefinitions.GAME, typeof(GameUIController), _logic.LobbyController.GotoChosenGame, 99999, TablePrivacyLevel.Public);
 			Assert.True(_program.RunUntil(() => DialogManager.CurrentDialogType == DialogUIControllerActual.DialogsAvailable.Generic), "the gone table was not reported: " + State());
 			Assert.Equal(StateEngine.LOBBY, StateEngine.CurrentState);
