@@ -124,14 +124,6 @@ namespace Game.Tests
 		public void FortuneBrowserOpensWithThePlayersFortunesAndCloses()
 		{
 			IQ.Player own = Logic.IQFront.playersModel.GetOwnUser();
-			// The flags asset holds at least the default flag.
-			var flags = Resources.Load<FlagSpriteReference>("Flags/FlagSpriteReference");
-			if (!flags.Flags.Any(f => f.name == "00"))
-			{
-				Sprite defaultFlag = Sprite.Create(null, new Rect(), Vector2.zero);
-				defaultFlag.name = "00";
-				flags.Flags.Add(defaultFlag);
-			}
 			UIEventManager.Instance.FireFortuneBrowserOpenCloseEvent(FortuneBrowserUIController.FortuneBrowserOpenStates.OPEN, own);
 			Assert.True(_program.RunUntil(() => FortuneBrowserUIController.FortuneBrowserOpenState == FortuneBrowserUIController.FortuneBrowserOpenStates.OPEN, 20), "the browser did not open");
 			var browser = UnityEngine.Object.FindObjectOfType<FortuneBrowserUIController>();

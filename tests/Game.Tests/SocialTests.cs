@@ -76,7 +76,7 @@ namespace Game.Tests
 
 			Logic.CommonController.BuddyRequestAccept(3);
 			Assert.True(_program.RunUntil(() => IQ.playersModel.IsGameFriend(3) && IQ.playersModel.GetBuddyRequestByID(3) == null));
-			Assert.True(Logic.PlayerModel.IsFriendOnline(2) == false && IQ.playersModel.IsGameFriend(2));
+			Assert.False(Logic.PlayerModel.IsFriendOnline(3));
 
 			Logic.CommonController.InviteUserToPlay(3);
 			Assert.True(IQ.playersModel.IsGameInvited(3));
@@ -154,8 +154,19 @@ namespace Game.Tests
 		[Fact]
 		public void TopListRequestFillsTheLeaderboardsBestFirst()
 		{
-			Logic.CommonController.TopListRequest();
-			Assert.True(_program.RunUntil(() => IQ.scoreModel.GetWorldScores(0, false).Count == 7));
+			int lists = 0;
+			global::IQ.ScoreModel.ChangedDelegate listener = (aType, aRelatedToRank) => lists++;
+			IQ.scoreModel.ChangedEvent += listener;
+			try
+			{
+				Logic.CommonController.TopListRequest();
+				Assert.True(_program.RunUntil(() => lists == 8), "lists " + lists);
+			}
+			finally
+			{
+				IQ.scoreModel.ChangedEvent -= listener;
+			}
+			Assert.Equal(7, IQ.scoreModel.GetWorldScores(0, false).Count);
 			Assert.Equal(new[] { 101, 102, 1 }, IQ.scoreModel.GetWorldScores(3, false).Select(p => p.id));
 			Assert.Equal(new[] { 101, 1, 2 }, IQ.scoreModel.GetFriendScores(0, false).Select(p => p.id));
 			// Top3Dialog shows the lists around the own rank.

@@ -99,6 +99,9 @@ namespace UnityEngine
             {
                 asset = (Object)Activator.CreateInstance(type, true);
                 asset.name = last;
+                // A data asset the game ships (Resources/<path>.json beside the program) fills its fields.
+                string file = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+                if (System.IO.File.Exists(file)) Newtonsoft.Json.JsonConvert.PopulateObject(System.IO.File.ReadAllText(file), asset);
             }
             return _cache[(path, type)] = asset;
         }
