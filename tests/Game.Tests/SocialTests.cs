@@ -38,14 +38,41 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Back to the lobby: chips and gold as the server's data has them, no dialog.</summary>
-		void BackToLobby()
+		/// <summary>Dismisses the shown dialog and each one queued behind it.</summary>
+		void CloseDialogs()
 		{
 			for (int i = 0; i < 10 && CurrentDialog != null; i++)
 			{
 				((AbstractPokerDialog)CurrentDialog).DismissDialog();
 				_program.Run(0.1);
 			}
+		}
+
+		/// <summary>Opens a dialog as the game's buttons do, over no other dialog, and waits until it shows.</summary>
+		T OpenDialog<T>(DialogUIControllerActual.DialogsAvailable aType) where T : AbstractPokerDialog
+		{
+			CloseDialogs();
+			DialogManager.ShowDialog(aType, null);
+			Assert.True(_program.RunUntil(() => CurrentDialog is T && !((T)CurrentDialog).Animating), "showing " + CurrentDialog);
+			return (T)CurrentDialog;
+		}
+
+		/// <summary>The buddy requests dialog, as the sidebar's buddy invitations open it, with the request of user 3 in its one slot.</summary>
+		ClaimBuddiesSlot OpenRequestOfUser3()
+		{
+			Backend("buddyrequest", new { receiver_id = 1 }, "STANDIN-TOKEN-3");
+			Assert.True(_program.RunUntil(() => IQ.playersModel.GetBuddyRequestByID(3) != null), "the request was not pushed");
+			UnityEngine.Transform container = OpenDialog<ClaimBuddiesDialog>(DialogUIControllerActual.DialogsAvailable.ClaimBuddies).BuddyContainer;
+			Assert.Equal(1, container.childCount);
+			ClaimBuddiesSlot slot = container.GetChild(0).GetComponent<ClaimBuddiesSlot>();
+			Assert.Equal("Ben", slot.PlayerName.text);
+			return slot;
+		}
+
+		/// <summary>Back to the lobby: chips and gold as the server's data has them, no dialog.</summary>
+		void BackToLobby()
+		{
+			CloseDialogs();
 			Logic.GameController.DevCmd("iddqd_reset");
 			Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnChipsTotal == 250000 && CurrentDialog == null), "chips " + Logic.PlayerModel.OwnChipsTotal + ", dialog " + CurrentDialog);
 			Assert.Equal("lobby", StateEngine.CurrentState);
@@ -71,11 +98,12 @@ namespace Game.Tests
 		[Fact]
 		public void BuddyRequestIsAcceptedIntoTheBuddyListAndTheBuddyRemoved()
 		{
-			Backend("buddyrequest", new { receiver_id = 1 }, "STANDIN-TOKEN-3");
-			Assert.True(_program.RunUntil(() => IQ.playersModel.GetBuddyRequestByID(3) != null), "the request was not pushed");
-
-			Logic.CommonController.BuddyRequestAccept(3);
+			ClaimBuddiesSlot slot = OpenRequestOfUser3();
+			slot.AcceptButtonClicked();
 			Assert.True(_program.RunUntil(() => IQ.playersModel.IsGameFriend(3) && IQ.playersModel.GetBuddyRequestByID(3) == null));
+			Assert.Equal("You and Ben are now buddies!", slot.SuccessText.text);
+			Assert.True(_program.RunUntil(() => !slot.gameObject.activeSelf), "the slot did not collapse");
+			CloseDialogs();
 			Assert.False(Logic.PlayerModel.IsFriendOnline(3));
 
 			Logic.CommonController.InviteUserToPlay(3);
@@ -90,11 +118,10 @@ namespace Game.Tests
 		[Fact]
 		public void BuddyRequestsRejectedOrCancelledMakeNoBuddyAndABotAcceptsAtOnce()
 		{
-			Backend("buddyrequest", new { receiver_id = 1 }, "STANDIN-TOKEN-3");
-			Assert.True(_program.RunUntil(() => IQ.playersModel.GetBuddyRequestByID(3) != null));
-			Logic.CommonController.BuddyRequestReject(3);
+			OpenRequestOfUser3().DeclineButtonClicked();
 			Assert.True(_program.RunUntil(() => IQ.playersModel.GetBuddyRequestByID(3) == null));
 			Assert.False(IQ.playersModel.IsGameFriend(3));
+			CloseDialogs();
 
 			Logic.CommonController.DoBuddyRequest(3);
 			Assert.True(IQ.playersModel.IsFriendInvited(3));
@@ -152,13 +179,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TopListRequestFillsTheLeaderboardsBestFirst()
+		public void TopListFillsTheLeaderboardsAndTop3ShowsTheBestOfTheOwnCountry()
 		{
 			int lists = 0;
 			global::IQ.ScoreModel.ChangedDelegate listener = (aType, aRelatedToRank) => lists++;
 			IQ.scoreModel.ChangedEvent += listener;
 			try
 			{
+				// The lobby asks for the lists as it loads, then may show the top 3.
 				Logic.CommonController.TopListRequest();
 				Assert.True(_program.RunUntil(() => lists == 8), "lists " + lists);
 			}
@@ -169,9 +197,16 @@ namespace Game.Tests
 			Assert.Equal(7, IQ.scoreModel.GetWorldScores(0, false).Count);
 			Assert.Equal(new[] { 101, 102, 1 }, IQ.scoreModel.GetWorldScores(3, false).Select(p => p.id));
 			Assert.Equal(new[] { 101, 1, 2 }, IQ.scoreModel.GetFriendScores(0, false).Select(p => p.id));
-			// Top3Dialog shows the lists around the own rank.
-			Assert.Equal(new[] { 101, 1, 104 }, IQ.scoreModel.GetCountryScores(3).Select(p => p.id));
 
+			Top3Dialog top3 = OpenDialog<Top3Dialog>(DialogUIControllerActual.DialogsAvailable.Top3);
+			Assert.Equal("IN FINLAND", top3.Subtitle.text);
+			Assert.Equal(new[] { "Ada", "Test", "Dan" }, new[] { top3.Rank1NameField.text, top3.Rank2NameField.text, top3.Rank3NameField.text });
+			Assert.Equal("$210,000", top3.Rank1WealthField.text);
+			Assert.NotNull(top3.Rank1Flag.sprite);
+
+			// Continuing leads on to the shop.
+			top3.ContinueButtonClicked();
+			Assert.True(_program.RunUntil(() => CurrentDialog is ShopDialog), "showing " + CurrentDialog);
 			BackToLobby();
 		}
 
