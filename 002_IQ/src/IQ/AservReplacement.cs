@@ -60,8 +60,9 @@ namespace IQ
 				if (_instance == null) {
 					URL = string.Format ("{0}://{1}/{2}", Config.PROTOCOL, Config.APIDOMAIN, "/crossdomain.xml");
 					// IQ_API_URL points the check at the HTTP back end in use.
-					if (Environment.GetEnvironmentVariable ("IQ_API_URL") != null)
-						URL = Environment.GetEnvironmentVariable ("IQ_API_URL").TrimEnd ('/') + "/crossdomain.xml";
+					string apiURL = Environment.GetEnvironmentVariable ("IQ_API_URL");
+					if (apiURL != null)
+						URL = apiURL.TrimEnd ('/') + "/crossdomain.xml";
 					GameObject gameObject = new GameObject (string.Format ("_{0}", MethodBase.GetCurrentMethod ().DeclaringType.Name));
 					gameObject.hideFlags = HideFlags.DontSave;
 					DontDestroyOnLoad (gameObject);

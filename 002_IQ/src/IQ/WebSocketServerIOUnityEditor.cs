@@ -179,8 +179,6 @@ namespace IQ {
                 string parsedMessage = sb.ToString().Substring(startIndex, index-startIndex);
                 try {
                     HandleResponse(parsedMessage);
-                } catch (UnhandledCommandException e) {
-                    SELRANEX.Debug.LogError("Handle response failed: " + e.ToString());
                 } catch (Exception e) {
                     SELRANEX.Debug.LogError("Handle response failed: " + e.ToString());
                 }
