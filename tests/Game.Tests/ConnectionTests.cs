@@ -28,12 +28,7 @@ namespace Game.Tests
 		bool BackInLobby(double aSeconds = 20)
 		{
 			return _program.RunUntil(() => Front.server.IsOnline && Front.authenticationModel.Authenticated && StateEngine.CurrentState == StateEngine.LOBBY, aSeconds)
-				&& _program.RunUntil(() =>
-				{
-					if (DialogManager.CurrentDialog != null)
-						DialogManager.CurrentDialog.HideDialog();
-					return DialogManager.CurrentDialogType == DialogUIControllerActual.DialogsAvailable.None;
-				}, 10);
+				&& _program.CloseDialogs(10);
 		}
 
 		static string State()

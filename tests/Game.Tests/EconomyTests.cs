@@ -1,8 +1,8 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.ProgramFixture;
 
 namespace Game.Tests
 {
@@ -20,8 +20,6 @@ namespace Game.Tests
 
 		static PokerIQLogic Logic { get { return ProgramFixture.Logic; } }
 
-		static IPokerDialog CurrentDialog { get { return DialogUIController.Instance.Actual == null ? null : DialogUIController.Instance.Actual.CurrentDialog; } }
-
 		/// <summary>Waits for a dialog of type T to be shown and returns it.</summary>
 		T WaitForDialog<T>(double aSeconds = 10) where T : class
 		{
@@ -29,20 +27,10 @@ namespace Game.Tests
 			return CurrentDialog as T;
 		}
 
-		/// <summary>Dismisses the shown dialog and each one queued behind it.</summary>
-		void CloseDialogs()
-		{
-			for (int i = 0; i < 10 && CurrentDialog != null; i++)
-			{
-				((AbstractPokerDialog)CurrentDialog).DismissDialog();
-				_program.Run(0.1);
-			}
-		}
-
 		/// <summary>Back to the lobby: every dialog dismissed, chips and gold as the server's data has them.</summary>
 		void BackToLobby()
 		{
-			CloseDialogs();
+			_program.CloseDialogs();
 			Logic.GameController.DevCmd("iddqd_reset");
 			Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnChipsTotal == 250000 && Logic.PlayerModel.OwnGold == 40 && CurrentDialog == null));
 			Assert.Equal("lobby", StateEngine.CurrentState);
@@ -52,24 +40,6 @@ namespace Game.Tests
 		static T FromPrefab<T>() where T : Component
 		{
 			return UnityEngine.Object.Instantiate(Resources.Load("Test/" + typeof(T).Name, typeof(GameObject)) as GameObject).GetComponent<T>();
-		}
-
-		/// <summary>Runs aAction while standard output is captured; returns what was written.</summary>
-		static string CaptureOutput(Action aAction)
-		{
-			TextWriter original = Console.Out;
-			var captured = new StringWriter();
-			Console.SetOut(TextWriter.Synchronized(captured));
-			try
-			{
-				aAction();
-			}
-			finally
-			{
-				Console.SetOut(original);
-				original.Write(captured.ToString());
-			}
-			return captured.ToString();
 		}
 
 		[Fact]
@@ -263,7 +233,7 @@ namespace Game.Tests
 				Billing.Store.SetPaidForTest(false);
 			}
 			WaitForDialog<ClaimChipsAnimationDialog>();
-			CloseDialogs();
+			_program.CloseDialogs();
 
 			bool ready = false;
 			PokerDelegates.VoidHandler onReady = () => ready = true;
@@ -295,7 +265,7 @@ namespace Game.Tests
 				Logic.GameModel.GameInitReadyEvent -= onReady;
 				Logic.RoundModel.TurnEvent -= onTurn;
 				Logic.CommonController.WealthStatusRewardClaimedEvent -= onClaimed;
-				CloseDialogs();
+				_program.CloseDialogs();
 				Logic.GameController.LeaveGame();
 				Assert.True(_program.RunUntil(() => StateEngine.CurrentState == StateEngine.LOBBY));
 			}

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -43,6 +44,41 @@ namespace Game.Tests
 				Thread.Sleep(1);
 			}
 			return true;
+		}
+
+		/// <summary>The dialog shown now, or null.</summary>
+		public static IPokerDialog CurrentDialog
+		{
+			get { return DialogUIController.Instance.Actual == null ? null : DialogUIController.Instance.Actual.CurrentDialog; }
+		}
+
+		/// <summary>Closes the shown dialog and each one queued behind it, as the player would; false if one stays open.</summary>
+		public bool CloseDialogs(double aSeconds = 15)
+		{
+			return RunUntil(() =>
+			{
+				if (DialogManager.CurrentDialog != null)
+					DialogManager.CurrentDialog.HideDialog();
+				return DialogManager.CurrentDialogType == DialogUIControllerActual.DialogsAvailable.None;
+			}, aSeconds);
+		}
+
+		/// <summary>Runs aAction while standard output is captured; returns what was written.</summary>
+		public static string CaptureOutput(Action aAction)
+		{
+			TextWriter original = Console.Out;
+			var captured = new StringWriter();
+			Console.SetOut(TextWriter.Synchronized(captured));
+			try
+			{
+				aAction();
+			}
+			finally
+			{
+				Console.SetOut(original);
+				original.Write(captured.ToString());
+			}
+			return captured.ToString();
 		}
 
 		/// <summary>Runs frames for a while (real seconds), e.g. to see that nothing more comes.</summary>

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -7,6 +6,7 @@ using Facebook.Unity;
 using IQ.JSON;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static Game.Tests.ProgramFixture;
 
 namespace Game.Tests
 {
@@ -25,8 +25,6 @@ namespace Game.Tests
 
 		static IQ.IQFront IQ { get { return Logic.IQFront; } }
 
-		static IPokerDialog CurrentDialog { get { return DialogUIController.Instance.Actual == null ? null : DialogUIController.Instance.Actual.CurrentDialog; } }
-
 		/// <summary>An IQ call to the server's back end over HTTP as the user of aToken; the reply's data.</summary>
 		static JToken Backend(string aMethod, object aData, string aToken = null)
 		{
@@ -38,20 +36,10 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Dismisses the shown dialog and each one queued behind it.</summary>
-		void CloseDialogs()
-		{
-			for (int i = 0; i < 10 && CurrentDialog != null; i++)
-			{
-				((AbstractPokerDialog)CurrentDialog).DismissDialog();
-				_program.Run(0.1);
-			}
-		}
-
 		/// <summary>Opens a dialog as the game's buttons do, over no other dialog, and waits until it shows.</summary>
 		T OpenDialog<T>(DialogUIControllerActual.DialogsAvailable aType) where T : AbstractPokerDialog
 		{
-			CloseDialogs();
+			_program.CloseDialogs();
 			DialogManager.ShowDialog(aType, null);
 			Assert.True(_program.RunUntil(() => CurrentDialog is T && !((T)CurrentDialog).Animating), "showing " + CurrentDialog);
 			return (T)CurrentDialog;
@@ -72,27 +60,10 @@ namespace Game.Tests
 		/// <summary>Back to the lobby: chips and gold as the server's data has them, no dialog.</summary>
 		void BackToLobby()
 		{
-			CloseDialogs();
+			_program.CloseDialogs();
 			Logic.GameController.DevCmd("iddqd_reset");
 			Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnChipsTotal == 250000 && CurrentDialog == null), "chips " + Logic.PlayerModel.OwnChipsTotal + ", dialog " + CurrentDialog);
 			Assert.Equal("lobby", StateEngine.CurrentState);
-		}
-
-		/// <summary>Runs aAction while standard output is captured; returns what was written.</summary>
-		static string CaptureOutput(Action aAction)
-		{
-			TextWriter original = Console.Out;
-			var captured = new StringWriter();
-			Console.SetOut(TextWriter.Synchronized(captured));
-			try
-			{
-				aAction();
-			}
-			finally
-			{
-				Console.SetOut(original);
-			}
-			return captured.ToString();
 		}
 
 		[Fact]
@@ -103,7 +74,7 @@ namespace Game.Tests
 			Assert.True(_program.RunUntil(() => IQ.playersModel.IsGameFriend(3) && IQ.playersModel.GetBuddyRequestByID(3) == null));
 			Assert.Equal("You and Ben are now buddies!", slot.SuccessText.text);
 			Assert.True(_program.RunUntil(() => !slot.gameObject.activeSelf), "the slot did not collapse");
-			CloseDialogs();
+			_program.CloseDialogs();
 			Assert.False(Logic.PlayerModel.IsFriendOnline(3));
 
 			Logic.CommonController.InviteUserToPlay(3);
@@ -121,7 +92,7 @@ namespace Game.Tests
 			OpenRequestOfUser3().DeclineButtonClicked();
 			Assert.True(_program.RunUntil(() => IQ.playersModel.GetBuddyRequestByID(3) == null));
 			Assert.False(IQ.playersModel.IsGameFriend(3));
-			CloseDialogs();
+			_program.CloseDialogs();
 
 			Logic.CommonController.DoBuddyRequest(3);
 			Assert.True(IQ.playersModel.IsFriendInvited(3));

@@ -98,12 +98,7 @@ namespace Game.Tests
 
 		void CloseDialogs()
 		{
-			Assert.True(_program.RunUntil(() =>
-			{
-				if (DialogManager.CurrentDialog != null)
-					DialogManager.CurrentDialog.HideDialog();
-				return DialogManager.CurrentDialogType == DialogUIControllerActual.DialogsAvailable.None;
-			}), "a dialog stayed open: " + State());
+			Assert.True(_program.CloseDialogs(), "a dialog stayed open: " + State());
 		}
 
 		string State()
