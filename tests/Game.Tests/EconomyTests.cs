@@ -146,35 +146,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void UnpaidPurchaseShowsTheFailureAndPaidOneCreditsTheBundle()
+		public void UnpaidPurchaseShowsTheFailureAndCreditsNothing()
 		{
-			IQ.Bundle bundle = Logic.IQFront.bundleModel.GetBundle("dollar_bundle_xs");
 			DialogManager.ShowDialog(DialogUIControllerActual.DialogsAvailable.Shop);
 			ShopDialog shop = WaitForDialog<ShopDialog>();
-			shop.BuyProduct(bundle);
+			shop.BuyProduct(Logic.IQFront.bundleModel.GetBundle("dollar_bundle_xs"));
 			ShopStatusDialog status = WaitForDialog<ShopStatusDialog>();
 			Assert.True(status.Failure.activeSelf);
 			Assert.False(status.Success.activeSelf);
 			Assert.True(_program.RunUntil(() => CurrentDialog is ShopDialog), "the failure did not close");
 			Assert.Equal(250000, Logic.PlayerModel.OwnChipsTotal);
-
-			Billing.Store.SetPaidForTest(true);
-			try
-			{
-				string output = CaptureOutput(() =>
-				{
-					shop.BuyProduct(bundle);
-					Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnChipsTotal == 350000), "chips " + Logic.PlayerModel.OwnChipsTotal);
-					WaitForDialog<ClaimChipsAnimationDialog>();
-				});
-				// The analytics listener reports the purchase to Mixpanel.
-				Assert.Contains("[Mixpanel] track Transaction", output);
-				Assert.Contains("dollar_bundle_xs", output);
-			}
-			finally
-			{
-				Billing.Store.SetPaidForTest(false);
-			}
 			BackToLobby();
 		}
 
@@ -219,20 +200,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void RicherAfterARoundTheAchievedDialogShowsAndItsRewardIsClaimedOnce()
+		public void PaidPurchaseCreditsTheBundleAndTheRicherStatusAfterARoundIsClaimedOnce()
 		{
 			// Chips bought in the shop lift the wealth over the next status's limit (1000000).
+			DialogManager.ShowDialog(DialogUIControllerActual.DialogsAvailable.Shop);
+			ShopDialog shop = WaitForDialog<ShopDialog>();
 			Billing.Store.SetPaidForTest(true);
 			try
 			{
-				Logic.IQFront.productManager.PurchaseProduct(Logic.IQFront.bundleModel.GetBundle("dollar_bundle_l"));
-				Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnChipsTotal == 1750000), "chips " + Logic.PlayerModel.OwnChipsTotal);
+				string output = CaptureOutput(() =>
+				{
+					shop.BuyProduct(Logic.IQFront.bundleModel.GetBundle("dollar_bundle_l"));
+					Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnChipsTotal == 1750000), "chips " + Logic.PlayerModel.OwnChipsTotal);
+					WaitForDialog<ClaimChipsAnimationDialog>();
+				});
+				// The analytics listener reports the purchase as a transaction.
+				Assert.Contains("Analytics transaction: dollar_bundle_l", output);
 			}
 			finally
 			{
 				Billing.Store.SetPaidForTest(false);
 			}
-			WaitForDialog<ClaimChipsAnimationDialog>();
 			_program.CloseDialogs();
 
 			bool ready = false;

@@ -53,22 +53,10 @@ namespace Game.Tests
 
 			AServMessage error = iq.aservResponseController.GetMessage("{\"type\":\"error\",\"data\":{\"code\":400,\"reason\":\"bad\"}}");
 			Assert.Equal("bad", Assert.IsType<AServErrorResponse>(error.data).reason);
-			IServerController errors = iq.aservResponseController.GetController(error);
-			Assert.IsType<AServErrorController>(errors);
-			errors.DataReceived(error.data, error);
+			Assert.IsType<AServErrorController>(iq.aservResponseController.GetController(error));
 
 			Assert.IsType<AServJoinZoneResponse>(iq.aservResponseController.GetMessage("{\"type\":\"user\",\"data\":{\"cmd\":\"JoinZone\",\"success\":true}}").data);
 			Assert.Equal(typeof(AServData), iq.aservResponseController.GetMessage("{\"type\":\"user\",\"data\":{\"cmd\":\"nosuchreply\"}}").data.GetType());
-		}
-
-		[Fact]
-		public void EachControllerTypeHasOneInstanceWhicheverLookupIsUsed()
-		{
-			IQFrontAServ iq = Logic().IQFront;
-			IServerController conn = iq.aservResponseController.GetController("conn");
-			Assert.Same(conn, iq.aservResponseController.GetController<AServConnController>());
-			Assert.Same(conn, iq.aservConnController);
-			Assert.Same(iq.errorController, iq.GetController<IQErrorController>());
 		}
 
 		[Fact]

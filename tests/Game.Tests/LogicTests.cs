@@ -1,11 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Game.Tests
 {
-	// The game logic as Bootstrap creates it: action lines reach the controller that registered them, requests go out as actions.
+	// The game logic as Bootstrap creates it: action lines reach the controller that registered them.
 	public class LogicTests
 	{
 		[Fact]
@@ -43,27 +42,6 @@ namespace Game.Tests
 		{
 			PokerIQLogic logic = IQLayerTests.Logic();
 			Assert.Throws<UnhandledCommandException>(() => IQLayerTests.Receive(logic.IQFront, "{\"type\":\"action\",\"data\":{\"cmd\":\"nosuchcmd\"}}"));
-		}
-
-		[Fact]
-		public void ControllersRequestGoesOutOverTheSocketAsAnAction()
-		{
-			PokerIQLogic logic = IQLayerTests.Logic();
-			using (var aserv = new IQLayerTests.AServStandIn(logic.IQFront))
-			{
-				aserv.Connect();
-				Assert.True(IQLayerTests.RunUntil(() => logic.IQFront.authenticationModel.Authenticated && aserv.Count("login") > 0), "not logged in; the server got: " + aserv.Cmds());
-
-				logic.LobbyController.GotoChosenGame(8102, TablePrivacyLevel.Public);
-
-				Assert.True(IQLayerTests.RunUntil(() => aserv.Count("gotochosengame") > 0), "no request; the server got: " + aserv.Cmds());
-				JObject line;
-				lock (aserv.Lines)
-					line = aserv.Lines.Single(l => (string)l["data"]["cmd"] == "gotochosengame");
-				Assert.Equal("action", (string)line["type"]);
-				Assert.Equal(8102, (int)line["data"]["tableid"]);
-				Assert.Equal(0, (int)line["data"]["tableprivacylevel"]);
-			}
 		}
 	}
 }

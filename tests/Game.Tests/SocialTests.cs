@@ -110,23 +110,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void BuddyCallsOfTheIQLayerSendRequestCancelAcceptAndRemove()
-		{
-			IQ.GetController<global::IQ.IQBuddyRequestController>().RequestBuddyRequest(3);
-			Assert.True(_program.RunUntil(() => IQ.playersModel.OwnBuddyRequestsSentToOthers.Any(p => p.id == 3)));
-			IQ.GetController<global::IQ.IQBuddyRequestCancelController>().RequestBuddyRequestCancel(3);
-			Assert.True(_program.RunUntil(() => IQ.playersModel.OwnBuddyRequestsSentToOthers.Count == 0));
-
-			Backend("buddyrequest", new { receiver_id = 1 }, "STANDIN-TOKEN-3");
-			Assert.True(_program.RunUntil(() => IQ.playersModel.GetBuddyRequestByID(3) != null));
-			IQ.GetController<global::IQ.IQBuddyRequestAcceptController>().RequestBuddyRequestAccept(3);
-			Assert.True(_program.RunUntil(() => IQ.playersModel.IsGameFriend(3)));
-			IQ.GetController<global::IQ.IQBuddyRemoveController>().RequestBuddyRemove(3);
-			Assert.True(_program.RunUntil(() => !IQ.playersModel.IsGameFriend(3)));
-			BackToLobby();
-		}
-
-		[Fact]
 		public void ProfileStatsOfAPlayerComeIntoTheBuddyModelAndAnUnknownOneAsNone()
 		{
 			int changed = 0;

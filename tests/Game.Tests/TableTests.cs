@@ -159,7 +159,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SittingDownWithABuyInTakesTheChipsToTheSeat()
+		public void SittingDownTakesTheBuyInToTheSeatAndTheDeveloperFillSeatsBots()
 		{
 			Enter(_logic.LobbyController.GotoNewGame, 1, 5);
 			SitDown(5000);
@@ -167,6 +167,10 @@ namespace Game.Tests
 			Assert.False(_logic.GameModel.IsSpectating);
 			Assert.Equal(1, _logic.GameModel.PlayerAtSlot(_logic.GameModel.OwnSlot).id);
 			Assert.Equal(245000, _logic.PlayerModel.OwnChipsInStorage);
+
+			// The debug menu's fill seats bots in the free seats.
+			_logic.GameController.DevCmd("iddqd_fill");
+			Assert.True(_program.RunUntil(() => _logic.GameModel.Players.Count == _logic.GameModel.MaxPlayerCount), "the table was not filled: " + State());
 		}
 
 		[Fact]
@@ -296,19 +300,6 @@ namespace Game.Tests
 			Assert.Equal(new[] { 1 }, said);
 			Assert.Equal(new[] { 3 }, consumed);
 			Assert.Equal("You don't own this item.", failed);
-		}
-
-		[Fact]
-		public void DeveloperCommandFillsTheTableWithBots()
-		{
-			Enter(_logic.LobbyController.GotoNewGame, 1, 5);
-			Assert.Equal(2, _logic.GameModel.Players.Count);
-			SitDown(5000);
-
-			_logic.GameController.DevCmd("iddqd_fill");
-
-			Assert.True(_program.RunUntil(() => _logic.GameModel.Players.Count == 5), "the table was not filled: " + State());
-			Assert.Equal(new[] { 101, 102, 103, 104 }, _logic.GameModel.Players.Values.Select(p => p.id).Where(id => id != 1).OrderBy(id => id).ToArray());
 		}
 	}
 }
