@@ -180,7 +180,7 @@ public class FortuneBrowserUIController : MonoBehaviour, IPokerUI
 		}
 		else if (aFortuneBrowserOpenState == FortuneBrowserOpenStates.OPEN && aPlayer != null)
 		{
-			// In portrait there is no room for a sidebar beside the browser, so all sidebars are
+			// In 4:3 there is no room for a sidebar beside the browser, so all sidebars are
 			// closed first.
 			if ( MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.A4_3
 				&& SidebarUIController.SidebarOpenState != SidebarUIController.SidebarOpenStates.NONE)
@@ -285,7 +285,7 @@ public class FortuneBrowserUIController : MonoBehaviour, IPokerUI
 			}
 			else
 			{
-				// Right sidebar in landscape: left edge back to 0, right edge pulled in by the
+				// Right sidebar in 16:9: left edge back to 0, right edge pulled in by the
 				// sidebar width.
 				LeanTween.value(VisibleContent.gameObject, MoveBrowserLeftEdge, _profileBottomLeftCorner.x, 0, 0.5f).setEase(LeanTweenType.easeOutQuint);
 				LeanTween.value(VisibleContent.gameObject, MoveBrowserRightEdge, _profileTopRightCorner.x, (SidebarUIController.SidebarOpenShift * -1), 0.5f).setEase(LeanTweenType.easeOutQuint);

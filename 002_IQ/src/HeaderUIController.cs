@@ -64,7 +64,7 @@ public class HeaderUIController : MonoBehaviour
 			}
 			else
 			{
-				// Without the landscape aspect both views are requested; landscape requests only
+				// Without 16:9 both views are requested; 16:9 requests only
 				// the live view.
 				UIEventManager.Instance.FireSharedContentRequest(SharedContent.Types.ONAIR);
 				UIEventManager.Instance.FireSharedContentRequest(SharedContent.Types.LEADERBOARDS);

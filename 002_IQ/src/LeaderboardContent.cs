@@ -273,7 +273,7 @@ public class LeaderboardContent : MonoBehaviour
         // on every state change.
         ConfigureToggles(5);
 
-        // Slot buttons are only refreshed while the sidebar is open on the right side. NOTUSED and
+        // Slot buttons are only refreshed while the sidebar is open on the right side. NONE and
         // LEFT skip the work.
         if (SidebarUIController.SidebarOpenState == SidebarUIController.SidebarOpenStates.NONE 
             || SidebarUIController.SidebarOpenState == SidebarUIController.SidebarOpenStates.LEFT)

@@ -159,7 +159,7 @@ public class SidebarUIController : MonoBehaviour
 				ActiveContentRight = aContentType;
 				UIEventManager.Instance.RequestSidebarOpenClose(SidebarOpenActions.OPEN, SidebarOpenStates.RIGHT);
 				
-				// In portrait only one side should be open, so re-requesting the active left
+				// In 4:3 only one side should be open, so re-requesting the active left
 				// content toggles the left panel closed.
 				if(MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.A4_3 &&
 					ActiveContentLeft != SharedContent.Types.NONE)
@@ -227,7 +227,7 @@ public class SidebarUIController : MonoBehaviour
 				ActiveContentLeft = aContentType;
 				UIEventManager.Instance.RequestSidebarOpenClose(SidebarOpenActions.OPEN, SidebarOpenStates.LEFT);
 				
-				// Mirror of the right-side cases: opening OnAir in portrait closes whatever is on
+				// Mirror of the right-side cases: opening OnAir in 4:3 closes whatever is on
 				// the right by re-requesting it as a toggle.
 				if(MasterUIController.ScreenAspect == MasterUIController.ScreenAspects.A4_3 &&
 					ActiveContentRight != SharedContent.Types.NONE)

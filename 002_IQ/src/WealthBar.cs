@@ -44,7 +44,7 @@ public class WealthBar : MonoBehaviour
 
     void HandleScoreChanged(ScoreModel.ScoreType aType, bool aRelatedToRank)
     {
-        // Only OCTAVE score changes rebuild the bar.
+        // Only FRIEND score changes rebuild the bar.
         if (aType != ScoreModel.ScoreType.FRIEND) return;
 
         //clear the avatars

@@ -38,7 +38,7 @@ namespace IQ
 
         public override void MakeRequest(Message aMessage)
         {
-            // Throws InvalidCastException for any non-VELRATO message.
+            // Throws InvalidCastException for any non-IQ message.
             IQMessage iqMessage = (IQMessage)aMessage;
 
             switch (iqMessage.method)
