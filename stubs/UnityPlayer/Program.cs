@@ -2,12 +2,14 @@
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 
 public static class Program
 {
-    /// The scenes the player knows: scene name -> its root scripts ("Class#Tag" tags the root).
+    /// The scenes the player knows: scene name -> its objects ("Class#Tag" tags one, "Class Field=Value" sets its values) and
+    /// "Class.Field*N" (N blank placeholders in that array or list); and the objects the prefabs hold beside their own script.
     public static void AddScenes()
     {
         System.Reflection.Assembly.Load("Game");
@@ -15,11 +17,20 @@ public static class Program
         UnityHost.Scenes["MasterUI"] = new[] { "MasterUIController", "PokerAnalyticsListener" };
         UnityHost.Scenes["Launcher"] = new[] { "Launcher", "LauncherDialogs", "Camera#UICamera" };
         UnityHost.Scenes["Sounds"] = new[] { "SoundManager", "AudioBank" };
-        UnityHost.Scenes["LobbyUI"] = new[] { "LobbyUIController" };
-        UnityHost.Scenes["SharedUI"] = new[] { "SharedUIController" };
+        UnityHost.Scenes["LobbyUI"] = new[] { "LobbyUIController", "LobbyLocation Location=LasVegas", "LobbyLocation Location=Macau", "LobbyLocation Location=MonteCarlo",
+            "LobbyLocation Location=London", "LobbyLocation Location=Oz", "LobbyLocation Location=NewYork" };
+        UnityHost.Scenes["SharedUI"] = new[] { "SharedUIController", "HeaderStore", "HeaderSoundsOnOff", "HeaderChatOnOff", "DailyChallengeNotification",
+            "SocialMenuButton", "SidebarBuddyInvitations", "SidebarMiniPlayerProfile.Cards*5",
+            "CardSpriteReference.Diamonds*13", "CardSpriteReference.Clubs*13", "CardSpriteReference.Hearts*13", "CardSpriteReference.Spades*13" };
         UnityHost.Scenes["DialogUI"] = new[] { "DialogUIController" };
-        UnityHost.Scenes["GameUI"] = new[] { "GameUIController", "Camera#MainCamera" };
+        UnityHost.Scenes["GameUI"] = new[] { "GameUIController", "Camera#MainCamera", "ControlButtonsView", "PokerDebugCommandsController",
+            "GameUIController.UserAvatarViews*9", "GameUIController.Player3DAvatarViews*9", "PhysicalChipStackGroupView.PhysicalChipStackViews*9",
+            "DealCardsPlayerView.PlayerCards*9", "DealerAndBlindChipsGroupView.DealerAndBlindChipsViews*9", "DealCardsTableView.TableCardTransforms*5",
+            "FlyingChipsGroupView.PlayerBetStackFlyingChipsViews*9", "FlyingChipsGroupView.PlayerChipStackFlyingChipsViews*9", "FlyingChipsGroupView.SidePotFlyingChipsViews*9",
+            "PlayerCardsView.tableCards*2", "CardSpriteReference.Diamonds*13", "CardSpriteReference.Clubs*13", "CardSpriteReference.Hearts*13", "CardSpriteReference.Spades*13" };
         UnityHost.Scenes["FortuneBrowserUI"] = new[] { "FortuneBrowserUIController" };
+        UnityHost.Prefabs["ShopDialog"] = new[] { "ShopProductFree FreeProductType=FreeChips", "ShopDialog.ProductSlots*6" };
+        UnityHost.Prefabs["WealthStatusInfoDialog"] = new[] { "WealthStatusInfoDialog.Tabs*7" };
     }
 
     static int Main()
@@ -38,8 +49,10 @@ public static class Program
         {
             while (clock.Elapsed.TotalSeconds >= waitUntil && lines.TryDequeue(out var line))
             {
-                var parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                if (parts.Length == 0) continue;
+                // The first word may hold a chosen object with spaces in its name: "Class[name].Method args".
+                var call = System.Text.RegularExpressions.Regex.Match(line.Trim(), @"^([^\s\[]+(?:\[[^\]]*\])?\S*)\s*(.*)$");
+                if (!call.Success) continue;
+                var parts = new[] { call.Groups[1].Value }.Concat(call.Groups[2].Value.Split(' ', StringSplitOptions.RemoveEmptyEntries)).ToArray();
                 if (parts[0] == "wait" && parts.Length == 2) { waitUntil = clock.Elapsed.TotalSeconds + double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture); break; }
                 if (parts.Length == 1 && Enum.TryParse<KeyCode>(parts[0], out var key)) { UnityHost.PressKey(key); continue; }
                 try { UnityHost.Call(parts[0], parts[1..]); }

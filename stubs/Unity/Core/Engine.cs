@@ -260,7 +260,7 @@ namespace UnityEngine
             for (; t != null && t != stop && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) yield return f;
         }
-        static bool IsStub(Type t) => t.Assembly == typeof(Engine).Assembly;
+        internal static bool IsStub(Type t) => t.Assembly == typeof(Engine).Assembly;
         internal static Component PlaceholderComponent(GameObject go, Type t)
         {
             if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract || typeof(Transform).IsAssignableFrom(t) || RootTypes.Contains(t)) return null;
@@ -310,58 +310,112 @@ namespace UnityEngine
         }
 
         static HashSet<Type> _rootTypes;
-        internal static void ResetRootTypes() => _rootTypes = null;
-        /// The classes that are roots of some scene in the host's table: only the same scene's instance may fill a field of such a type.
-        static HashSet<Type> RootTypes => _rootTypes ??= new HashSet<Type>(UnityHost.Scenes.Values.SelectMany(v => v)
-            .Select(e => FindType(e.Split('#')[0], typeof(Component))).Where(t => t != null));
+        static Dictionary<(string, string), int> _counts;
+        internal static void ResetRootTypes() { _rootTypes = null; _counts = null; }
+        static IEnumerable<string> Entries => UnityHost.Scenes.Values.Concat(UnityHost.Prefabs.Values).SelectMany(v => v);
+        /// The classes of the objects of some scene or prefab in the host's table: only the same scene's (or prefab's) instances fill a field of such a type.
+        static HashSet<Type> RootTypes => _rootTypes ??= new HashSet<Type>(Entries.Where(e => !IsCount(e))
+            .Select(e => FindType(Entry(e).cls, typeof(Component))).Where(t => t != null));
+        /// "Class.Field*N" entries: how many blank placeholders that serialized array or list gets.
+        static Dictionary<(string, string), int> Counts => _counts ??= Entries.Where(IsCount).Select(e => e.Split('.', '*'))
+            .GroupBy(p => (p[0], p[1])).ToDictionary(g => g.Key, g => int.Parse(g.First()[2]));
+
+        static bool IsCount(string entry) => entry.Split(' ')[0].Contains('*');
+        /// An object entry "Class#Tag Field=Value ...": its class, tag (or null) and serialized values.
+        internal static (string cls, string tag, string[] values) Entry(string entry)
+        {
+            var words = entry.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            var head = words[0].Split('#');
+            return (head[0], head.Length > 1 ? head[1] : null, words.Skip(1).ToArray());
+        }
+        /// Makes the objects of a scene's or prefab's entries (count entries aside) on the GameObjects aMake gives, with their values set.
+        internal static List<Component> Build(string[] entries, Func<string, GameObject> aMake)
+        {
+            var built = new List<Component>();
+            foreach (var e in entries.Where(e => !IsCount(e)).Select(Entry))
+            {
+                var go = aMake(e.cls);
+                if (e.tag != null) go.tag = e.tag;
+                var type = FindType(e.cls, typeof(Component));
+                if (type == null) { Debug.LogWarning($"No class {e.cls}"); continue; }
+                var c = AddComponent(go, type, false);
+                foreach (var kv in e.values.Select(v => v.Split('=', 2)))
+                {
+                    var f = Fields(type, typeof(MonoBehaviour)).First(x => x.Name == kv[0]);
+                    f.SetValue(c, UnityHost.Parse(kv[1], f.FieldType));
+                }
+                built.Add(c);
+            }
+            return built;
+        }
+        /// The instances of t among the objects of c's scene, or of c's prefab, in table order.
+        static IEnumerable<Component> SceneObjects(Component c, Type t) =>
+            (c.gameObject._isAsset ? Tree(c.transform.root.gameObject) : All.Where(g => !g._destroyed && !g._isAsset && g._scene == c.gameObject._scene))
+            .SelectMany(g => g._components).Where(x => x.GetType() == t && !x._destroyed);
 
         /// Gives the null serialized fields of a component made from a scene or a placeholder prefab the values a loaded scene would have:
-        /// "" for strings, empty arrays and lists, new serializable objects, and blank placeholders for Unity object references.
+        /// "" for strings, new serializable objects, blank placeholders for Unity object references, and for empty arrays and lists the
+        /// scene's objects of their element class, or as many blank placeholders as the host's table counts for them.
         static readonly HashSet<Type> _filling = new HashSet<Type>();
         internal static void Fill(Component c, int depth)
         {
             if (!(c is MonoBehaviour) || IsStub(c.GetType()) || !_filling.Add(c.GetType())) return;
-            try { FillFields(c, depth); } finally { _filling.Remove(c.GetType()); }
+            try { FillFields(c, c, depth); } finally { _filling.Remove(c.GetType()); }
         }
-        static void FillFields(Component c, int depth)
+        /// Fills the fields of aTarget: c itself, or a data asset (ScriptableObject) that c refers to.
+        static void FillFields(Object aTarget, Component c, int depth)
         {
-            foreach (var f in Fields(c.GetType(), typeof(MonoBehaviour)))
+            foreach (var f in Fields(aTarget.GetType(), aTarget is Component ? typeof(MonoBehaviour) : typeof(ScriptableObject)))
             {
                 var ft = f.FieldType;
-                if (IsStub(f.DeclaringType) || !Serialized(f) || f.GetValue(c) is object v && !(v is Object o0 && o0 == null)) continue;
-                if (ft == typeof(string)) { f.SetValue(c, ""); continue; }
-                if (ft.IsArray) { f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0)); continue; }
-                if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(c, Activator.CreateInstance(ft)); continue; }
+                if (IsStub(f.DeclaringType) || !Serialized(f)) continue;
+                var v = f.GetValue(aTarget);
+                var et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
+                if (et != null ? v is ICollection col && col.Count > 0 : v != null && !(v is Object o0 && o0 == null)) continue;
+                if (ft == typeof(string)) { f.SetValue(aTarget, ""); continue; }
+                if (et != null)
+                {
+                    var items = (RootTypes.Contains(et) ? SceneObjects(c, et).ToList<object>()
+                        : Enumerable.Range(0, Counts.TryGetValue((f.DeclaringType.Name, f.Name), out var n) ? n : 0).Select(i => Blank(c, et, f.Name + i, depth)).ToList()).Where(x => x != null).ToList();
+                    var list = ft.IsArray ? Array.CreateInstance(et, items.Count) : (IList)Activator.CreateInstance(ft);
+                    for (int i = 0; i < items.Count; i++) if (ft.IsArray) list[i] = items[i]; else list.Add(items[i]);
+                    f.SetValue(aTarget, list);
+                    continue;
+                }
                 if (ft.IsAbstract || ft.IsInterface || f.IsDefined(typeof(HideInInspector))) continue;
                 if (!typeof(Object).IsAssignableFrom(ft))
                 {
                     if (ft.IsClass && (ft.IsDefined(typeof(SerializableAttribute)) || IsStub(ft)) && ft.GetConstructor(Type.EmptyTypes) != null && !ft.Assembly.FullName.StartsWith("System"))
-                        f.SetValue(c, Activator.CreateInstance(ft));
+                        f.SetValue(aTarget, Activator.CreateInstance(ft));
                     continue;
                 }
-                if (ft == typeof(GameObject)) { f.SetValue(c, Child(c, f.Name)); continue; }
-                if (ft == typeof(Transform) || ft == typeof(RectTransform)) { f.SetValue(c, Child(c, f.Name)._transform); continue; }
-                if (typeof(Component).IsAssignableFrom(ft))
-                {
-                    if (RootTypes.Contains(ft))
-                    {
-                        var same = All.Where(g => !g._destroyed && !c.gameObject._isAsset && g._scene == c.gameObject._scene).SelectMany(g => g._components).FirstOrDefault(x => x.GetType() == ft);
-                        if (same != null) { f.SetValue(c, same); continue; }
-                        if (!IsStub(ft)) continue;
-                    }
-                    if ((depth >= UnityHost.PlaceholderDepth || _filling.Contains(ft)) && !IsStub(ft)) continue;
-                    var nc = AddComponent(Child(c, f.Name), ft, false);
-                    f.SetValue(c, nc);
-                    if (nc != null) Fill(nc, depth + 1);
-                    continue;
-                }
-                if (ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
-                {
-                    var o = (Object)Activator.CreateInstance(ft, true);
-                    o.name = f.Name;
-                    f.SetValue(c, o);
-                }
+                var b = Blank(c, ft, f.Name, depth);
+                if (b != null) f.SetValue(aTarget, b);
             }
+        }
+        /// What a scene would hold for a reference of type ft named aName in c, or null.
+        static object Blank(Component c, Type ft, string aName, int depth)
+        {
+            if (ft.IsAbstract || ft.IsInterface || !typeof(Object).IsAssignableFrom(ft)) return null;
+            if (ft == typeof(GameObject)) return Child(c, aName);
+            if (ft == typeof(Transform) || ft == typeof(RectTransform)) return Child(c, aName)._transform;
+            if (typeof(Component).IsAssignableFrom(ft))
+            {
+                if (RootTypes.Contains(ft))
+                {
+                    var same = SceneObjects(c, ft).FirstOrDefault();
+                    if (same != null || !IsStub(ft)) return same;
+                }
+                if ((depth >= UnityHost.PlaceholderDepth || _filling.Contains(ft)) && !IsStub(ft)) return null;
+                var nc = AddComponent(Child(c, aName), ft, false);
+                if (nc != null) Fill(nc, depth + 1);
+                return nc;
+            }
+            if (ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
+            var o = (Object)Activator.CreateInstance(ft, true);
+            o.name = aName;
+            if (o is ScriptableObject) FillFields(o, c, depth + 1);
+            return o;
         }
         internal static GameObject Child(Component c, string name)
         {

@@ -93,8 +93,10 @@ namespace UnityEngine
         public Component AddComponent(Type type) => Engine.AddComponent(this, type, true);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         internal Component Find(Type type) => _components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c._destroyed);
-        /// A placeholder object (standing for an unwritten scene or prefab object) gets the component a script asks it for.
-        internal Component OrPlaceholder(Component found, Type type) => found ?? (_placeholder ? Engine.PlaceholderComponent(this, type) : null);
+        /// A placeholder object (standing for an unwritten scene or prefab object) gets the engine or UI component a script asks it for,
+        /// and the project's class it stands for: the one it carries, or else the first one asked.
+        internal Component OrPlaceholder(Component found, Type type) =>
+            found ?? (_placeholder && (Engine.IsStub(type) || !_components.Any(c => !Engine.IsStub(c.GetType()))) ? Engine.PlaceholderComponent(this, type) : null);
         public Component GetComponent(Type type) => OrPlaceholder(Find(type), type);
         public Component GetComponent(string type) => _components.FirstOrDefault(c => c.GetType().Name == type);
         public T[] GetComponents<T>() => _components.Where(c => c is T && !c._destroyed).Cast<T>().ToArray();

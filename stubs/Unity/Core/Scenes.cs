@@ -50,20 +50,9 @@ namespace UnityEngine.SceneManagement
             }
             string active = Engine.ActiveScene;
             Engine.ActiveScene = name;
-            var built = new List<(GameObject go, Component c)>();
-            foreach (var entry in roots)
-            {
-                var parts = entry.Split('#');
-                var type = Engine.FindType(parts[0], typeof(Component));
-                var go = new GameObject(parts[0]) { _activeSelf = false, _placeholder = true };
-                if (parts.Length > 1) go.tag = parts[1];
-                Component c = null;
-                if (type == null) Debug.LogWarning($"Scene '{name}': no class {parts[0]}");
-                else c = Engine.AddComponent(go, type, false);
-                built.Add((go, c));
-            }
-            foreach (var b in built) if (b.c != null) Engine.Fill(b.c, 0);
-            foreach (var b in built) b.go.SetActive(true);
+            var built = Engine.Build(roots, n => new GameObject(n) { _activeSelf = false, _placeholder = true });
+            foreach (var c in built) Engine.Fill(c, 0);
+            foreach (var c in built) c.gameObject.SetActive(true);
             if (mode == LoadSceneMode.Additive) Engine.ActiveScene = active;
         }
     }
@@ -113,7 +102,14 @@ namespace UnityEngine
             {
                 var go = new GameObject(last) { _placeholder = true };
                 var type = Engine.FindType(last, typeof(MonoBehaviour));
-                if (type != null) Engine.Fill(Engine.AddComponent(go, type, false), 0);
+                if (type != null)
+                {
+                    var root = Engine.AddComponent(go, type, false);
+                    // The prefab's other objects (the host's prefab table) are its children.
+                    var parts = UnityHost.Prefabs.TryGetValue(last, out var entries) ? Engine.Build(entries, n => Engine.Child(root, n)) : new List<Component>();
+                    Engine.Fill(root, 0);
+                    foreach (var c in parts) Engine.Fill(c, 0);
+                }
                 _cache[(path, typeof(GameObject))] = go;
                 return go;
             }

@@ -3,13 +3,17 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
     public static class UnityHost
     {
-        /// Scene name -> root entries "ClassName" or "ClassName#Tag" (a root GameObject carrying that component, tagged).
+        /// Scene name -> its objects "Class", "Class#Tag" or "Class Field=Value ..." (a root GameObject carrying that component, tagged,
+        /// with those serialized values), and "Class.Field*N" (that serialized array or list gets N blank placeholders).
         public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>();
+        /// Prefab name (the last segment of its Resources path) -> the objects it holds beside its own script, as in Scenes.
+        public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>();
         static readonly List<KeyCode> _pressed = new List<KeyCode>();
 
         /// What Application.srcValue reports (the page's player address with its query, e.g. "?ticket=...").
@@ -33,25 +37,30 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) { lock (_pressed) _pressed.Add(key); }
 
-        /// Calls the public method "Class.Method" on the live component of that class; string args are converted to the parameter types.
+        /// Calls the public method "Class.Method" on the live component of that class ("Class[n].Method": the n-th, from 0, of the active
+        /// ones; "Class[name].Method": the one on the object of that name); string args are converted to the parameter types, and an
+        /// event-data parameter gets a blank one.
         public static object Call(string classAndMethod, params string[] args)
         {
-            int dot = classAndMethod.LastIndexOf('.');
-            string cls = classAndMethod.Substring(0, dot), method = classAndMethod.Substring(dot + 1);
-            var target = Engine.Live().SelectMany(g => g._components).FirstOrDefault(c => !c._destroyed && c.GetType().Name == cls && c.gameObject.activeInHierarchy)
-                ?? Engine.Live().SelectMany(g => g._components).FirstOrDefault(c => !c._destroyed && c.GetType().Name == cls);
-            if (target == null) throw new InvalidOperationException($"No live component {cls}");
-            var m = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length)
+            var parts = Regex.Match(classAndMethod, @"^(\w+)(?:\[(.*)\])?\.(\w+)$");
+            if (!parts.Success) throw new ArgumentException($"Not Class.Method: {classAndMethod}");
+            string cls = parts.Groups[1].Value, pick = parts.Groups[2].Success ? parts.Groups[2].Value : null, method = parts.Groups[3].Value;
+            var live = Engine.Live().SelectMany(g => g._components).Where(c => !c._destroyed && c.GetType().Name == cls).ToList();
+            var active = live.Where(c => c.gameObject.activeInHierarchy).ToList();
+            var target = pick == null ? active.Concat(live).FirstOrDefault()
+                : int.TryParse(pick, out int n) ? active.Skip(n).FirstOrDefault()
+                : active.Concat(live).FirstOrDefault(c => c.name == pick);
+            if (target == null) throw new InvalidOperationException($"No live component {cls}" + (pick == null ? "" : $"[{pick}]"));
+            bool IsEventData(ParameterInfo p) => typeof(EventSystems.BaseEventData).IsAssignableFrom(p.ParameterType);
+            var m = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(x => x.Name == method && x.GetParameters().Count(p => !IsEventData(p)) == args.Length)
                 ?? throw new MissingMethodException(cls, method);
-            var ps = m.GetParameters();
-            var values = new object[args.Length];
-            for (int i = 0; i < args.Length; i++)
-            {
-                var pt = ps[i].ParameterType;
-                values[i] = pt.IsEnum ? Enum.Parse(pt, args[i], true) : Convert.ChangeType(args[i], pt, System.Globalization.CultureInfo.InvariantCulture);
-            }
+            var queue = new Queue<string>(args);
+            var values = m.GetParameters().Select(p => IsEventData(p) ? Activator.CreateInstance(p.ParameterType) : Parse(queue.Dequeue(), p.ParameterType)).ToArray();
             return Engine.Invoke(target, m, values);
         }
+
+        /// A typed value (an input argument, a table value) as type t.
+        internal static object Parse(string s, Type t) => t.IsEnum ? Enum.Parse(t, s, true) : Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
 
         /// Tells live scripts the application lost or got focus (OnApplicationFocus/OnApplicationPause), or is quitting.
         public static void Focus(bool focus) { Engine.Broadcast("OnApplicationFocus", focus); Engine.Broadcast("OnApplicationPause", !focus); }
@@ -65,6 +74,7 @@ namespace UnityEngine
             PlayerPrefs.Reset();
             Engine.ResetRootTypes();
             Scenes.Clear();
+            Prefabs.Clear();
             lock (_pressed) _pressed.Clear();
             Input._down.Clear();
             Application._quit = false;
