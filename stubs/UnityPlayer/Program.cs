@@ -20,9 +20,10 @@ public static class Program
         UnityHost.Scenes["DialogUI"] = new[] { "DialogUIController" };
         UnityHost.Scenes["GameUI"] = new[] { "GameUIController", "Camera#MainCamera" };
         UnityHost.Scenes["FortuneBrowserUI"] = new[] { "FortuneBrowserUIController" };
+        UnityHost.Scenes["IQExample"] = new[] { "IQExample" };
     }
 
-    static int Main()
+    static int Main(string[] args)
     {
         Console.WriteLine("UnityPlayer: stands in for the Unity player (scenes from a table, scripts run frame by frame).");
         AddScenes();
@@ -31,7 +32,7 @@ public static class Program
         bool eof = false;
         new Thread(() => { string l; while ((l = Console.ReadLine()) != null) lines.Enqueue(l); eof = true; }) { IsBackground = true }.Start();
 
-        UnityHost.Start("Bootstrap");
+        UnityHost.Start(args.Length > 0 ? args[0] : "Bootstrap");
         var clock = Stopwatch.StartNew();
         double next = 0, waitUntil = 0;
         while (!UnityHost.IsQuit)

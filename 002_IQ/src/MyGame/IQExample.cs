@@ -23,6 +23,13 @@ namespace MyGame {
 
 		private void Start() {
 			IQHTTP = new IQFrontHTTP();
+			IQAserv = new IQFrontAServ();
+			IQAserv.configModel = new ConfigModel(IQAserv);
+			IQAserv.SetActionController(new ActionController());
+			IQAserv.server.ServerConnectedEvent += aConnected => IQAserv.aservConnController.Hello();
+			IQHTTP.authenticationModel.AuthenticatedEvent += HandleAuthenticatedEvent;
+			IQAserv.productManager.PurchaseFailedEvent += HandlePurchaseFailedEvent;
+			IQAserv.productManager.PurchaseSuccessEvent += HandlePurchaseSuccessEvent;
 			Debug.Log("Starting game");
 			Debug.Log("Config game: " + Config.GAME_NAME);
 			IQHTTP.facebookManager.Init(Config.APP_ID, new InitDelegate(HandleInitReady));
@@ -33,7 +40,7 @@ namespace MyGame {
 			IQHTTP.authenticationManager.Authenticate(false, null);
 		}
 
-		private void HandleAuthenticatedEvent() {
+		private void HandleAuthenticatedEvent(bool aAuthenticated) {
 			StartCoroutine(WaitAndPrint());
 		}
 
@@ -77,6 +84,10 @@ namespace MyGame {
 		}
 
 		private void OnDestroy() {
+		}
+
+		// Takes the server's action commands unhandled; Hello sends the last message number it saw.
+		private class ActionController : AServActionController {
 		}
 	}
 }
