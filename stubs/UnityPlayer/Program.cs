@@ -29,11 +29,12 @@ public static class Program
             "FlyingChipsGroupView.PlayerBetStackFlyingChipsViews*9", "FlyingChipsGroupView.PlayerChipStackFlyingChipsViews*9", "FlyingChipsGroupView.SidePotFlyingChipsViews*9",
             "PlayerCardsView.tableCards*2", "CardSpriteReference.Diamonds*13", "CardSpriteReference.Clubs*13", "CardSpriteReference.Hearts*13", "CardSpriteReference.Spades*13" };
         UnityHost.Scenes["FortuneBrowserUI"] = new[] { "FortuneBrowserUIController" };
+        UnityHost.Scenes["IQExample"] = new[] { "IQExample" };
         UnityHost.Prefabs["ShopDialog"] = new[] { "ShopProductFree FreeProductType=FreeChips", "ShopDialog.ProductSlots*6" };
         UnityHost.Prefabs["WealthStatusInfoDialog"] = new[] { "WealthStatusInfoDialog.Tabs*7" };
     }
 
-    static int Main()
+    static int Main(string[] args)
     {
         Console.WriteLine("UnityPlayer: stands in for the Unity player (scenes from a table, scripts run frame by frame).");
         AddScenes();
@@ -42,7 +43,7 @@ public static class Program
         bool eof = false;
         new Thread(() => { string l; while ((l = Console.ReadLine()) != null) lines.Enqueue(l); eof = true; }) { IsBackground = true }.Start();
 
-        UnityHost.Start("Bootstrap");
+        UnityHost.Start(args.Length > 0 ? args[0] : "Bootstrap");
         var clock = Stopwatch.StartNew();
         double next = 0, waitUntil = 0;
         while (!UnityHost.IsQuit)
