@@ -36,12 +36,6 @@ namespace Game.Tests
 			Assert.Equal("lobby", StateEngine.CurrentState);
 		}
 
-		/// <summary>A component of type T as its scene or prefab would make it (the stand-in's placeholder prefab).</summary>
-		static T FromPrefab<T>() where T : Component
-		{
-			return UnityEngine.Object.Instantiate(Resources.Load("Test/" + typeof(T).Name, typeof(GameObject)) as GameObject).GetComponent<T>();
-		}
-
 		[Fact]
 		public void BuyingTheMissingFortuneItemCompletesTheSetAndPaysItsReward()
 		{
@@ -111,14 +105,11 @@ namespace Game.Tests
 		[Fact]
 		public void ClaimingTheFreeChipsInTheShopCreditsThemAndStartsTheWait()
 		{
-			DialogManager.ShowDialog(DialogUIControllerActual.DialogsAvailable.Shop);
-			ShopDialog shop = WaitForDialog<ShopDialog>();
-			ShopProductFree free = shop.FreeChipProduct;
-			free.FreeProductType = FreeProduct.FreeProductTypes.FreeChips;
-			free.Init();
+			UnityHost.Call("HeaderStore.ShopButtonClicked");
+			ShopProductFree free = WaitForDialog<ShopDialog>().FreeChipProduct;
 			Assert.True(free.ButtonClaim.activeSelf);
 
-			free.ClaimButtonClicked();
+			UnityHost.Call("ShopProductFree.ClaimButtonClicked");
 			Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnChipsTotal == 252000), "chips " + Logic.PlayerModel.OwnChipsTotal);
 			Assert.True(_program.RunUntil(() => free.ButtonWait.gameObject.activeSelf && !free.ButtonClaim.activeSelf));
 			Assert.True(_program.RunUntil(() => Logic.FortuneModel.FreeProductsRaw.Single(p => p.id == 1).waitsecondsleft > 0));
@@ -148,9 +139,9 @@ namespace Game.Tests
 		[Fact]
 		public void UnpaidPurchaseShowsTheFailureAndCreditsNothing()
 		{
-			DialogManager.ShowDialog(DialogUIControllerActual.DialogsAvailable.Shop);
-			ShopDialog shop = WaitForDialog<ShopDialog>();
-			shop.BuyProduct(Logic.IQFront.bundleModel.GetBundle("dollar_bundle_xs"));
+			UnityHost.Call("HeaderStore.ShopButtonClicked");
+			WaitForDialog<ShopDialog>();
+			UnityHost.Call("ShopProduct[ProductSlots0].BuyProductClicked");
 			ShopStatusDialog status = WaitForDialog<ShopStatusDialog>();
 			Assert.True(status.Failure.activeSelf);
 			Assert.False(status.Success.activeSelf);
@@ -162,21 +153,13 @@ namespace Game.Tests
 		[Fact]
 		public void DailyChallengesShowAndAFinishedOneIsClaimed()
 		{
-			var notification = FromPrefab<DailyChallengeNotification>();
-			try
-			{
-				notification.OpenDailyChallenges();
-				DailyChallengesDialog dialog = WaitForDialog<DailyChallengesDialog>();
-				Assert.True(_program.RunUntil(() => Logic.PlayerModel.DailyChallenges != null && dialog.ChallengeContainer.childCount == 2));
-				DailyChallengesSlot slot = dialog.ChallengeContainer.GetChild(0).GetComponent<DailyChallengesSlot>();
-				slot.ClaimButtonClicked();
-				Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnChipsTotal == 252000));
-				Assert.False(slot.ButtonClaim.activeSelf);
-			}
-			finally
-			{
-				UnityEngine.Object.Destroy(notification.gameObject);
-			}
+			UnityHost.Call("DailyChallengeNotification.OpenDailyChallenges");
+			DailyChallengesDialog dialog = WaitForDialog<DailyChallengesDialog>();
+			Assert.True(_program.RunUntil(() => Logic.PlayerModel.DailyChallenges != null && dialog.ChallengeContainer.childCount == 2));
+			DailyChallengesSlot slot = dialog.ChallengeContainer.GetChild(0).GetComponent<DailyChallengesSlot>();
+			UnityHost.Call("DailyChallengesSlot[0].ClaimButtonClicked");
+			Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnChipsTotal == 252000));
+			Assert.False(slot.ButtonClaim.activeSelf);
 			BackToLobby();
 		}
 
@@ -267,14 +250,14 @@ namespace Game.Tests
 		{
 			PokerConfig.SetSounds(true);
 			PokerConfig.SetChat(true);
-			var sounds = FromPrefab<HeaderSoundsOnOff>();
-			var chat = FromPrefab<HeaderChatOnOff>();
+			var sounds = UnityEngine.Object.FindObjectOfType<HeaderSoundsOnOff>();
+			var chat = UnityEngine.Object.FindObjectOfType<HeaderChatOnOff>();
 			_program.Run(0.1);
 			float volume = DarkTonic.MasterAudio.MasterAudio.MasterVolumeLevel;
 			try
 			{
-				sounds.SoundToggleClicked();
-				chat.ChatToggleClicked();
+				UnityHost.Call("HeaderSoundsOnOff.SoundToggleClicked");
+				UnityHost.Call("HeaderChatOnOff.ChatToggleClicked");
 				Assert.Equal(0f, DarkTonic.MasterAudio.MasterAudio.MasterVolumeLevel);
 				Assert.Same(sounds.SoundOffSprite, sounds.Icon.sprite);
 				Assert.Same(chat.ChatOffSprite, chat.Icon.sprite);
@@ -292,8 +275,6 @@ namespace Game.Tests
 			{
 				PokerConfig.SetSounds(true);
 				PokerConfig.SetChat(true);
-				UnityEngine.Object.Destroy(sounds.gameObject);
-				UnityEngine.Object.Destroy(chat.gameObject);
 			}
 			BackToLobby();
 		}

@@ -49,26 +49,35 @@ namespace Game.Tests
 			Assert.True(_program.RunUntil(() => _logic.GameModel.OwnSlot >= 0 && _logic.PlayerModel.OwnChipsInGame == aBuyIn), "not seated: " + State());
 		}
 
-		/// <summary>Sits down with aBuyIn and plays the own turns with aPlay (given the turn's minimum bet and raises) until a round's wait.</summary>
-		bool PlayRound(long aBuyIn, Action<long, IList<long>> aPlay)
+		/// <summary>Clicks the first free seat and the buy-in dialog's go (its least buy-in), then plays the own turns with aPlay (given the
+		/// turn's minimum bet and raises) as the player clicks, until a round's wait.</summary>
+		bool PlayRound(Action<long, IList<long>> aPlay)
 		{
 			bool waited = false;
-			int acted = 0;
+			Action turn = null;
 			PokerDelegates.IntHandler onWait = aSeconds => waited = true;
 			PokerDelegates.TurnHandler onTurn = (aIndex, aSeconds, aMinBet, aMaxBet, aMaxFortuneBet, aRaises, aTurnID) =>
 			{
-				if (aIndex == _logic.GameModel.OwnSlot && aTurnID > acted)
-				{
-					acted = aTurnID;
-					aPlay(aMinBet, aRaises);
-				}
+				if (aIndex == _logic.GameModel.OwnSlot)
+					turn = () => aPlay(aMinBet, aRaises);
 			};
 			_logic.GameModel.WaitEvent += onWait;
 			_logic.RoundModel.TurnEvent += onTurn;
 			try
 			{
-				SitDown(aBuyIn);
-				return _program.RunUntil(() => waited, 30);
+				int seat = Enumerable.Range(0, _logic.GameModel.MaxPlayerCount).First(i => _logic.GameModel.PlayerAtSlot(i) == null);
+				UnityHost.Call("UserAvatarView[" + seat + "].OnAvatarClicked");
+				Assert.True(_program.RunUntil(() => DialogManager.CurrentDialog is BuyInDialog dialog && !dialog.Animating), "no buy-in dialog: " + State());
+				UnityHost.Call("BuyInDialog.GoButtonClicked");
+				Assert.True(_program.RunUntil(() => _logic.GameModel.OwnSlot == seat), "not seated: " + State());
+				return _program.RunUntil(() =>
+				{
+					Action act = turn;
+					turn = null;
+					if (act != null)
+						act();
+					return waited;
+				}, 30);
 			}
 			finally
 			{
@@ -110,14 +119,15 @@ namespace Game.Tests
 		[Fact]
 		public void ChoosingALocationListsItsTables()
 		{
-			DialogManager.ShowDialog(DialogUIControllerActual.DialogsAvailable.TableBrowser, new TableBrowserParameters(Location.Macau, "Macau"));
+			// The Las Vegas card (the first), the only one open to a player with no hands played.
+			UnityHost.Call("LobbyLocation[0].ChooseTableClicked");
 
-			Assert.True(_program.RunUntil(() => _logic.LobbyModel.Tables != null && _logic.LobbyModel.Tables.Select(t => t.tableid).SequenceEqual(new[] { 3 })), "Macau's tables were not listed");
+			Assert.True(_program.RunUntil(() => _logic.LobbyModel.Tables != null && _logic.LobbyModel.Tables.Select(t => t.tableid).OrderBy(id => id).Take(2).SequenceEqual(new[] { 1, 2 })), "Las Vegas' tables were not listed");
 			Assert.Equal(DialogUIControllerActual.DialogsAvailable.TableBrowser, DialogManager.CurrentDialogType);
 
-			UnityHost.Call("TableBrowserDialog.ChangeLocationButtonClicked", "-1");
-			Assert.True(_program.RunUntil(() => _logic.LobbyModel.Tables.Select(t => t.tableid).OrderBy(id => id).Take(2).SequenceEqual(new[] { 1, 2 })), "Las Vegas' tables were not listed");
-			Assert.Equal("LAS VEGAS", ((TableBrowserDialog)DialogManager.CurrentDialog).Title.text);
+			UnityHost.Call("TableBrowserDialog.ChangeLocationButtonClicked", "1");
+			Assert.True(_program.RunUntil(() => _logic.LobbyModel.Tables.Select(t => t.tableid).SequenceEqual(new[] { 3 })), "Macau's tables were not listed");
+			Assert.Equal("MACAU", ((TableBrowserDialog)DialogManager.CurrentDialog).Title.text);
 		}
 
 		[Fact]
@@ -221,7 +231,13 @@ namespace Game.Tests
 			_logic.RoundModel.DealRiverEvent += onRiver;
 			try
 			{
-				Assert.True(PlayRound(5000, (aMinBet, aRaises) => _logic.RoundController.Bet(raised || aRaises.Count == 0 ? aMinBet : aRaises[0])), "the round did not end: " + State());
+				// A raise is clicked twice: the first click arms it, the second bets the slider's amount.
+				Assert.True(PlayRound((aMinBet, aRaises) =>
+				{
+					if (!raised && aRaises.Count > 0)
+						UnityHost.Call("OwnPlayerButtonsView.Raise");
+					UnityHost.Call(!raised && aRaises.Count > 0 ? "OwnPlayerButtonsView.Raise" : aMinBet > 0 ? "OwnPlayerButtonsView.Call" : "OwnPlayerButtonsView.Check");
+				}), "the round did not end: " + State());
 			}
 			finally
 			{
@@ -232,8 +248,8 @@ namespace Game.Tests
 			}
 
 			Assert.True(raised && river);
-			Assert.Equal(5000 - spent + won, _logic.GameModel.PlayerAtSlot(_logic.GameModel.OwnSlot).chips);
-			Assert.Equal(5000 - spent + won, _logic.PlayerModel.OwnChipsInGame);
+			Assert.Equal(2000 - spent + won, _logic.GameModel.PlayerAtSlot(_logic.GameModel.OwnSlot).chips);
+			Assert.Equal(2000 - spent + won, _logic.PlayerModel.OwnChipsInGame);
 		}
 
 		[Fact]
@@ -242,7 +258,7 @@ namespace Game.Tests
 			Enter(_logic.LobbyController.GotoNewGame, 1, 5);
 			int rounds = _logic.LogController.AllRounds.Count;
 
-			Assert.True(PlayRound(5000, (aMinBet, aRaises) => _logic.RoundController.Fold()), "the round did not end: " + State());
+			Assert.True(PlayRound((aMinBet, aRaises) => UnityHost.Call("OwnPlayerButtonsView.Fold")), "the round did not end: " + State());
 
 			Assert.False(_logic.GameModel.IsActivePlayerInThisRound);
 			RoundLogEntries round = _logic.LogController.AllRounds[0];
@@ -258,7 +274,7 @@ namespace Game.Tests
 		{
 			Enter(_logic.LobbyController.GotoNewGame, 1, 5);
 			SitDown(5000);
-			_logic.GameController.StandUp();
+			UnityHost.Call("ControlButtonsView.OnStandUpButtonClicked");
 			Assert.True(_program.RunUntil(() => _logic.GameModel.IsSpectating && _logic.PlayerModel.OwnChipsInGame == 0), "still seated: " + State());
 
 			UnityHost.PressKey(KeyCode.Escape);
