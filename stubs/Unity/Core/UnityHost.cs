@@ -37,19 +37,17 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) { lock (_pressed) _pressed.Add(key); }
 
-        /// Calls the public method "Class.Method" on the live component of that class ("Class[n].Method": the n-th, from 0, of the active
-        /// ones; "Class[name].Method": the one on the object of that name); string args are converted to the parameter types, and an
+        /// Calls the public method "Class.Method" on the shown (active) component of that class ("Class[n].Method": the n-th of them,
+        /// from 0; "Class[name].Method": the one on the object of that name); string args are converted to the parameter types, and an
         /// event-data parameter gets a blank one.
         public static object Call(string classAndMethod, params string[] args)
         {
             var parts = Regex.Match(classAndMethod, @"^(\w+)(?:\[(.*)\])?\.(\w+)$");
             if (!parts.Success) throw new ArgumentException($"Not Class.Method: {classAndMethod}");
             string cls = parts.Groups[1].Value, pick = parts.Groups[2].Success ? parts.Groups[2].Value : null, method = parts.Groups[3].Value;
-            var live = Engine.Live().SelectMany(g => g._components).Where(c => !c._destroyed && c.GetType().Name == cls).ToList();
-            var active = live.Where(c => c.gameObject.activeInHierarchy).ToList();
-            var target = pick == null ? active.Concat(live).FirstOrDefault()
-                : int.TryParse(pick, out int n) ? active.Skip(n).FirstOrDefault()
-                : active.Concat(live).FirstOrDefault(c => c.name == pick);
+            // As in a scene, only what is shown (active) can be clicked.
+            var active = Engine.Live().SelectMany(g => g._components).Where(c => !c._destroyed && c.GetType().Name == cls && c.gameObject.activeInHierarchy).ToList();
+            var target = pick == null ? active.FirstOrDefault() : int.TryParse(pick, out int n) ? active.Skip(n).FirstOrDefault() : active.FirstOrDefault(c => c.name == pick);
             if (target == null) throw new InvalidOperationException($"No live component {cls}" + (pick == null ? "" : $"[{pick}]"));
             bool IsEventData(ParameterInfo p) => typeof(EventSystems.BaseEventData).IsAssignableFrom(p.ParameterType);
             var m = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(x => x.Name == method && x.GetParameters().Count(p => !IsEventData(p)) == args.Length)
