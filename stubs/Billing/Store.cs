@@ -1,11 +1,13 @@
-// Stand-in for the platform's in-app billing store: answers unpaid; only a test's own call may set it to paid.
+// Stand-in for the platform's in-app billing store: answers unpaid; only a test's own call may set it to paid. It keeps the receipts of the payments it answered as paid.
 using System;
+using System.Collections.Generic;
 
 namespace Billing
 {
     public static class Store
     {
         private static int _lastReceipt;
+        private static readonly HashSet<string> _paidReceipts = new HashSet<string>();
 
         public static bool IsReady { get { return true; } }
 
@@ -21,9 +23,21 @@ namespace Billing
         {
             Console.WriteLine("[Billing] purchase " + aProductId + (Paid ? ": paid" : ": not paid"));
             if (Paid)
-                aDone(true, aProductId + "-receipt-" + (++_lastReceipt));
+            {
+                string receipt = aProductId + "-receipt-" + (++_lastReceipt);
+                lock (_paidReceipts)
+                    _paidReceipts.Add(receipt);
+                aDone(true, receipt);
+            }
             else
                 aDone(false, "not paid");
+        }
+
+        /// <summary>Whether aReceipt is one this store issued for a paid purchase.</summary>
+        public static bool IsPaid(string aReceipt)
+        {
+            lock (_paidReceipts)
+                return aReceipt != null && _paidReceipts.Contains(aReceipt);
         }
     }
 }

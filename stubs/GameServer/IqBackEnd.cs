@@ -94,8 +94,8 @@ namespace GameServer {
 					aSession?.OwnChips();
 					return JObject.FromObject(new { ok = true, gift_ids = accepted.Select(g => g["id"]), failed_gift_ids = ids("gift_ids").Except(accepted.Select(g => (int)g["id"])) });
 				case "purchase":
-					// Only a purchase the store has paid comes here; it credits the bundle.
-					if (string.IsNullOrEmpty((string)data["payment_id"]) || !Credit(aUser, (string)data["bundle_id"]))
+					// Credits the bundle only for a payment the store answered as paid.
+					if (!Billing.Store.IsPaid((string)data["payment_id"]) || !Credit(aUser, (string)data["bundle_id"]))
 						throw new IqError(402, "Payment not found");
 					aSession?.OwnChips();
 					aSession?.OwnGold();
