@@ -35,6 +35,9 @@ namespace Facebook.Unity
         public const string TestUserName = "Test User";
         public const string TestUserToken = "STANDIN-TOKEN-100000000000001";
 
+        /// <summary>The test user's friends who don't play yet: invitation token and name.</summary>
+        private static readonly string[][] _invitableFriends = { new[] { "INVITE-TOKEN-1", "Carla Diaz" }, new[] { "INVITE-TOKEN-2", "Dirk Meyer" }, new[] { "INVITE-TOKEN-3", "Eva Lind" } };
+
         private static int _lastId;
 
         public static bool IsInitialized { get; private set; }
@@ -78,7 +81,7 @@ namespace Facebook.Unity
             AccessToken.CurrentAccessToken = null;
         }
 
-        /// <summary>"me" stands for the test user; a picture answers with the asked size, a POST with the new object's id, any other edge with an empty list.</summary>
+        /// <summary>"me" stands for the test user; a picture answers with the asked size, a POST with the new object's id, the test user's invitable friends with its list, any other edge with an empty list.</summary>
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
         {
             string[] segments = query.Split('?')[0].Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
@@ -99,6 +102,9 @@ namespace Facebook.Unity
                     picture[pair.Key] = pair.Value;
                 answer["data"] = picture;
             }
+            else if (id == TestUserId && segments[segments.Length - 1] == "invitable_friends")
+                answer["data"] = _invitableFriends.Select(f => new Dictionary<string, object> {
+                    { "id", f[0] }, { "name", f[1] }, { "picture", new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", string.Empty }, { "is_silhouette", true } } } } } }).ToList();
             else
                 answer["data"] = new List<object>();
             if (callback != null)
@@ -111,7 +117,7 @@ namespace Facebook.Unity
             AppRequest(message, to, null, null, null, data, title, callback);
         }
 
-        /// <summary>Sends to the given ids; without ids the friend picker has nobody to offer (the test user has no friends), so it answers cancelled.</summary>
+        /// <summary>Sends to the given ids; without ids there is no friend picker to choose with, so it answers cancelled.</summary>
         public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null,
             int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
         {
@@ -131,7 +137,7 @@ namespace Facebook.Unity
         public static void FeedShare(string toId = "", Uri link = null, string linkName = "", string linkCaption = "", string linkDescription = "",
             Uri picture = null, string mediaSource = "", FacebookDelegate<IShareResult> callback = null)
         {
-            string postId = (string.IsNullOrEmpty(toId) ? TestUserId : toId) + "_" + (++_lastId);
+            string postId = (++_lastId).ToString();
             var result = new Result(new Dictionary<string, object> { { "id", postId }, { "link", link == null ? string.Empty : link.ToString() } });
             result.PostId = postId;
             if (callback != null)

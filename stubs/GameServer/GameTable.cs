@@ -113,6 +113,7 @@ namespace GameServer {
 			}
 			aSession.Action("readyforgame");
 			LobbyChanged();
+			World.FriendStateChanged(aSession.UserID);
 		}
 
 		internal void Leave(Session aSession) {
@@ -123,6 +124,7 @@ namespace GameServer {
 			aSession.Table = null;
 			Broadcast("playerpart", w => new { id = aSession.UserID, index });
 			LobbyChanged();
+			World.FriendStateChanged(aSession.UserID);
 		}
 
 		internal void SitDown(Session aSession, int aIndex, long aBuyIn) {
@@ -376,7 +378,10 @@ namespace GameServer {
 
 		private Score Rate(Seat aSeat) => Scoring.getScore(_board.Concat(Enumerable.Repeat<Card>(null, 5 - _board.Count)).ToArray(), aSeat.Hand.ToArray());
 
-		/// <summary>showhand of the hands left, winner, chips, wealth, own chips, wait; bots out of chips buy in again.</summary>
+		/// <summary>The stats a seat's user has from the rounds played (anyuserstats).</summary>
+		private static JObject Stats(Seat aSeat) => (JObject)(aSeat.User["stats"] ?? (aSeat.User["stats"] = new JObject()));
+
+		/// <summary>showhand of the hands left, winner, chips, wealth, own chips, wait; bots out of chips buy in again; the seats' stats.</summary>
 		private void Finish(long aBigBlind) {
 			List<int> winners = _round.Keys.Where(i => !_round[i].Folded).ToList();
 			int hand = Score.NONE;
@@ -389,6 +394,10 @@ namespace GameServer {
 				Dictionary<int, Score> scores = winners.ToDictionary(i => i, i => Rate(_round[i]));
 				long best = scores.Values.Max(s => s.getScore());
 				winners.RemoveAll(i => scores[i].getScore() < best);
+				foreach (int index in scores.Keys.Where(i => scores[i].getScore() > ((long?)Stats(_round[i])["besthand"]?["score"] ?? 0)))
+					Stats(_round[index])["besthand"] = JObject.FromObject(new {
+						hand = scores[index].getType(), cards = CardsJson(scores[index].getPokerHandCards().Concat(scores[index].getKickerCards() ?? new Card[0])), score = scores[index].getScore()
+					});
 				Score top = scores[winners[0]];
 				hand = top.getType();
 				cards = new { pokerhand = CardsJson(top.getPokerHandCards()), kickercards = CardsJson(top.getKickerCards()) };
@@ -396,9 +405,14 @@ namespace GameServer {
 			long pot = _pot, share = pot / winners.Count;
 			var extraItems = new JArray(_spawnItem > 0 ? new[] { new JObject { { "id", _spawnItem }, { "count", 1 } } } : new JObject[0]);
 			Broadcast("winner", w => new { sidepot = (int?)null, indexes = winners, hand, cards, amount = share, totalamount = pot, rake = 0f, extragold = 0, extraitems = extraItems });
+			foreach (Seat seat in _round.Values)
+				Stats(seat)["handsplayed"] = ((int?)Stats(seat)["handsplayed"] ?? 0) + 1;
 			foreach (int index in winners) {
 				Seat seat = _round[index];
-				seat.Chips += index == winners[0] ? pot - share * (winners.Count - 1) : share;
+				long won = index == winners[0] ? pot - share * (winners.Count - 1) : share;
+				seat.Chips += won;
+				Stats(seat)["handswon"] = ((int?)Stats(seat)["handswon"] ?? 0) + 1;
+				Stats(seat)["biggestpotwon"] = Math.Max((long?)Stats(seat)["biggestpotwon"] ?? 0, won);
 				Broadcast("chips", w => new { index, amount = seat.Chips });
 				if (seat.Human != null && _spawnItem > 0)
 					seat.Human.GiveFortuneItem(_spawnItem, 1);

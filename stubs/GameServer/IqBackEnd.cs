@@ -79,7 +79,8 @@ namespace GameServer {
 						bundle = Reply(aUser, "bundles", null, null).First(b => (string)b["id"] == (string)g["bundle"])
 					}))) } };
 				case "giftrecipients":
-					return new JObject { { "gift_recipients", new JArray(World.Ids(aUser, "giftssent")) } };
+					// The buddies who may get a gift now: those not sent one yet.
+					return new JObject { { "gift_recipients", new JArray(World.Ids(aUser, "friends").Except(World.Ids(aUser, "giftssent"))) } };
 				case "sendgift":
 					World.SetIds(aUser, "giftssent", World.Ids(aUser, "giftssent").Concat(ids("user_ids")));
 					foreach (JObject receiver in ids("user_ids").Select(World.User).Where(u => u != null && u["gifts"] != null))

@@ -72,7 +72,7 @@ namespace GameServer {
 		public static int StepMs = 300;
 		private static int _nextTableID = 1000;
 		// Server-side keys, some named like the includes the client looks for in an IQ reply.
-		private static readonly string[] _private = { "token", "gifts", "messages", "dailychallenges", "data", "requests", "claims", "friends", "stats", "giftssent", "rewardedsets" };
+		private static readonly string[] _private = { "token", "gifts", "messages", "dailychallenges", "data", "requests", "claims", "friends", "iqfriends", "stats", "giftssent", "rewardedsets" };
 
 		public static void Load(string aPath) {
 			lock (Sync) {
@@ -123,7 +123,12 @@ namespace GameServer {
 			var iqUser = (JObject)aUser.DeepClone();
 			foreach (string key in _private)
 				iqUser.Remove(key);
-			iqUser["iq_friend"] = iqUser["game_friend"] = aViewer != null && IsFriend(aViewer, (int)aUser["id"]);
+			// Buddies are game friends; IQ friends are the Facebook friends among them.
+			iqUser["game_friend"] = aViewer != null && IsFriend(aViewer, (int)aUser["id"]);
+			iqUser["iq_friend"] = (bool)iqUser["game_friend"] && Ids(aViewer, "iqfriends").Contains((int)aUser["id"]);
+			// The ranks by score in the world, the user's country and city.
+			foreach (string area in new[] { "world", "country", "city" })
+				iqUser[area + "_rank"] = 1 + Users.Count(u => (area == "world" || (string)u[area] == (string)aUser[area]) && (int)u["score"] > (int)aUser["score"]);
 			return iqUser;
 		}
 
@@ -136,6 +141,12 @@ namespace GameServer {
 		public static Session SessionOf(int aUserID) => Sessions.FirstOrDefault(s => s.User != null && s.UserID == aUserID);
 
 		public static GameTable TableOf(int aUserID) => Tables.FirstOrDefault(t => t.Holds(aUserID));
+
+		/// <summary>Tells the online buddies of aUserID its changed state (online, location, table).</summary>
+		public static void FriendStateChanged(int aUserID) {
+			foreach (Session s in Sessions.Where(s => s.User != null && IsFriend(s.User, aUserID)).ToList())
+				s.FriendStates();
+		}
 
 		/// <summary>Tells every session in the lobby at aLocation.</summary>
 		public static void LobbyBroadcast(int aLocation, string aCommand, Func<Session, JObject> aBody) {

@@ -28,6 +28,8 @@ namespace GameServer {
 				if (Table != null)
 					Table.Leave(this);
 				World.Sessions.Remove(this);
+				if (User != null)
+					World.FriendStateChanged(UserID);
 			}
 		}
 
@@ -118,7 +120,7 @@ namespace GameServer {
 				Error("Unknown command: " + command);
 		}
 
-		/// <summary>The login reply, then the IQ pushes, the catalogue, the own data and the lobby.</summary>
+		/// <summary>The login reply, then the IQ pushes, the catalogue, the own data, the lobby, the messages, gifts and buddies; the online buddies are told.</summary>
 		private void Login(string aAccessToken) {
 			JObject user = World.UserByToken(aAccessToken);
 			if (user == null) {
@@ -128,6 +130,7 @@ namespace GameServer {
 			User = user;
 			Location = (int?)user["location"] ?? 1;
 			User["wealthstatus"] = WealthStatus();
+			User["wealthstars"] = WealthStars();
 			Send("user", Body("login", new { success = true, weeklyresetin = (int)World.Setting("weeklyresetin"), previousteamscore = 0 }));
 			foreach (string method in new[] { "achievements", "countries", "products", "bundles" })
 				PushIq(method, IqBackEnd.Reply(User, method, null, this));
@@ -145,7 +148,9 @@ namespace GameServer {
 			Action("dailychallenges", new { list = User["dailychallenges"], secondsleft = 86400 - Now() % 86400, major = true });
 			Action("statuschange", new { newstatus = "lobby" });
 			PushIq("messages", IqBackEnd.Reply(User, "messages", null, this));
+			PushIq("giftlist", IqBackEnd.Reply(User, "giftlist", null, this));
 			Buddies();
+			World.FriendStateChanged(UserID);
 		}
 
 		/// <summary>An IQ call over the socket: the reply as a "user"/"iq" push, a failure as "iqerror".</summary>

@@ -12,19 +12,23 @@ namespace GameServer {
 				#region Lobby
 				case "setplayerlocation":
 					User["location"] = Location = (int)aData["newplayerlocation"];
-					Action("tablelist", new { list = World.Tables.Where(t => t.Location == Location && t.MayJoin(User)).Select(t => t.Json(User)) });
+					// The tables to join, then one create-table entry a level (its id the level's, negated).
+					Action("tablelist", new { list = World.Tables.Where(t => t.Location == Location && t.MayJoin(User)).Select(t => t.Json(User))
+						.Concat(World.Data["levels"].Select(l => new JObject { { "tableid", -(int)l["id"] }, { "level", l["id"] }, { "playermaxcount", 9 } })) });
 					break;
 				case "gotogame":
 					int location = (int)aData["level"] > 0 ? (int)aData["level"] : Location;
 					GameTable quick = World.Tables.Where(t => t.Location == location && t.Privacy == 0 && t.FreeSeat() >= 0).OrderByDescending(t => t.SeatedCount).FirstOrDefault();
-					(quick ?? NewTable(location, 0, 5)).Join(this);
+					(quick ?? NewTable(location, 0, 9)).Join(this);
 					break;
 				case "gotonewgame":
 					NewTable(Location, (int)aData["level"], (int)aData["maxplayercount"] > 1 ? Math.Min((int)aData["maxplayercount"], 9) : 5).Join(this);
 					break;
 				case "gotochosengame":
 				case "gotogamewithuser":
-					GameTable table = aCommand == "gotogamewithuser" ? World.TableOf(userID) : World.Tables.FirstOrDefault(t => t.Id == (int)aData["tableid"]);
+					int tableID = (int?)aData["tableid"] ?? 0;
+					GameTable table = aCommand == "gotogamewithuser" ? World.TableOf(userID) : tableID < 0 ? NewTable(Location, -tableID, 9, (int?)aData["tableprivacylevel"] ?? 0)
+						: World.Tables.FirstOrDefault(t => t.Id == tableID);
 					if (table == null || !table.MayJoin(User)) {
 						Action("chosengameunavailable", new { reason = "The table is not available." });
 						break;
@@ -58,7 +62,8 @@ namespace GameServer {
 					break;
 				case "wear":
 				case "consume":
-					bool owned = itemID == 0 || World.Ids(User, "vanityitems").Contains(itemID);
+					// Wearing item -1 (the client's "none") or 0 takes the worn item off.
+					bool owned = itemID <= 0 || World.Ids(User, "vanityitems").Contains(itemID);
 					if (owned && Table != null)
 						Table.WearOrConsume(this, aCommand, itemID);
 					else if (aCommand == "consume")
@@ -100,9 +105,12 @@ namespace GameServer {
 					if (stats != null) {
 						stats["chips"] = (long?)user["chips"] ?? 0;
 						stats["gold"] = (long?)user["gold"] ?? 0;
+						// Gold is worth chips at the gold items' rate.
+						stats["totalgoldvalue"] = (long)stats["gold"] * (long)World.Data["golditems"][0]["chipvalue"] / (long)World.Data["golditems"][0]["goldvalue"];
 						stats["fortuneitems"] = user["fortuneitems"] ?? new JArray();
 						stats["totalfortunevalue"] = stats["fortuneitems"].Sum(o => (long)World.Item("fortuneitems", o["id"])["chipvalue"] * (int)o["amount"]);
 						stats["highestwealthstatus"] = WealthStatus(user);
+						stats["highestwealthstatusstars"] = WealthStars(user);
 					}
 					Action("anyuserstats", new { userid = userID, success = user != null, stats });
 					break;
@@ -114,6 +122,13 @@ namespace GameServer {
 					IqBackEnd.Buddy(User, aCommand, userID);
 					break;
 				case "inviteusertoplay":
+					// An on-air message to the invited user, naming the inviting one, its join button following the inviter.
+					JObject invitedUser = World.User(userID);
+					((JArray)invitedUser?["messages"])?.Add(JObject.FromObject(new {
+						message_id = World.NewTableID(), target = "user", to = new[] { userID }, priority = 2, type = "userinvitetoplay", cooldown = 0, headline = "Join me",
+						message = User["first_name"] + " invites you to play.", foreign_id = 0, ts = Now(), chipreward = 0, player = World.IqUser(User, invitedUser),
+						variables = new { chip_reward = 0, user_id = userID, inviting_user = UserID, button_destination = "invitetoplay", image_url = "", mobile_image_url = "" }
+					}));
 					Session invited = World.SessionOf(userID);
 					if (invited != null)
 						invited.PushIq("messages", IqBackEnd.Reply(invited.User, "messages", null, invited));
@@ -159,7 +174,8 @@ namespace GameServer {
 				case "claimdailychallengereward":
 					JObject challenge = User["dailychallenges"].Children<JObject>().FirstOrDefault(c => (string)c["key"] == (string)aData["key"]);
 					if (challenge == null || !(bool)challenge["finished"] || (bool)challenge["claimed"]) {
-						Action("claimdailychallengerewardfailed", new { reason = "The challenge can't be claimed." });
+						// The reason names the challenge, as the client's slots compare it with their key.
+						Action("claimdailychallengerewardfailed", new { reason = (string)aData["key"] });
 						break;
 					}
 					challenge["claimed"] = true;
@@ -176,9 +192,9 @@ namespace GameServer {
 		}
 
 		#region Helpers
-		private GameTable NewTable(int aLocation, int aLevel, int aMaxPlayers) {
+		private GameTable NewTable(int aLocation, int aLevel, int aMaxPlayers, int aPrivacy = 0) {
 			var table = new GameTable(new JObject { { "tableid", World.NewTableID() }, { "location", aLocation }, { "level", (int)World.Level(aLevel)["id"] }, { "playermaxcount", aMaxPlayers },
-				{ "creatorid", UserID }, { "bots", new JArray(World.Users.Where(u => u["bot"] != null).Take(2).Select(u => u["id"])) } });
+				{ "creatorid", UserID }, { "privacylevel", aPrivacy }, { "bots", new JArray(World.Users.Where(u => u["bot"] != null).Take(2).Select(u => u["id"])) } });
 			World.Tables.Add(table);
 			World.LobbyBroadcast(aLocation, "tableadd", s => new JObject { { "newtable", table.Json(s.User) } });
 			return table;
@@ -260,18 +276,20 @@ namespace GameServer {
 			}
 		}
 
-		private int WealthStatus(JObject aUser = null) {
-			JObject user = aUser ?? User;
-			long wealth = ((long?)user["chips"] ?? 0) + (user == User && Seat >= 0 ? Table.Seats[Seat].Chips : 0);
-			return Math.Max(0, World.Data["wealthstatuses"].ToList().FindLastIndex(w => (long)w["wealthlimit"] <= wealth));
-		}
+		private long Wealth(JObject aUser) => ((long?)aUser["chips"] ?? 0) + (aUser == User && Seat >= 0 ? Table.Seats[Seat].Chips : 0);
 
-		/// <summary>After a round: wealthstatusupdate when the own wealth moved into another status.</summary>
+		private int WealthStatus(JObject aUser = null) => Math.Max(0, World.Data["wealthstatuses"].ToList().FindLastIndex(w => (long)w["wealthlimit"] <= Wealth(aUser ?? User)));
+
+		/// <summary>The last of the status' starlimits the wealth reaches; 5 is all five stars, the status mastered.</summary>
+		private int WealthStars(JObject aUser = null) => Math.Max(0, World.Data["wealthstatuses"][WealthStatus(aUser)]["starlimits"].Values<long>().ToList().FindLastIndex(l => l <= Wealth(aUser ?? User)));
+
+		/// <summary>After a round: wealthstatusupdate when the own wealth moved into another status or star.</summary>
 		internal void WealthStatusUpdate() {
-			int status = WealthStatus(), before = (int)User["wealthstatus"];
+			int status = WealthStatus(), before = (int)User["wealthstatus"], stars = WealthStars(), starsBefore = (int)User["wealthstars"];
 			User["wealthstatus"] = status;
-			if (status != before)
-				Action("wealthstatusupdate", new { wealthstatus = status, stars = 0, chipreward = status > before ? World.Data["wealthstatuses"][status]["chipreward"] : 0, wealthstatuschanged = true });
+			User["wealthstars"] = stars;
+			if (status != before || stars != starsBefore)
+				Action("wealthstatusupdate", new { wealthstatus = status, stars, chipreward = status > before ? World.Data["wealthstatuses"][status]["chipreward"] : 0, wealthstatuschanged = status != before });
 		}
 
 		/// <summary>The developer commands of the client's debug menu, and a few for connection events.</summary>
@@ -283,6 +301,7 @@ namespace GameServer {
 					User["chips"] = original["chips"];
 					User["gold"] = original["gold"];
 					User["wealthstatus"] = WealthStatus();
+					User["wealthstars"] = WealthStars();
 					OwnChips();
 					OwnGold();
 					break;

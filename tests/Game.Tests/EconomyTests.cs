@@ -230,6 +230,8 @@ namespace Game.Tests
 			{
 				Logic.UserInfoController.ClaimDailyChallengeFailedEvent -= listener;
 			}
+			// The slots take the reason for the key of the challenge that failed.
+			Assert.Equal("use_any_emoticon", failed);
 			Assert.Equal(250000, Logic.PlayerModel.OwnChipsTotal);
 			BackToLobby();
 		}

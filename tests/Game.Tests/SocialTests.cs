@@ -37,10 +37,10 @@ namespace Game.Tests
 		}
 
 		/// <summary>Opens a dialog as the game's buttons do, over no other dialog, and waits until it shows.</summary>
-		T OpenDialog<T>(DialogUIControllerActual.DialogsAvailable aType) where T : AbstractPokerDialog
+		T OpenDialog<T>(DialogUIControllerActual.DialogsAvailable aType, PokerDialogParameters aParameters = null) where T : AbstractPokerDialog
 		{
 			_program.CloseDialogs();
-			DialogManager.ShowDialog(aType, null);
+			DialogManager.ShowDialog(aType, aParameters);
 			Assert.True(_program.RunUntil(() => CurrentDialog is T && !((T)CurrentDialog).Animating), "showing " + CurrentDialog);
 			return (T)CurrentDialog;
 		}
@@ -75,10 +75,23 @@ namespace Game.Tests
 			Assert.Equal("You and Ben are now buddies!", slot.SuccessText.text);
 			Assert.True(_program.RunUntil(() => !slot.gameObject.activeSelf), "the slot did not collapse");
 			_program.CloseDialogs();
+			// A buddy made in the game is no IQ (Facebook) friend, as Anna is.
+			Assert.True(IQ.playersModel.IsIQFriend(2) && !IQ.playersModel.IsIQFriend(3));
 			Assert.False(Logic.PlayerModel.IsFriendOnline(3));
 
-			Logic.CommonController.InviteUserToPlay(3);
-			Assert.True(IQ.playersModel.IsGameInvited(3));
+			// Ben's login and logout reach his online buddies; an invite reaches him as an on-air message.
+			using (var ben = new WebSocketSharp.WebSocket(Environment.GetEnvironmentVariable("ASERV_URL")))
+			{
+				ben.Connect();
+				// WebSocketSharp's server fails on a message that comes while it is still opening the connection.
+				_program.Run(0.2);
+				ben.Send(Encoding.UTF8.GetBytes("{\"type\":\"user\",\"data\":{\"cmd\":\"login\",\"accesstoken\":\"STANDIN-TOKEN-3\"}}\n"));
+				Assert.True(_program.RunUntil(() => Logic.PlayerModel.IsFriendOnline(3)), "Ben's login was not told");
+				Logic.CommonController.InviteUserToPlay(3);
+				Assert.True(IQ.playersModel.IsGameInvited(3));
+				Assert.True(_program.RunUntil(() => Backend("messages", new { }, "STANDIN-TOKEN-3")["messages"].Any(m => (string)m["type"] == "userinvitetoplay" && (int)m["variables"]["inviting_user"] == 1)));
+			}
+			Assert.True(_program.RunUntil(() => !Logic.PlayerModel.IsFriendOnline(3)), "Ben's logout was not told");
 
 			Logic.CommonController.RemoveBuddy(3);
 			Assert.True(_program.RunUntil(() => !IQ.playersModel.IsGameFriend(3)));
@@ -168,6 +181,8 @@ namespace Game.Tests
 			Assert.Equal(7, IQ.scoreModel.GetWorldScores(0, false).Count);
 			Assert.Equal(new[] { 101, 102, 1 }, IQ.scoreModel.GetWorldScores(3, false).Select(p => p.id));
 			Assert.Equal(new[] { 101, 1, 2 }, IQ.scoreModel.GetFriendScores(0, false).Select(p => p.id));
+			global::IQ.Player own = IQ.playersModel.GetOwnUser();
+			Assert.Equal(new[] { 3, 2, 2 }, new[] { own.worldrank, own.countryrank, own.cityRank });
 
 			Top3Dialog top3 = OpenDialog<Top3Dialog>(DialogUIControllerActual.DialogsAvailable.Top3);
 			Assert.Equal("IN FINLAND", top3.Subtitle.text);
@@ -184,8 +199,9 @@ namespace Game.Tests
 		[Fact]
 		public void GiftIsClaimedForItsChipsAndOneSentReachesTheFriend()
 		{
-			IQ.giftListController.RequestGiftList(86400, IQ.playersModel.GetOwnUser().id);
-			Assert.True(_program.RunUntil(() => IQ.giftModel.gifts != null && IQ.giftModel.gifts.Any(g => g.id == 1)));
+			// The gift list and who may get a gift come as the lobby loads.
+			Assert.True(_program.RunUntil(() => IQ.giftModel.gifts.Any(g => g.id == 1) && IQ.giftModel.giftRecipients != null));
+			Assert.Contains(2, IQ.giftModel.giftRecipients);
 			IQAcceptGiftResponse accepted = null;
 			global::IQ.IQAcceptGiftController.HandleAcceptGiftSuccess listener = aResponse => accepted = aResponse;
 			IQ.acceptGiftController.AcceptGiftSuccessEvent += listener;
@@ -215,8 +231,8 @@ namespace Game.Tests
 				IQ.sendGiftController.SendGiftSuccessEvent -= sentListener;
 			}
 			Assert.Contains(Backend("giftlist", new { }, "STANDIN-TOKEN-2")["gifts"], g => (int)g["from"]["id"] == 1);
-			IQ.giftRecipientsController.RequestGiftRecipients(86400, "gift_dollar_s");
-			Assert.True(_program.RunUntil(() => IQ.giftModel.giftRecipients.Contains(2)));
+			Assert.DoesNotContain(2, IQ.giftModel.giftRecipients);
+			Assert.Equal(new[] { 101 }, Backend("giftrecipients", new { timespan = 86400, type = "gift_dollar_s" })["gift_recipients"].Values<int>());
 			BackToLobby();
 		}
 
@@ -234,10 +250,26 @@ namespace Game.Tests
 			Assert.Equal(new[] { "100000000000002" }, invite.To);
 			Assert.Contains(sent.Split('\n'), l => l.Contains("==>") && l.Contains("\"type\":\"facebook.apprequest\"") && l.Contains("100000000000002"));
 
+			// Given the friends permission, the invite dialog lists the test user's invitable friends, all selected, and invites them.
+			InviteFriendsDialog dialog = OpenDialog<InviteFriendsDialog>(DialogUIControllerActual.DialogsAvailable.InviteFriends, new InviteFriendsDialogParameters(null, true));
+			dialog.LoginWithFriendsPermissionClicked();
+			Assert.True(_program.RunUntil(() => dialog.friendsSelected.childCount == 3), "no invitable friends");
+			sent = CaptureOutput(() =>
+			{
+				dialog.onInviteFriendsButtonClicked();
+				Assert.True(_program.RunUntil(() => dialog.friendsSelected.childCount == 0), "the invite was not sent");
+			});
+			Assert.Contains("INVITE-TOKEN-3", sent);
+			_program.CloseDialogs();
+
 			IShareResult shared = null;
-			IQ.facebookManager.PublishFeed("Player", null, aResult => shared = aResult);
-			Assert.True(_program.RunUntil(() => shared != null));
-			Assert.False(string.IsNullOrEmpty(shared.PostId));
+			sent = CaptureOutput(() =>
+			{
+				IQ.facebookManager.PublishFeed("Player", null, aResult => shared = aResult);
+				Assert.True(_program.RunUntil(() => shared != null));
+				_program.Run(0.3);
+			});
+			Assert.Contains(sent.Split('\n'), l => l.Contains("==>") && l.Contains("\"type\":\"facebook.feed\"") && l.Contains("\"post\":" + shared.PostId + ","));
 
 			IQ.facebookManager.SetAccessToken(FB.TestUserToken, false);
 			IQ.longLivedAccessTokenController.RequestLongLivedAccessToken(FB.TestUserToken);
@@ -269,16 +301,24 @@ namespace Game.Tests
 		[Fact]
 		public void OnAirMessageIsRewardedOnceWhenReadAndThenDeleted()
 		{
-			Assert.True(_program.RunUntil(() => Logic.PlayerModel.GetOwnMessages().Any(m => m.message_id == 1)));
-			Logic.CommonController.OnAirMessageRead(1);
-			Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnChipsTotal == 255000));
-			Logic.CommonController.OnAirMessageRead(1);
+			Assert.True(_program.RunUntil(() => Logic.PlayerModel.GetOwnMessages().Select(m => m.message_id).OrderBy(id => id).SequenceEqual(new[] { 1, 2 })));
+			// The open sidebar's carousel shows the messages in turn; moving on from the fortune message reads it.
+			UIEventManager.Instance.RequestSidebarOpenClose(SidebarUIController.SidebarOpenActions.OPEN, SidebarUIController.SidebarOpenStates.LEFT);
+			try
+			{
+				Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnChipsTotal == 252000, 20), "chips " + Logic.PlayerModel.OwnChipsTotal);
+			}
+			finally
+			{
+				UIEventManager.Instance.RequestSidebarOpenClose(SidebarUIController.SidebarOpenActions.CLOSE, SidebarUIController.SidebarOpenStates.LEFT);
+			}
+			Logic.CommonController.OnAirMessageRead(2);
 			_program.Run(0.5);
-			Assert.Equal(255000, Logic.PlayerModel.OwnChipsTotal);
+			Assert.Equal(252000, Logic.PlayerModel.OwnChipsTotal);
 
 			Assert.True(Logic.PlayerModel.RemoveOwnOnAirMessage(1));
 			Logic.CommonController.OnAirMessageDelete(1);
-			Assert.True(_program.RunUntil(() => ((JArray)Backend("messages", new { })["messages"]).Count == 0));
+			Assert.True(_program.RunUntil(() => !Backend("messages", new { })["messages"].Any(m => (int)m["message_id"] == 1)));
 			Assert.Empty(Logic.PlayerModel.GetOwnMessages());
 			BackToLobby();
 		}

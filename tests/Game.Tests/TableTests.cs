@@ -108,16 +108,29 @@ namespace Game.Tests
 		#endregion
 
 		[Fact]
-		public void ChoosingALocationListsItsTables()
+		public void ChoosingALocationListsItsTablesAndACreateEntryMakesATable()
 		{
 			DialogManager.ShowDialog(DialogUIControllerActual.DialogsAvailable.TableBrowser, new TableBrowserParameters(Location.Macau, "Macau"));
 
-			Assert.True(_program.RunUntil(() => _logic.LobbyModel.Tables != null && _logic.LobbyModel.Tables.Select(t => t.tableid).SequenceEqual(new[] { 3 })), "Macau's tables were not listed");
+			Assert.True(_program.RunUntil(() => _logic.LobbyModel.Tables != null && _logic.LobbyModel.Tables.Where(t => t.tableid > 0).Select(t => t.tableid).SequenceEqual(new[] { 3 })), "Macau's tables were not listed");
 			Assert.Equal(DialogUIControllerActual.DialogsAvailable.TableBrowser, DialogManager.CurrentDialogType);
 
 			UnityHost.Call("TableBrowserDialog.ChangeLocationButtonClicked", "-1");
-			Assert.True(_program.RunUntil(() => _logic.LobbyModel.Tables.Select(t => t.tableid).OrderBy(id => id).Take(2).SequenceEqual(new[] { 1, 2 })), "Las Vegas' tables were not listed");
-			Assert.Equal("LAS VEGAS", ((TableBrowserDialog)DialogManager.CurrentDialog).Title.text);
+			Assert.True(_program.RunUntil(() => _logic.LobbyModel.Tables.Select(t => t.tableid).Where(id => id <= 2).OrderBy(id => id).SequenceEqual(new[] { -3, -2, -1, 1, 2 })), "Las Vegas' tables were not listed");
+			var browser = (TableBrowserDialog)DialogManager.CurrentDialog;
+			Assert.Equal("LAS VEGAS", browser.Title.text);
+			// Each tier lists its tables, then the create entry of its level.
+			Assert.True(_program.RunUntil(() => browser.EasyTablesListContent.childCount >= 2 && browser.MediumTablesListContent.childCount >= 2 && browser.HardTablesListContent.childCount >= 1), "the tables were not shown");
+			TableInfo create = browser.HardTablesListContent.GetChild(browser.HardTablesListContent.childCount - 1).GetComponent<TableInfo>();
+			Assert.Equal("CREATE TABLE", create.ButtonLabel.text);
+
+			create.ToggleTablePrivacyLevel();
+			create.GotoTable();
+			Assert.True(_program.RunUntil(() => StateEngine.CurrentState == StateEngine.GAME && _logic.GameModel.GameID > 1000), "no table was made: " + State());
+			Assert.Equal(3, _logic.GameModel.Level);
+			Assert.Equal(9, _logic.GameModel.MaxPlayerCount);
+			Assert.Equal(1, _logic.GameModel.TableCreatorID);
+			Assert.Equal(TablePrivacyLevel.Buddies, _logic.GameModel.TablePrivacyLevel);
 		}
 
 		[Fact]
@@ -230,6 +243,13 @@ namespace Game.Tests
 			Assert.True(raised && river);
 			Assert.Equal(5000 - spent + won, _logic.GameModel.PlayerAtSlot(_logic.GameModel.OwnSlot).chips);
 			Assert.Equal(5000 - spent + won, _logic.PlayerModel.OwnChipsInGame);
+
+			// The round counts in the profile's stats, with the hand shown at its end.
+			_logic.CommonController.RequestUserStats(1);
+			Assert.True(_program.RunUntil(() => _logic.BuddyModel.GetAnyUserStats(1) != null && _logic.BuddyModel.GetAnyUserStats(1).besthand != null), "no best hand");
+			AServAnyUserStatsResponse.Stats stats = _logic.BuddyModel.GetAnyUserStats(1);
+			Assert.True(stats.handsplayed > 0 && stats.handswon >= Math.Sign(won) && stats.biggestpotwon >= won, "played " + stats.handsplayed + ", won " + stats.handswon);
+			Assert.Equal(5, stats.besthand.cards.Length);
 		}
 
 		[Fact]
@@ -284,6 +304,9 @@ namespace Game.Tests
 				UnityHost.Call("GameNavigationDrawer.SelectWearable", "2");
 				_logic.GameController.Consume(99);
 				Assert.True(_program.RunUntil(() => failed != null && _logic.GameModel.OwnPlayer.wearing == 2), "no wear or consume failure: " + State());
+				// The drawer's "no wearable" takes it off.
+				UnityHost.Call("GameNavigationDrawer.SelectWearable", "-1");
+				Assert.True(_program.RunUntil(() => _logic.GameModel.OwnPlayer.wearing == -1), "still wearing " + _logic.GameModel.OwnPlayer.wearing);
 			}
 			finally
 			{

@@ -4,8 +4,9 @@ using IQ.JSON;
 namespace IQ
 {
     /// <summary>
-    /// Sends a bundle as a gift to one or more users. On success the recipients are added to the
-    /// gift model's recipients before SendGiftSuccessEvent fires.
+    /// Sends a bundle as a gift to one or more users. On success the recipients are taken out of
+    /// the gift model's recipients (the users who may still get a gift) before
+    /// SendGiftSuccessEvent fires.
     /// </summary>
     public class IQSendGiftController : ServerController
     {
@@ -52,10 +53,7 @@ namespace IQ
             if (response.user_ids != null)
             {
                 foreach (int userID in response.user_ids)
-                {
-                    if (!recipients.Contains(userID))
-                        recipients.Add(userID);
-                }
+                    recipients.Remove(userID);
             }
             IQ.giftModel.SetGiftRecipients(recipients);
 
