@@ -79,7 +79,8 @@ namespace GameServer {
 						bundle = Reply(aUser, "bundles", null, null).First(b => (string)b["id"] == (string)g["bundle"])
 					}))) } };
 				case "giftrecipients":
-					return new JObject { { "gift_recipients", new JArray(World.Ids(aUser, "giftssent")) } };
+					// The buddies who may get a gift now: those not sent one yet.
+					return new JObject { { "gift_recipients", new JArray(World.Ids(aUser, "friends").Except(World.Ids(aUser, "giftssent"))) } };
 				case "sendgift":
 					World.SetIds(aUser, "giftssent", World.Ids(aUser, "giftssent").Concat(ids("user_ids")));
 					foreach (JObject receiver in ids("user_ids").Select(World.User).Where(u => u != null && u["gifts"] != null))
@@ -94,8 +95,8 @@ namespace GameServer {
 					aSession?.OwnChips();
 					return JObject.FromObject(new { ok = true, gift_ids = accepted.Select(g => g["id"]), failed_gift_ids = ids("gift_ids").Except(accepted.Select(g => (int)g["id"])) });
 				case "purchase":
-					// Only a purchase the store has paid comes here; it credits the bundle.
-					if (string.IsNullOrEmpty((string)data["payment_id"]) || !Credit(aUser, (string)data["bundle_id"]))
+					// Credits the bundle only for a payment the store answered as paid.
+					if (!Billing.Store.IsPaid((string)data["payment_id"]) || !Credit(aUser, (string)data["bundle_id"]))
 						throw new IqError(402, "Payment not found");
 					aSession?.OwnChips();
 					aSession?.OwnGold();
