@@ -762,6 +762,10 @@ public class GameNavigationDrawer : MonoBehaviour
         PrefabPool.Instance.CreatePool(EMOTICON_PREFABKEY, EmoticonPrefab, 20);
         // One pooled tile per category icon.
         PrefabPool.Instance.CreatePool(EMOTICON_CATEGORY_PREFABKEY, EmoticonCategoryPrefab, EmoticonCategoryIcons.Count);
+        // The lists of consumables and wearables, and their dividers, take their tiles from pools too.
+        PrefabPool.Instance.CreatePool(DIVIDER_PREFABKEY, DividerPrefab, 2);
+        PrefabPool.Instance.CreatePool(CONSUMABLE_PREFABKEY, ConsumablePrefab, 2);
+        PrefabPool.Instance.CreatePool(WEARABLE_PREFABKEY, WearablePrefab, 2);
         
         // Store some compomemts
         _paginatedListGroup = PaginatedList.GetComponent<GridLayoutGroup>();

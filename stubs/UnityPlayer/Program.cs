@@ -24,6 +24,7 @@ public static class Program
             "CardSpriteReference.Diamonds*13", "CardSpriteReference.Clubs*13", "CardSpriteReference.Hearts*13", "CardSpriteReference.Spades*13" };
         UnityHost.Scenes["DialogUI"] = new[] { "DialogUIController" };
         UnityHost.Scenes["GameUI"] = new[] { "GameUIController", "Camera#MainCamera", "ControlButtonsView", "PokerDebugCommandsController",
+            "GameNavigationDrawerButton Category=EMOTICON", "GameNavigationDrawerButton Category=CONSUMABLE", "GameNavigationDrawerButton Category=WEARABLE",
             "GameUIController.UserAvatarViews*9", "GameUIController.Player3DAvatarViews*9", "PhysicalChipStackGroupView.PhysicalChipStackViews*9",
             "DealCardsPlayerView.PlayerCards*9", "DealerAndBlindChipsGroupView.DealerAndBlindChipsViews*9", "DealCardsTableView.TableCardTransforms*5",
             "FlyingChipsGroupView.PlayerBetStackFlyingChipsViews*9", "FlyingChipsGroupView.PlayerChipStackFlyingChipsViews*9", "FlyingChipsGroupView.SidePotFlyingChipsViews*9",

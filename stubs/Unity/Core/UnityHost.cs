@@ -38,23 +38,31 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) { lock (_pressed) _pressed.Add(key); }
 
         /// Calls the public method "Class.Method" on the shown (active) component of that class ("Class[n].Method": the n-th of them,
-        /// from 0; "Class[name].Method": the one on the object of that name); string args are converted to the parameter types, and an
-        /// event-data parameter gets a blank one.
+        /// from 0; "Class[name].Method": the one on the object of that name); string args are converted to the parameter types (a
+        /// component parameter takes a shown component named the same way), and an event-data parameter gets a blank one.
         public static object Call(string classAndMethod, params string[] args)
         {
-            var parts = Regex.Match(classAndMethod, @"^(\w+)(?:\[(.*)\])?\.(\w+)$");
-            if (!parts.Success) throw new ArgumentException($"Not Class.Method: {classAndMethod}");
-            string cls = parts.Groups[1].Value, pick = parts.Groups[2].Success ? parts.Groups[2].Value : null, method = parts.Groups[3].Value;
-            // As in a scene, only what is shown (active) can be clicked.
-            var active = Engine.Live().SelectMany(g => g._components).Where(c => !c._destroyed && c.GetType().Name == cls && c.gameObject.activeInHierarchy).ToList();
-            var target = pick == null ? active.FirstOrDefault() : int.TryParse(pick, out int n) ? active.Skip(n).FirstOrDefault() : active.FirstOrDefault(c => c.name == pick);
-            if (target == null) throw new InvalidOperationException($"No live component {cls}" + (pick == null ? "" : $"[{pick}]"));
+            int dot = classAndMethod.LastIndexOf('.');
+            var target = Pick(classAndMethod.Substring(0, dot));
+            string method = classAndMethod.Substring(dot + 1);
             bool IsEventData(ParameterInfo p) => typeof(EventSystems.BaseEventData).IsAssignableFrom(p.ParameterType);
             var m = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(x => x.Name == method && x.GetParameters().Count(p => !IsEventData(p)) == args.Length)
-                ?? throw new MissingMethodException(cls, method);
+                ?? throw new MissingMethodException(target.GetType().Name, method);
             var queue = new Queue<string>(args);
-            var values = m.GetParameters().Select(p => IsEventData(p) ? Activator.CreateInstance(p.ParameterType) : Parse(queue.Dequeue(), p.ParameterType)).ToArray();
+            var values = m.GetParameters().Select(p => IsEventData(p) ? Activator.CreateInstance(p.ParameterType)
+                : typeof(Component).IsAssignableFrom(p.ParameterType) ? Pick(queue.Dequeue()) : Parse(queue.Dequeue(), p.ParameterType)).ToArray();
             return Engine.Invoke(target, m, values);
+        }
+
+        /// The shown (active) component "Class", "Class[n]" or "Class[name]": as in a scene, only what is shown can be clicked.
+        static Component Pick(string selector)
+        {
+            var parts = Regex.Match(selector, @"^(\w+)(?:\[(.*)\])?$");
+            if (!parts.Success) throw new ArgumentException($"Not Class, Class[n] or Class[name]: {selector}");
+            string cls = parts.Groups[1].Value, pick = parts.Groups[2].Success ? parts.Groups[2].Value : null;
+            var active = Engine.Live().SelectMany(g => g._components).Where(c => !c._destroyed && c.GetType().Name == cls && c.gameObject.activeInHierarchy).ToList();
+            var target = pick == null ? active.FirstOrDefault() : int.TryParse(pick, out int n) ? active.Skip(n).FirstOrDefault() : active.FirstOrDefault(c => c.name == pick);
+            return target ?? throw new InvalidOperationException($"No shown component {selector}");
         }
 
         /// A typed value (an input argument, a table value) as type t.
