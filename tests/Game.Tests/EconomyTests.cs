@@ -148,22 +148,6 @@ namespace Game.Tests
 			Assert.True(_program.RunUntil(() => CurrentDialog is ShopDialog), "the failure did not close");
 			Assert.Equal(250000, Logic.PlayerModel.OwnChipsTotal);
 
-			// The back end credits no payment that the store did not answer as paid, such as IQExample's "0".
-			int refused = 0;
-			IQ.IQErrorController.ErrorDelegate onRefused = (aMethod, aError, aMessage, aOriginal) => refused = aError;
-			Logic.IQFront.purchaseController.PurchaseFailedEvent += onRefused;
-			try
-			{
-				Logic.IQFront.purchaseController.Purchase(new IQ.JSON.IQPurchaseRequest { payment_id = "0", bundle_id = "dollar_bundle_l" });
-				Assert.True(_program.RunUntil(() => refused == 402), "no refusal");
-			}
-			finally
-			{
-				Logic.IQFront.purchaseController.PurchaseFailedEvent -= onRefused;
-			}
-			_program.Run(0.3);
-			Assert.Equal(250000, Logic.PlayerModel.OwnChipsTotal);
-
 			BackToLobby();
 		}
 

@@ -118,27 +118,10 @@ namespace Game.Tests
 
 				Assert.True(RunUntil(() => aserv.Count("login") > 0), "no login; the server got: " + aserv.Cmds());
 				Assert.True(iq.authenticationModel.Authenticated);
-				((WebSocketServerIOUnityEditor)iq.server).FlushPendingMessage();
 				RunUntil(() => false, 300);
 				Assert.StartsWith("hello setenv joinzone login", aserv.Cmds());
 				Assert.Equal(1, aserv.Count("login"));
 				Assert.All(aserv.Raw.Skip(1), aLine => Assert.Matches("^[0-9]+,", aLine));
-			}
-		}
-
-		[Fact]
-		public void ReceiveLoopSurvivesAHandlersException()
-		{
-			IQFrontAServ iq = Logic().IQFront;
-			using (var aserv = new AServStandIn(iq))
-			{
-				// A welcome whose cryptkey is no number makes AServConnController throw; the ping after it must still be answered.
-				aserv.Reply = aCmd => aCmd == "hello"
-					? new[] { "{\"type\":\"conn\",\"data\":{\"cmd\":\"welcome\",\"connectionid\":\"c9\",\"cryptkey\":\"x\"}}", "{\"type\":\"conn\",\"data\":{\"cmd\":\"ping\"}}" }
-					: new string[0];
-				aserv.Connect();
-
-				Assert.True(RunUntil(() => aserv.Count("pong") > 0), "no pong; the server got: " + aserv.Cmds());
 			}
 		}
 

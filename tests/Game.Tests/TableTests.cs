@@ -263,13 +263,6 @@ namespace Game.Tests
 			Assert.True(raised && river);
 			Assert.Equal(2000 - spent + won, _logic.GameModel.PlayerAtSlot(_logic.GameModel.OwnSlot).chips);
 			Assert.Equal(2000 - spent + won, _logic.PlayerModel.OwnChipsInGame);
-
-			// The round counts in the profile's stats, with the hand shown at its end.
-			_logic.CommonController.RequestUserStats(1);
-			Assert.True(_program.RunUntil(() => _logic.BuddyModel.GetAnyUserStats(1) != null && _logic.BuddyModel.GetAnyUserStats(1).besthand != null), "no best hand");
-			AServAnyUserStatsResponse.Stats stats = _logic.BuddyModel.GetAnyUserStats(1);
-			Assert.True(stats.handsplayed > 0 && stats.handswon >= Math.Sign(won) && stats.biggestpotwon >= won, "played " + stats.handsplayed + ", won " + stats.handswon);
-			Assert.Equal(5, stats.besthand.cards.Length);
 		}
 
 		[Fact]

@@ -83,7 +83,7 @@ namespace IQ {
         public void FlushPendingMessage() {
 			var message = pendingMessage;
 			pendingMessage = null;
-			if (message != null) Send (message);
+			Send (message);
 		}
 
 		public void SetEncryption(int aCryptKey) {

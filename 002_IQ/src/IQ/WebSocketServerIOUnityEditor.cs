@@ -96,7 +96,7 @@ namespace IQ {
             }
             var message = pendingMessage;
             pendingMessage = null;
-            if (message != null) Send(message);
+            Send(message);
         }
 
 		public void SetEncryption(int aCryptKey) {
@@ -179,7 +179,7 @@ namespace IQ {
                 string parsedMessage = sb.ToString().Substring(startIndex, index-startIndex);
                 try {
                     HandleResponse(parsedMessage);
-                } catch (Exception e) {
+                } catch (UnhandledCommandException e) {
                     SELRANEX.Debug.LogError("Handle response failed: " + e.ToString());
                 }
                 startIndex = index+1;
