@@ -9,7 +9,7 @@ namespace GameServer {
 	internal class Seat {
 		public JObject User;
 		public Session Human;
-		public long Chips, StreetBet;
+		public long Chips, StreetBet, RoundBet;
 		public List<Card> Hand;
 		public bool Folded;
 		public int Wearing, Consuming;
@@ -26,7 +26,7 @@ namespace GameServer {
 		private int _roundNo, _dealer = -1, _turnIndex = -1, _turnMessageID, _spawnItem;
 		private Dictionary<int, Seat> _round;
 		private readonly List<Card> _board = new List<Card>();
-		private long _pot, _potsTotal;
+		private long _potsTotal;
 		private JObject _pending;
 		private string _botMode = "call";
 
@@ -133,9 +133,10 @@ namespace GameServer {
 			aBuyIn = aBuyIn < 0 ? Math.Min(stored, max) : aBuyIn;
 			if (stored < min)
 				aSession.Action("notenoughchips", new { chipsneeded = min, seconds = 0 });
-			else if (aSession.Seat >= 0 || aBuyIn < min || aBuyIn > max || aBuyIn > stored || aIndex < 0 || aIndex >= MaxPlayers || Seats[aIndex] != null)
-				aSession.Action("sitdownfailed", new { code = aSession.Seat >= 0 ? 1 : aIndex < 0 || aIndex >= MaxPlayers || Seats[aIndex] != null ? 3 : 2, reason = "You can't sit down there with that buy-in." });
-			else {
+			else if (aSession.Seat >= 0 || aBuyIn < min || aBuyIn > max || aBuyIn > stored || aIndex < 0 || aIndex >= MaxPlayers || Seats[aIndex] != null) {
+				int code = aSession.Seat >= 0 ? 1 : aIndex < 0 || aIndex >= MaxPlayers || Seats[aIndex] != null ? 3 : 2;
+				aSession.Action("sitdownfailed", new { code, reason = code == 1 ? "You are already seated." : code == 3 ? "That seat is not free." : "You can't sit down with that buy-in." });
+			} else {
 				Seats[aIndex] = new Seat { User = aSession.User, Human = aSession, Chips = aBuyIn, Wearing = (int?)aSession.User["wearing"] ?? 0 };
 				World.Add(aSession.User, "chips", -aBuyIn);
 				aSession.Seat = aIndex;
@@ -187,11 +188,15 @@ namespace GameServer {
 			Broadcast("player" + aCommand, w => new { userid = aSession.UserID, playerindex = aSession.Seat, itemid = aItemID });
 		}
 
-		/// <summary>A bet or fold of the seat whose turn it is; false when it is not its turn.</summary>
+		/// <summary>A bet or fold of the seat whose turn it is; false when it is not its turn. A negative bet is refused and the turn goes on.</summary>
 		internal bool Act(Session aSession, string aCommand, JObject aData) {
 			int turnMessage = (int?)aData["turnmessageid"] ?? 0;
 			if (_turnIndex < 0 || aSession.Seat != _turnIndex || (turnMessage > 0 && turnMessage != _turnMessageID))
 				return false;
+			if (aCommand == "bet" && ((long?)aData["amount"] ?? 0) < 0) {
+				aSession.Action("invalidplayturn", new { message = "A bet can't be negative." });
+				return true;
+			}
 			_pending = aData;
 			_pending["cmd"] = aCommand;
 			Monitor.PulseAll(World.Sync);
@@ -235,6 +240,7 @@ namespace GameServer {
 					while (CanPlay()) {
 						PlayRound();
 						Pause((int)World.Setting("waitseconds") * 1000);
+						Rebuy();
 					}
 				} catch (Exception ex) {
 					World.Log("table " + Id + ": " + ex);
@@ -252,6 +258,17 @@ namespace GameServer {
 				Monitor.Wait(World.Sync, (int)left);
 		}
 
+		/// <summary>A seated human left without chips gets notenoughchips and the level's turn time to add chips, then stands up.</summary>
+		private void Rebuy() {
+			List<Seat> busted = Seats.Where(s => s != null && s.Human != null && s.Chips == 0).ToList();
+			int seconds = (int)Level["turntimelimit"];
+			foreach (Seat seat in busted)
+				seat.Human.Action("notenoughchips", new { chipsneeded = (long)Level["minchips"], seconds });
+			Pause(busted.Count > 0 ? seconds * 1000 : 0, () => busted.All(s => s.Human == null || s.Chips > 0));
+			foreach (Seat seat in busted.Where(s => s.Human != null && s.Chips == 0))
+				StandUp(seat.Human);
+		}
+
 		private static int Next(List<int> aOrder, int aIndex) => aOrder.FirstOrDefault(i => i > aIndex, aOrder[0]);
 
 		/// <summary>The seats still to act, in order from aFirst.</summary>
@@ -263,18 +280,17 @@ namespace GameServer {
 
 		private int Live() => _round.Values.Count(s => !s.Folded);
 
-		/// <summary>roundstart, payblinds, dealhands, owncurrenthand, pots, the streets with their deals, then the winner and wait.</summary>
+		/// <summary>roundstart, payblinds, dealhands, owncurrenthand, the streets with their deals and pots, then the winners and wait.</summary>
 		private void PlayRound() {
 			long bigBlind = (long)Level["bigblind"];
 			List<int> order = Enumerable.Range(0, MaxPlayers).Where(i => Seats[i] != null && Seats[i].Chips > 0).ToList();
 			_round = order.ToDictionary(i => i, i => Seats[i]);
 			foreach (Seat seat in _round.Values) {
 				seat.Folded = false;
-				seat.StreetBet = 0;
+				seat.StreetBet = seat.RoundBet = 0;
 			}
 			_dealer = Next(order, _dealer);
 			_board.Clear();
-			_pot = 0;
 			_roundNo++;
 			Broadcast("roundstart", w => new { roundid = Id + "-" + _roundNo, dealer = _dealer });
 			int small = order.Count == 2 ? _dealer : Next(order, _dealer), big = Next(order, small);
@@ -287,10 +303,10 @@ namespace GameServer {
 			var deck = new Stack<Card>(Enumerable.Range(0, 52).Select(n => new Card { suite = (Card.Suites)(n / 13), value = n % 13 + 1 }).OrderBy(c => random.Next()));
 			foreach (Seat seat in _round.Values)
 				seat.Hand = new List<Card> { deck.Pop(), deck.Pop() };
+			// A player without cards (a spectator) gets none: null.
 			foreach (Session watcher in Watchers.ToList())
-				watcher.Action("dealhands", new { toplayers = order, owncards = InRound(watcher) != null ? CardsJson(InRound(watcher).Hand) : new JArray() });
+				watcher.Action("dealhands", new { toplayers = order, owncards = CardsJson(InRound(watcher)?.Hand) });
 			HandTypes();
-			Pots();
 			bool more = Street(Next(order, big), bigBlind, bigBlind);
 			foreach (string deal in new[] { "dealflop", "dealturn", "dealriver" }) {
 				if (!more || Closed)
@@ -311,8 +327,7 @@ namespace GameServer {
 			Seat seat = _round[aIndex];
 			long amount = Math.Min(aAmount, seat.Chips);
 			seat.Chips -= amount;
-			seat.StreetBet = amount;
-			_pot += amount;
+			seat.StreetBet = seat.RoundBet = amount;
 			return JObject.FromObject(new { index = aIndex, big = aBig, amount, firstround = false });
 		}
 
@@ -350,7 +365,7 @@ namespace GameServer {
 				}
 				seat.Chips -= amount;
 				seat.StreetBet += amount;
-				_pot += amount;
+				seat.RoundBet += amount;
 				bool raise = seat.StreetBet > aCurrentBet;
 				if (raise) {
 					aCurrentBet = seat.StreetBet;
@@ -359,15 +374,44 @@ namespace GameServer {
 				Broadcast("bet", w => new { index, amount, fortuneitems = new JArray(), raise, outoftime = outOfTime });
 				Broadcast("chips", w => new { index, amount = seat.Chips });
 			}
+			// The part of the highest bet that no other seat matched goes back to its seat.
+			int top = _round.Keys.OrderByDescending(i => _round[i].StreetBet).First();
+			long uncalled = _round[top].StreetBet - _round.Where(p => p.Key != top).Max(p => p.Value.StreetBet);
+			if (uncalled > 0) {
+				_round[top].Chips += uncalled;
+				_round[top].RoundBet -= uncalled;
+				Broadcast("chips", w => new { index = top, amount = _round[top].Chips });
+			}
 			foreach (Seat seat in _round.Values)
 				seat.StreetBet = 0;
 			Pots();
 			return Live() > 1;
 		}
 
+		/// <summary>The main pot, then the side pots: a layer of the bets up to each all-in hand's total, for the hands in play that reach it (a hand not all-in reaches all).</summary>
+		private List<(long Amount, List<int> Indexes)> PotLayers() {
+			var layers = new List<(long Amount, List<int> Indexes)>();
+			long below = 0;
+			foreach (long level in _round.Values.Where(s => !s.Folded && s.Chips == 0).Select(s => s.RoundBet).Append(_round.Values.Max(s => s.RoundBet)).Distinct().OrderBy(l => l)) {
+				long amount = _round.Values.Sum(s => Math.Min(s.RoundBet, level) - Math.Min(s.RoundBet, below));
+				List<int> indexes = _round.Keys.Where(i => !_round[i].Folded && (_round[i].Chips > 0 || _round[i].RoundBet >= level)).ToList();
+				// Folded bets above every hand still in play stay in the layer below.
+				if (indexes.Count == 0 && layers.Count > 0)
+					layers[layers.Count - 1] = (layers[layers.Count - 1].Amount + amount, layers[layers.Count - 1].Indexes);
+				else if (amount > 0)
+					layers.Add((amount, indexes));
+				below = level;
+			}
+			return layers;
+		}
+
 		private void Pots() {
 			object freeSpawn = _spawnItem > 0 ? new { golditem = 0, fortuneitem = _spawnItem } : null;
-			Broadcast("pots", w => new { main = new { amount = _pot, freespawn = freeSpawn, potfortuneitems = new JArray() }, side = new JArray() });
+			List<(long Amount, List<int> Indexes)> layers = PotLayers();
+			Broadcast("pots", w => new {
+				main = new { amount = layers.Count > 0 ? layers[0].Amount : 0, freespawn = freeSpawn, potfortuneitems = new JArray() },
+				side = layers.Skip(1).Select(l => new { indexes = l.Indexes, amount = l.Amount })
+			});
 		}
 
 		/// <summary>Each seated human's best hand so far, by Scoring.</summary>
@@ -381,51 +425,65 @@ namespace GameServer {
 		/// <summary>The stats a seat's user has from the rounds played (anyuserstats).</summary>
 		private static JObject Stats(Seat aSeat) => (JObject)(aSeat.User["stats"] ?? (aSeat.User["stats"] = new JObject()));
 
-		/// <summary>showhand of the hands left, winner, chips, wealth, own chips, wait; bots out of chips buy in again; the seats' stats.</summary>
+		/// <summary>showhand of the hands left, a winner a pot, chips, wealth, own chips, iqroundend and scores, wait; bots out of chips buy in again; the seats' stats.</summary>
 		private void Finish(long aBigBlind) {
-			List<int> winners = _round.Keys.Where(i => !_round[i].Folded).ToList();
-			int hand = Score.NONE;
-			object cards = null;
-			if (winners.Count > 1) {
-				foreach (int index in winners)
+			List<int> live = _round.Keys.Where(i => !_round[i].Folded).ToList();
+			var scores = new Dictionary<int, Score>();
+			if (live.Count > 1) {
+				foreach (int index in live)
 					Broadcast("showhand", w => new { index, cards = CardsJson(_round[index].Hand) });
-				if (_botMode == "iddqd_botswin" && winners.Any(i => _round[i].Human == null))
-					winners.RemoveAll(i => _round[i].Human != null);
-				Dictionary<int, Score> scores = winners.ToDictionary(i => i, i => Rate(_round[i]));
-				long best = scores.Values.Max(s => s.getScore());
-				winners.RemoveAll(i => scores[i].getScore() < best);
+				scores = live.ToDictionary(i => i, i => Rate(_round[i]));
 				foreach (int index in scores.Keys.Where(i => scores[i].getScore() > ((long?)Stats(_round[i])["besthand"]?["score"] ?? 0)))
 					Stats(_round[index])["besthand"] = JObject.FromObject(new {
 						hand = scores[index].getType(), cards = CardsJson(scores[index].getPokerHandCards().Concat(scores[index].getKickerCards() ?? new Card[0])), score = scores[index].getScore()
 					});
-				Score top = scores[winners[0]];
-				hand = top.getType();
-				cards = new { pokerhand = CardsJson(top.getPokerHandCards()), kickercards = CardsJson(top.getKickerCards()) };
 			}
-			long pot = _pot, share = pot / winners.Count;
+			// Each pot, the main one first, to its best hands among those that reach it.
+			List<(long Amount, List<int> Indexes)> layers = PotLayers();
+			var won = new Dictionary<int, long>();
 			var extraItems = new JArray(_spawnItem > 0 ? new[] { new JObject { { "id", _spawnItem }, { "count", 1 } } } : new JObject[0]);
-			Broadcast("winner", w => new { sidepot = (int?)null, indexes = winners, hand, cards, amount = share, totalamount = pot, rake = 0f, extragold = 0, extraitems = extraItems });
+			for (int layer = 0; layer < layers.Count; layer++) {
+				List<int> winners = layers[layer].Indexes.ToList();
+				int hand = Score.NONE;
+				object cards = null;
+				if (scores.Count > 0) {
+					if (_botMode == "iddqd_botswin" && winners.Any(i => _round[i].Human == null))
+						winners.RemoveAll(i => _round[i].Human != null);
+					long best = winners.Max(i => scores[i].getScore());
+					winners.RemoveAll(i => scores[i].getScore() < best);
+					Score top = scores[winners[0]];
+					hand = top.getType();
+					cards = new { pokerhand = CardsJson(top.getPokerHandCards()), kickercards = CardsJson(top.getKickerCards()) };
+				}
+				long pot = layers[layer].Amount, share = pot / winners.Count;
+				Broadcast("winner", w => new {
+					sidepot = layer == 0 ? (int?)null : layer - 1, indexes = winners, hand, cards, amount = share, totalamount = pot, rake = 0f, extragold = 0, extraitems = layer == 0 ? extraItems : new JArray()
+				});
+				foreach (int index in winners.Where(i => layer == 0 && _spawnItem > 0 && _round[i].Human != null))
+					_round[index].Human.GiveFortuneItem(_spawnItem, 1);
+				foreach (int index in winners)
+					won[index] = (won.TryGetValue(index, out long before) ? before : 0) + (index == winners[0] ? pot - share * (winners.Count - 1) : share);
+			}
 			foreach (Seat seat in _round.Values)
 				Stats(seat)["handsplayed"] = ((int?)Stats(seat)["handsplayed"] ?? 0) + 1;
-			foreach (int index in winners) {
+			foreach (int index in won.Keys) {
 				Seat seat = _round[index];
-				long won = index == winners[0] ? pot - share * (winners.Count - 1) : share;
-				seat.Chips += won;
+				seat.Chips += won[index];
 				Stats(seat)["handswon"] = ((int?)Stats(seat)["handswon"] ?? 0) + 1;
-				Stats(seat)["biggestpotwon"] = Math.Max((long?)Stats(seat)["biggestpotwon"] ?? 0, won);
+				Stats(seat)["biggestpotwon"] = Math.Max((long?)Stats(seat)["biggestpotwon"] ?? 0, won[index]);
 				Broadcast("chips", w => new { index, amount = seat.Chips });
-				if (seat.Human != null && _spawnItem > 0)
-					seat.Human.GiveFortuneItem(_spawnItem, 1);
 			}
 			_spawnItem = 0;
-			_potsTotal += pot;
-			_pot = 0;
+			_potsTotal += layers.Sum(l => l.Amount);
 			foreach (int index in Enumerable.Range(0, MaxPlayers).Where(i => Seats[i] != null))
 				Broadcast("wealth", w => new { index, amount = Seats[index].Chips + ((long?)Seats[index].User["chips"] ?? 0) });
+			// The round's end: each seat's IQ user is asked again, and the four score lists come after.
 			foreach (Session watcher in Watchers.ToList()) {
 				watcher.OwnChips();
 				if (watcher.Seat >= 0)
 					watcher.WealthStatusUpdate();
+				watcher.Action("iqroundend");
+				watcher.PushIq("scores", IqBackEnd.Reply(watcher.User, "scores", null, watcher));
 			}
 			Broadcast("wait", w => new { seconds = World.Setting("waitseconds") });
 			foreach (int index in Enumerable.Range(0, MaxPlayers).Where(i => Seats[i] != null && Seats[i].Human == null && Seats[i].Chips < aBigBlind)) {

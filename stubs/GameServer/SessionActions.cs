@@ -76,6 +76,8 @@ namespace GameServer {
 						Table.Seats[Seat].Chips += amount;
 						Table.Broadcast("chips", s => new { index = Seat, amount = Table.Seats[Seat].Chips });
 						OwnChips();
+						// A table waiting for this seat's rebuy goes on.
+						System.Threading.Monitor.PulseAll(World.Sync);
 					}
 					break;
 				case "dofreebuyin":

@@ -266,6 +266,34 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AShortAllInPlaysForTheMainPotAndTheBotsForASidePot()
+		{
+			Enter(_logic.LobbyController.GotoNewGame, 1, 5);
+			_logic.GameController.DevCmd("iddqd_allin");
+			var pots = new List<(int? Sidepot, int Total, IList<int> Indexes)>();
+			IList<SidePot> sides = null;
+			PokerDelegates.WinnerHandler onWinner = (aIndexes, aHand, aCards, aAmount, aGold, aItems, aTotal, aRake, aSidepot) => pots.Add((aSidepot, aTotal, aIndexes));
+			PokerDelegates.PotHandler onPots = (aMain, aSides) => sides = aSides;
+			_logic.RoundModel.WinnerEvent += onWinner;
+			_logic.RoundModel.PotUpdatedEvent += onPots;
+			try
+			{
+				Assert.True(PlayRound((aMinBet, aRaises) => UnityHost.Call("OwnPlayerButtonsView.Call")), "the round did not end: " + State());
+			}
+			finally
+			{
+				_logic.RoundModel.WinnerEvent -= onWinner;
+				_logic.RoundModel.PotUpdatedEvent -= onPots;
+			}
+
+			// The own 2000 and as much of each bot's 10000 in the main pot, the bots' other 8000 each in a side pot of theirs.
+			Assert.Equal(new int?[] { null, 0 }, pots.Select(p => p.Sidepot));
+			Assert.Equal(new[] { 6000, 16000 }, pots.Select(p => p.Total));
+			Assert.DoesNotContain(_logic.GameModel.OwnSlot, pots[1].Indexes);
+			Assert.Equal(16000, sides.Single().amount);
+		}
+
+		[Fact]
 		public void AFoldedRoundIsLoggedWhenTheWaitComes()
 		{
 			Enter(_logic.LobbyController.GotoNewGame, 1, 5);
