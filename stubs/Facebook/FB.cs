@@ -35,8 +35,8 @@ namespace Facebook.Unity
         public const string TestUserName = "Test User";
         public const string TestUserToken = "STANDIN-TOKEN-100000000000001";
 
-        /// <summary>The test user's friends who don't play yet: invitation token and name.</summary>
-        private static readonly string[][] _invitableFriends = { new[] { "INVITE-TOKEN-1", "Carla Diaz" }, new[] { "INVITE-TOKEN-2", "Dirk Meyer" }, new[] { "INVITE-TOKEN-3", "Eva Lind" } };
+        /// <summary>The test user's friends who don't play yet: invitation token, name and user id.</summary>
+        private static readonly string[][] _invitableFriends = { new[] { "INVITE-TOKEN-1", "Carla Diaz", "100000000000011" }, new[] { "INVITE-TOKEN-2", "Dirk Meyer", "100000000000012" }, new[] { "INVITE-TOKEN-3", "Eva Lind", "100000000000013" } };
 
         private static int _lastId;
 
@@ -117,7 +117,7 @@ namespace Facebook.Unity
             AppRequest(message, to, null, null, null, data, title, callback);
         }
 
-        /// <summary>Sends to the given ids; without ids there is no friend picker to choose with, so it answers cancelled.</summary>
+        /// <summary>Sends to the given ids (an invitable friend's token stands for its user id, which the answer gives); without ids there is no friend picker to choose with, so it answers cancelled.</summary>
         public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null,
             int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
         {
@@ -126,9 +126,10 @@ namespace Facebook.Unity
                 result = new Result(new Dictionary<string, object> { { "cancelled", true } }) { Cancelled = true };
             else
             {
-                result = new Result(new Dictionary<string, object> { { "request", (++_lastId).ToString() }, { "to", to.ToList() } });
+                List<string> userIds = to.Select(t => _invitableFriends.Where(f => f[0] == t).Select(f => f[2]).DefaultIfEmpty(t).First()).ToList();
+                result = new Result(new Dictionary<string, object> { { "request", (++_lastId).ToString() }, { "to", userIds } });
                 result.RequestID = (string) result.ResultDictionary["request"];
-                result.To = to.ToList();
+                result.To = userIds;
             }
             if (callback != null)
                 callback(result);

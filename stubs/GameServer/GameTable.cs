@@ -421,7 +421,7 @@ namespace GameServer {
 			_potsTotal += pot;
 			_pot = 0;
 			foreach (int index in Enumerable.Range(0, MaxPlayers).Where(i => Seats[i] != null))
-				Broadcast("wealth", w => new { index, amount = Seats[index].Chips + ((long?)Seats[index].User["chips"] ?? 0) });
+				Broadcast("wealth", w => new { index, amount = World.Wealth(Seats[index].User) });
 			foreach (Session watcher in Watchers.ToList()) {
 				watcher.OwnChips();
 				if (watcher.Seat >= 0)

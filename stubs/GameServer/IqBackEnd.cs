@@ -42,7 +42,7 @@ namespace GameServer {
 					return JObject.FromObject(new {
 						previous = false,
 						list = World.Users.GroupBy(u => (string)u["country"]).Select(g => new {
-							country = g.Key, name = (string)World.Data["countries"].FirstOrDefault(c => (string)c["country"] == g.Key)?["name"], score = g.Sum(u => (int)u["score"]), n = g.Count()
+							country = g.Key, name = (string)World.Data["countries"].FirstOrDefault(c => (string)c["country"] == g.Key)?["name"], score = g.Sum(World.Wealth), n = g.Count()
 						})
 					});
 				case "user":
@@ -55,13 +55,20 @@ namespace GameServer {
 					// Each list twice: its top, and the part around the own rank (related_to_rank).
 					return new JArray(new[] { "friends", "city", "country", "world" }.Where(t => type == "all" || type == t).SelectMany(t => {
 						List<JObject> ranked = World.Users.Where(u => t == "world" || (t == "friends" ? u == aUser || World.IsFriend(aUser, (int)u["id"]) : (string)u[t] == (string)aUser[t]))
-							.OrderByDescending(u => (int)u["score"]).ToList();
+							.OrderByDescending(World.Wealth).ToList();
 						return new[] { 0, Math.Max(0, ranked.IndexOf(aUser) - limit / 2) }.Select((skip, related) => JObject.FromObject(new {
 							type = t, previous = (bool?)data["previous"] ?? false, related_to_rank = related == 1, list = users(ranked.Skip(skip).Take(limit))
 						}));
 					}));
 				case "messages":
-					return JObject.FromObject(new { ok = true, messages = aUser["messages"] });
+					// The unread ones; a message naming a user (the inviting one, else its user_id) carries that user as its player.
+					return JObject.FromObject(new { ok = true, messages = aUser["messages"].Where(m => m["read"] == null).Select(m => {
+						var message = (JObject)m.DeepClone();
+						JObject named = World.User((int?)m["variables"]?["inviting_user"] ?? (int?)m["variables"]?["user_id"] ?? 0);
+						if (named != null)
+							message["player"] = World.IqUser(named, aUser);
+						return message;
+					}) });
 				case "buddyrequests":
 					return new JObject { { "request_senders", users(World.Ids(aUser, "requests").Select(World.User)) }, { "request_receivers", users(World.Users.Where(u => World.Ids(u, "requests").Contains(userID))) } };
 				case "buddyrequest":
@@ -125,13 +132,35 @@ namespace GameServer {
 				case "apprequest":
 				case "feed":
 					JObject to = World.User((int?)(data["to"] is JArray list ? list.FirstOrDefault() : data["to"]) ?? 0);
+					string text = Text(aUser, (string)data["context"] ?? string.Empty);
 					return JObject.FromObject(new {
-						title = "Poker", name = data["context"], caption = data["context"], message = aUser["first_name"] + " invites you to play.", referrer = data["context"], data = data["context"],
-						method = aMethod == "feed" ? "feed" : "apprequests", id = data["context"], link = "https://127.0.0.1/", picture = "https://127.0.0.1/feed.png", description = data["context"], to = to == null ? null : aMethod == "feed" ? to["foreign_id"] : new JArray(ulong.Parse((string)to["foreign_id"]))
+						title = "Poker", name = text, caption = "Poker", message = text, referrer = data["context"], data = data["context"],
+						method = aMethod == "feed" ? "feed" : "apprequests", id = data["context"], link = "https://127.0.0.1/", picture = "https://127.0.0.1/feed.png", description = text, to = to == null ? null : aMethod == "feed" ? to["foreign_id"] : new JArray(ulong.Parse((string)to["foreign_id"]))
 					});
 				default:
 					throw new IqError(404, "Unknown method: " + aMethod);
 			}
+		}
+
+		/// <summary>The text of a feed post or app request for its context: an invite, a gift, a wealth status reached (NEWSTATUS_) or mastered (MASTERSTATUS_) named by its letters, the city's wealthiest, an achievement; else the context's words.</summary>
+		private static string Text(JObject aUser, string aContext) {
+			Func<string, string> letters = aText => new string(aText.ToUpperInvariant().Where(char.IsLetter).ToArray());
+			string name = (string)aUser["first_name"], rest = aContext.Substring(aContext.IndexOf('_') + 1);
+			JToken status = World.Data["wealthstatuses"].FirstOrDefault(w => letters((string)w["name"]) == rest);
+			JToken achievement = World.Data["achievements"].FirstOrDefault(a => letters((string)a["label"]) == letters(rest));
+			if (aContext.StartsWith("INVITE"))
+				return name + " invites you to play.";
+			if (aContext == "SENDGIFT")
+				return name + " sent you a gift.";
+			if (status != null && aContext.StartsWith("NEWSTATUS_"))
+				return name + " reached the wealth status " + status["name"] + "!";
+			if (status != null && aContext.StartsWith("MASTERSTATUS_"))
+				return name + " mastered the wealth status " + status["name"] + "!";
+			if (aContext == "WEALTHIEST_IN_CITY")
+				return name + " is the wealthiest player in " + aUser["city"] + "!";
+			if (achievement != null && aContext.StartsWith("ACHIEVEMENT_"))
+				return name + " earned the achievement " + achievement["label"] + "!";
+			return name + ": " + aContext.Replace('_', ' ').ToLowerInvariant();
 		}
 
 		/// <summary>Answers the calls included with a request inside its reply, under each call's method name.</summary>

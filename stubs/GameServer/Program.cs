@@ -19,6 +19,8 @@ namespace GameServer {
 		public static int HttpPort { get; private set; }
 		/// <summary>Milliseconds between the steps of a round; data.json's settings.stepms until set.</summary>
 		public static int StepMs { get { return World.StepMs; } set { World.StepMs = value; } }
+		/// <summary>The key the handshake names, data.json's settings.cryptkey until set; 0 leaves the link plain.</summary>
+		public static int CryptKey { get { return World.CryptKey; } set { World.CryptKey = value; } }
 
 		/// <summary>aHttpPort 0 means aPort + 1; aDataPath null means data.json beside the program.</summary>
 		public static void Start(int aPort = 4278, int aHttpPort = 0, string aDataPath = null) {
@@ -28,7 +30,11 @@ namespace GameServer {
 			HttpPort = aHttpPort > 0 ? aHttpPort : aPort + 1;
 			_socketServer = new WebSocketServer(IPAddress.Loopback, Port);
 			_socketServer.AddWebSocketService<Session>("/");
-			_socketServer.Log.Output = (aData, aFile) => World.Log(aData.Level + ": " + aData.Message.Split('\n')[0]);
+			// A link the client dropped (it quit) comes as a WebSocketException: the session's close logs it as a disconnect.
+			_socketServer.Log.Output = (aData, aFile) => {
+				if (!aData.Message.StartsWith(typeof(WebSocketSharp.WebSocketException).FullName))
+					World.Log(aData.Level + ": " + aData.Message.Split('\n')[0]);
+			};
 			_socketServer.Start();
 			_httpBackEnd = new HttpBackEnd(HttpPort);
 			int pingMs = (int)World.Setting("pingseconds") * 1000;
@@ -57,6 +63,13 @@ namespace GameServer {
 			Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stopped.Set(); };
 			AppDomain.CurrentDomain.ProcessExit += (sender, e) => stopped.Set();
 			GameServerHost.Start(aArgs.Length > 0 ? int.Parse(aArgs[0]) : 4278, aArgs.Length > 1 ? int.Parse(aArgs[1]) : 0);
+			// The operator's lines come on a redirected input (a pipe or a fifo); a terminal is left to the program started beside.
+			if (Console.IsInputRedirected)
+				new Thread(() => {
+					string line;
+					while ((line = Console.ReadLine()) != null)
+						World.Operator(line);
+				}) { IsBackground = true, Name = "operator" }.Start();
 			stopped.Wait();
 			GameServerHost.Stop();
 		}
@@ -69,7 +82,7 @@ namespace GameServer {
 		public static List<JObject> Users = new List<JObject>();
 		public static List<GameTable> Tables = new List<GameTable>();
 		public static List<Session> Sessions = new List<Session>();
-		public static int StepMs = 300;
+		public static int StepMs = 300, CryptKey;
 		private static int _nextTableID = 1000;
 		// Server-side keys, some named like the includes the client looks for in an IQ reply.
 		private static readonly string[] _private = { "token", "gifts", "messages", "dailychallenges", "data", "requests", "claims", "friends", "iqfriends", "stats", "giftssent", "rewardedsets" };
@@ -83,6 +96,7 @@ namespace GameServer {
 				Users.First(u => (string)u["foreign_id"] == Facebook.Unity.FB.TestUserId)["token"] = Facebook.Unity.FB.TestUserToken;
 				Tables = Data["tables"].Children<JObject>().Select(t => new GameTable(t)).ToList();
 				StepMs = (int)Setting("stepms");
+				CryptKey = (int)Setting("cryptkey");
 			}
 		}
 
@@ -92,6 +106,22 @@ namespace GameServer {
 				Tables.Clear();
 				Sessions.Clear();
 				Monitor.PulseAll(Sync);
+			}
+		}
+
+		/// <summary>An operator's line (restartwarning, disconnect 14, ...) sent to every logged-in session.</summary>
+		public static void Operator(string aLine) {
+			string[] words = aLine.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+				return;
+			lock (Sync) {
+				List<Session> sessions = Sessions.Where(s => s.User != null).ToList();
+				Log("operator: " + aLine.Trim() + " to " + sessions.Count + " session(s)");
+				foreach (Session s in sessions)
+					if (!s.Push(words, "operator")) {
+						Log("unknown operator line: " + aLine.Trim());
+						break;
+					}
 			}
 		}
 
@@ -126,11 +156,16 @@ namespace GameServer {
 			// Buddies are game friends; IQ friends are the Facebook friends among them.
 			iqUser["game_friend"] = aViewer != null && IsFriend(aViewer, (int)aUser["id"]);
 			iqUser["iq_friend"] = (bool)iqUser["game_friend"] && Ids(aViewer, "iqfriends").Contains((int)aUser["id"]);
-			// The ranks by score in the world, the user's country and city.
+			// The score is the wealth; the ranks by it in the world, the user's country and city.
+			iqUser["score"] = Wealth(aUser);
 			foreach (string area in new[] { "world", "country", "city" })
-				iqUser[area + "_rank"] = 1 + Users.Count(u => (area == "world" || (string)u[area] == (string)aUser[area]) && (int)u["score"] > (int)aUser["score"]);
+				iqUser[area + "_rank"] = 1 + Users.Count(u => (area == "world" || (string)u[area] == (string)aUser[area]) && Wealth(u) > Wealth(aUser));
 			return iqUser;
 		}
+
+		/// <summary>A user's one wealth, its IQ score on the client too: the chips in storage and in its seats; a bot, without stored chips, has its score.</summary>
+		public static long Wealth(JObject aUser) => aUser["chips"] == null ? (long)aUser["score"]
+			: (long)aUser["chips"] + Tables.SelectMany(t => t.Seats).Where(s => s != null && s.User == aUser).Sum(s => s.Chips);
 
 		public static List<int> Ids(JObject aUser, string aKey) => aUser[aKey] == null ? new List<int>() : aUser[aKey].Values<int>().ToList();
 

@@ -1,7 +1,9 @@
-// Stand-in for the game server and the IQ HTTP back end: one websocket client; newline-ended JSON lines, the handshake, login and the IQ calls over the socket.
+// Stand-in for the game server and the IQ HTTP back end: one websocket client; newline-ended JSON lines (encrypted after the handshake), the handshake, login and the IQ calls over the socket.
 using System;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
+using IQ;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using WebSocketSharp;
@@ -11,6 +13,8 @@ namespace GameServer {
 	public partial class Session : WebSocketBehavior {
 		private readonly StringBuilder _received = new StringBuilder();
 		private int _msgnum;
+		private Crypt _crypt;
+		private long _sentWealth;
 
 		internal JObject User;
 		internal int Location = 1;
@@ -25,6 +29,7 @@ namespace GameServer {
 
 		protected override void OnClose(CloseEventArgs e) {
 			lock (World.Sync) {
+				World.Log("disconnected: " + (User != null ? "user " + UserID : "a client") + " (code " + e.Code + ")");
 				if (Table != null)
 					Table.Leave(this);
 				World.Sessions.Remove(this);
@@ -38,8 +43,12 @@ namespace GameServer {
 			_received.Append(e.IsBinary ? Encoding.UTF8.GetString(e.RawData) : e.Data);
 			int end;
 			while ((end = _received.ToString().IndexOf('\n')) >= 0) {
-				string line = _received.ToString(0, end).Trim();
+				string line = _received.ToString(0, end);
 				_received.Remove(0, end + 1);
+				// A client that kept its key from an earlier link sends even its hello encrypted ("<message id>,..."): then the link is encrypted from its start.
+				if (_crypt == null && Regex.IsMatch(line, "^[0-9]+,") && World.CryptKey > 0)
+					_crypt = new Crypt(World.CryptKey);
+				line = (_crypt != null ? _crypt.decrypt(line) : line).Trim();
 				if (line.Length > 0)
 					lock (World.Sync) {
 						try {
@@ -55,7 +64,8 @@ namespace GameServer {
 		internal void Send(string aType, JObject aData) {
 			var message = new JObject { { "type", aType }, { "data", aData }, { "msgnum", ++_msgnum } };
 			try {
-				Send(Encoding.UTF8.GetBytes(message.ToString(Formatting.None) + "\n"));
+				string line = message.ToString(Formatting.None);
+				Send(Encoding.UTF8.GetBytes((_crypt != null ? _crypt.encrypt(line) : line) + "\n"));
 			} catch (Exception ex) {
 				World.Log("send failed: " + ex.Message);
 			}
@@ -79,9 +89,14 @@ namespace GameServer {
 			Send("user", Body("iq", new { iqcmd = aMethod, json = aJson }));
 		}
 
+		/// <summary>ownchips; a changed wealth also as the own IQ user, whose score the client shows as the wealth.</summary>
 		internal void OwnChips() {
 			long ingame = Seat >= 0 ? Table.Seats[Seat].Chips : 0, instorage = (long)User["chips"];
 			Action("ownchips", new { total = instorage + ingame, ingame, instorage });
+			if (World.Wealth(User) != _sentWealth) {
+				_sentWealth = World.Wealth(User);
+				PushIq("user", World.IqUser(User));
+			}
 		}
 
 		internal void OwnGold() {
@@ -98,8 +113,12 @@ namespace GameServer {
 				Iq((string)aMessage["method"], aMessage["data"], aMessage["include"]);
 			else if (command == "iq" || data["method"] != null)
 				Iq((string)(data["iqcmd"] ?? data["method"]), data["json"] ?? data["data"], data["include"]);
-			else if (type == "conn" && command == "hello")
-				Send("conn", Body("welcome", new { connectionid = string.IsNullOrEmpty((string)data["connectionid"]) ? ID : (string)data["connectionid"], cryptkey = 0 }));
+			else if (type == "conn" && command == "hello") {
+				// The welcome names the key (data.json's settings); all that follows is encrypted with the game's own Crypt.
+				Send("conn", Body("welcome", new { connectionid = string.IsNullOrEmpty((string)data["connectionid"]) ? ID : (string)data["connectionid"], cryptkey = World.CryptKey }));
+				if (_crypt == null && World.CryptKey > 0)
+					_crypt = new Crypt(World.CryptKey);
+			}
 			else if (type == "conn" && command == "ping")
 				Send("conn", Body("pong"));
 			else if (type == "conn")
@@ -131,10 +150,12 @@ namespace GameServer {
 			Location = (int?)user["location"] ?? 1;
 			User["wealthstatus"] = WealthStatus();
 			User["wealthstars"] = WealthStars();
+			(User["highestwealthstatus"], User["highestwealthstars"]) = Highest(User);
 			Send("user", Body("login", new { success = true, weeklyresetin = (int)World.Setting("weeklyresetin"), previousteamscore = 0 }));
 			foreach (string method in new[] { "achievements", "countries", "products", "bundles" })
 				PushIq(method, IqBackEnd.Reply(User, method, null, this));
 			PushIq("user", World.IqUser(User));
+			_sentWealth = World.Wealth(User);
 			PushIq("user", new JArray(World.Users.Where(u => u != User).Select(u => World.IqUser(u, User))));
 			PushIq("scores", IqBackEnd.Reply(User, "scores", null, this));
 			PushIq("config", World.Data["config"]);

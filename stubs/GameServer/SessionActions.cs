@@ -62,12 +62,19 @@ namespace GameServer {
 					break;
 				case "wear":
 				case "consume":
-					// Wearing item -1 (the client's "none") or 0 takes the worn item off.
+					// Wearing item -1 (the client's "none") or 0 takes the worn item off; a consumable costs its chippricetouse from the seat's chips.
 					bool owned = itemID <= 0 || World.Ids(User, "vanityitems").Contains(itemID);
-					if (owned && Table != null)
+					long price = aCommand == "consume" ? (long?)World.Item("vanityitems", itemID)?["chippricetouse"] ?? 0 : 0;
+					bool afforded = price <= (Seat >= 0 ? Table.Seats[Seat].Chips : 0);
+					if (owned && afforded && Table != null) {
+						if (price > 0) {
+							Table.Seats[Seat].Chips -= price;
+							Table.Broadcast("chips", s => new { index = Seat, amount = Table.Seats[Seat].Chips });
+							OwnChips();
+						}
 						Table.WearOrConsume(this, aCommand, itemID);
-					else if (aCommand == "consume")
-						Action("consumefailed", new { message = owned ? "Not at a table." : "You don't own this item." });
+					} else if (aCommand == "consume")
+						Action("consumefailed", new { message = !owned ? "You don't own this item." : Table == null ? "Not at a table." : "Not enough chips." });
 					break;
 				case "addchipstogame":
 					long amount = Math.Min((long)aData["amount"], (long)User["chips"]);
@@ -109,8 +116,9 @@ namespace GameServer {
 						stats["totalgoldvalue"] = (long)stats["gold"] * (long)World.Data["golditems"][0]["chipvalue"] / (long)World.Data["golditems"][0]["goldvalue"];
 						stats["fortuneitems"] = user["fortuneitems"] ?? new JArray();
 						stats["totalfortunevalue"] = stats["fortuneitems"].Sum(o => (long)World.Item("fortuneitems", o["id"])["chipvalue"] * (int)o["amount"]);
-						stats["highestwealthstatus"] = WealthStatus(user);
-						stats["highestwealthstatusstars"] = WealthStars(user);
+						(int highest, int highestStars) = Highest(user);
+						stats["highestwealthstatus"] = highest;
+						stats["highestwealthstatusstars"] = highestStars;
 					}
 					Action("anyuserstats", new { userid = userID, success = user != null, stats });
 					break;
@@ -122,11 +130,11 @@ namespace GameServer {
 					IqBackEnd.Buddy(User, aCommand, userID);
 					break;
 				case "inviteusertoplay":
-					// An on-air message to the invited user, naming the inviting one, its join button following the inviter.
+					// An on-air message to the invited user, naming the inviting one (its player), its join button following the inviter.
 					JObject invitedUser = World.User(userID);
 					((JArray)invitedUser?["messages"])?.Add(JObject.FromObject(new {
 						message_id = World.NewTableID(), target = "user", to = new[] { userID }, priority = 2, type = "userinvitetoplay", cooldown = 0, headline = "Join me",
-						message = User["first_name"] + " invites you to play.", foreign_id = 0, ts = Now(), chipreward = 0, player = World.IqUser(User, invitedUser),
+						message = User["first_name"] + " invites you to play.", foreign_id = 0, ts = Now(), chipreward = 0,
 						variables = new { chip_reward = 0, user_id = userID, inviting_user = UserID, button_destination = "invitetoplay", image_url = "", mobile_image_url = "" }
 					}));
 					Session invited = World.SessionOf(userID);
@@ -276,20 +284,25 @@ namespace GameServer {
 			}
 		}
 
-		private long Wealth(JObject aUser) => ((long?)aUser["chips"] ?? 0) + (aUser == User && Seat >= 0 ? Table.Seats[Seat].Chips : 0);
-
-		private int WealthStatus(JObject aUser = null) => Math.Max(0, World.Data["wealthstatuses"].ToList().FindLastIndex(w => (long)w["wealthlimit"] <= Wealth(aUser ?? User)));
+		private int WealthStatus(JObject aUser = null) => Math.Max(0, World.Data["wealthstatuses"].ToList().FindLastIndex(w => (long)w["wealthlimit"] <= World.Wealth(aUser ?? User)));
 
 		/// <summary>The last of the status' starlimits the wealth reaches; 5 is all five stars, the status mastered.</summary>
-		private int WealthStars(JObject aUser = null) => Math.Max(0, World.Data["wealthstatuses"][WealthStatus(aUser)]["starlimits"].Values<long>().ToList().FindLastIndex(l => l <= Wealth(aUser ?? User)));
+		private int WealthStars(JObject aUser = null) => Math.Max(0, World.Data["wealthstatuses"][WealthStatus(aUser)]["starlimits"].Values<long>().ToList().FindLastIndex(l => l <= World.Wealth(aUser ?? User)));
 
-		/// <summary>After a round: wealthstatusupdate when the own wealth moved into another status or star.</summary>
+		/// <summary>The highest status aUser has reached and the most stars in it: the one kept from the rounds before, or the one its wealth is in now.</summary>
+		private (int Status, int Stars) Highest(JObject aUser) {
+			int status = WealthStatus(aUser), stars = WealthStars(aUser), highest = (int?)aUser["highestwealthstatus"] ?? -1;
+			return highest > status ? (highest, (int)aUser["highestwealthstars"]) : (status, highest == status ? Math.Max(stars, (int)aUser["highestwealthstars"]) : stars);
+		}
+
+		/// <summary>After a round: wealthstatusupdate when the own wealth reached a status higher than any before (flagged changed, rewarded) or more stars in the highest; a drop and the way back up tell nothing.</summary>
 		internal void WealthStatusUpdate() {
-			int status = WealthStatus(), before = (int)User["wealthstatus"], stars = WealthStars(), starsBefore = (int)User["wealthstars"];
+			int status = WealthStatus(), stars = WealthStars(), highest = (int)User["highestwealthstatus"], highestStars = (int)User["highestwealthstars"];
 			User["wealthstatus"] = status;
 			User["wealthstars"] = stars;
-			if (status != before || stars != starsBefore)
-				Action("wealthstatusupdate", new { wealthstatus = status, stars, chipreward = status > before ? World.Data["wealthstatuses"][status]["chipreward"] : 0, wealthstatuschanged = status != before });
+			(User["highestwealthstatus"], User["highestwealthstars"]) = Highest(User);
+			if (status > highest || (status == highest && stars > highestStars))
+				Action("wealthstatusupdate", new { wealthstatus = status, stars, chipreward = status > highest ? World.Data["wealthstatuses"][status]["chipreward"] : 0, wealthstatuschanged = status > highest });
 		}
 
 		/// <summary>The developer commands of the client's debug menu, and a few for connection events.</summary>
@@ -308,27 +321,35 @@ namespace GameServer {
 				case "iddqd_dropme":
 					System.Threading.Tasks.Task.Run(() => Context.WebSocket.Close());
 					break;
-				case "ping":
-					Send("conn", Body("ping"));
-					break;
-				case "disconnect":
-					Send("conn", Body("disconnect", new { code = words.Length > 1 ? int.Parse(words[1]) : 0, reason = "devcmd", message = "Disconnected by a developer command.", disconnect = true }));
-					break;
-				case "restartwarning":
-				case "iqroundend":
-				case "showgameinstructions":
-				case "timedoutfromgame":
-					Action(words[0]);
-					break;
 				case "iddqd_fastbots":
 					World.StepMs = 50;
 					break;
 				default:
 					if (words[0].StartsWith("iddqd_") && Table != null)
 						Table.DevCommand(words[0]);
-					else
+					else if (!Push(words, "devcmd"))
 						Error("Unknown developer command: " + aText);
 					break;
+			}
+		}
+
+		/// <summary>The pushes a developer command or an operator's line on the server's input asks for (aReason tells which); false for another word.</summary>
+		internal bool Push(string[] aWords, string aReason) {
+			switch (aWords[0]) {
+				case "ping":
+					Send("conn", Body("ping"));
+					return true;
+				case "disconnect":
+					Send("conn", Body("disconnect", new { code = aWords.Length > 1 && int.TryParse(aWords[1], out int number) ? number : 0, reason = aReason, message = "Disconnected by " + (aReason == "devcmd" ? "a developer command." : "the server's operator."), disconnect = true }));
+					return true;
+				case "restartwarning":
+				case "iqroundend":
+				case "showgameinstructions":
+				case "timedoutfromgame":
+					Action(aWords[0]);
+					return true;
+				default:
+					return false;
 			}
 		}
 

@@ -2,14 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using System.Threading;
+using GameServer;
 using IQ;
-using Newtonsoft.Json.Linq;
-using WebSocketSharp;
-using WebSocketSharp.Server;
 using Xunit;
 
 namespace Game.Tests
@@ -112,130 +107,35 @@ namespace Game.Tests
 		public void EncryptedHandshakeAuthenticatesAndSendsThePendingLoginOnce()
 		{
 			IQFrontAServ iq = Logic().IQFront;
-			using (var aserv = new AServStandIn(iq, 2718))
+			// The stand-in server with data.json's key: after its welcome both sides encrypt each line.
+			int port = ProgramFixture.FreePort();
+			GameServerHost.Start(port, ProgramFixture.FreePort());
+			string oldUrl = Environment.GetEnvironmentVariable("ASERV_URL");
+			Environment.SetEnvironmentVariable("ASERV_URL", "ws://127.0.0.1:" + port);
+			try
 			{
-				aserv.Connect();
-
-				Assert.True(RunUntil(() => aserv.Count("login") > 0), "no login; the server got: " + aserv.Cmds());
-				Assert.True(iq.authenticationModel.Authenticated);
-				RunUntil(() => false, 300);
-				Assert.StartsWith("hello setenv joinzone login", aserv.Cmds());
-				Assert.Equal(1, aserv.Count("login"));
-				Assert.All(aserv.Raw.Skip(1), aLine => Assert.Matches("^[0-9]+,", aLine));
-			}
-		}
-
-		// A loopback game server: newline-ended JSON lines, answers the handshake (or Reply), records what the client sent.
-		internal sealed class AServStandIn : IDisposable
-		{
-			readonly IQFrontAServ _iq;
-			readonly WebSocketServer _server;
-			readonly string _oldUrl;
-			readonly Crypt _crypt;
-			bool _welcomed;
-
-			public readonly List<string> Raw = new List<string>();
-			public readonly List<JObject> Lines = new List<JObject>();
-			public Func<string, string[]> Reply;
-
-			public AServStandIn(IQFrontAServ aIQ, int aCryptKey = 0)
-			{
-				_iq = aIQ;
-				_crypt = aCryptKey > 0 ? new Crypt(aCryptKey) : null;
-				Reply = aCmd => Handshake(aCmd, aCryptKey);
-				var probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-				probe.Stop();
-				_server = new WebSocketServer(IPAddress.Loopback, port);
-				_server.AddWebSocketService<Session>("/", () => new Session(this));
-				_server.Start();
-				_oldUrl = Environment.GetEnvironmentVariable("ASERV_URL");
-				Environment.SetEnvironmentVariable("ASERV_URL", "ws://127.0.0.1:" + port);
-			}
-
-			static string[] Handshake(string aCmd, int aCryptKey)
-			{
-				switch (aCmd)
+				string output = ProgramFixture.CaptureOutput(() =>
 				{
-					case "hello": return new[] { "{\"type\":\"conn\",\"data\":{\"cmd\":\"welcome\",\"connectionid\":\"c1\",\"cryptkey\":" + aCryptKey + "}}" };
-					case "setenv": return new[] { "{\"type\":\"user\",\"data\":{\"cmd\":\"setenv\"}}" };
-					case "joinzone": return new[] { "{\"type\":\"user\",\"data\":{\"cmd\":\"joinzone\",\"success\":true}}" };
-					default: return new string[0];
-				}
+					UnityEngine.UnityHost.Reset();
+					Loom.Initialize();
+					iq.Disconnect();
+					iq.server.EnableMessageHandlers = true;
+					iq.authenticationManager.Authenticate();
+					Assert.True(RunUntil(() => iq.authenticationModel.Authenticated), "not authenticated");
+					RunUntil(() => false, 300);
+				});
+				string[] received = output.Split('\n').Where(l => l.Contains("<== ")).ToArray();
+				Assert.Contains("\"cmd\":\"welcome\"", received[0]);
+				Assert.DoesNotContain("Using uncrypted connection", output);
+				Assert.All(received.Skip(1), aLine => Assert.Matches("<== [0-9]+,", aLine));
+				Assert.Single(output.Split('\n'), l => l.Contains("==> ") && l.Contains("\"cmd\":\"login\""));
 			}
-
-			// A fresh link as the program makes one: drop the old one, then log in (the login waits for the handshake).
-			public void Connect()
+			finally
 			{
-				UnityEngine.UnityHost.Reset();
-				Loom.Initialize();
-				_iq.Disconnect();
-				_iq.server.EnableMessageHandlers = true;
-				_iq.authenticationManager.Authenticate();
-			}
-
-			public int Count(string aCmd)
-			{
-				lock (Lines)
-					return Lines.Count(l => (string)l["data"]["cmd"] == aCmd);
-			}
-
-			public string Cmds()
-			{
-				lock (Lines)
-					return string.Join(" ", Lines.Select(l => (string)l["data"]["cmd"]));
-			}
-
-			public void Dispose()
-			{
-				_iq.Disconnect();
-				_iq.server.SetEncryption(0);
-				_server.Stop();
-				Environment.SetEnvironmentVariable("ASERV_URL", _oldUrl);
-			}
-
-			void Handle(WebSocketBehavior aSession, string aRaw)
-			{
-				string[] replies;
-				lock (Lines)
-				{
-					Raw.Add(aRaw);
-					JObject line = JObject.Parse(_welcomed && _crypt != null ? _crypt.decrypt(aRaw) : aRaw);
-					Lines.Add(line);
-					replies = Reply((string)line["data"]["cmd"]);
-				}
-				foreach (string reply in replies)
-					((Session)aSession).SendLine(_welcomed && _crypt != null ? _crypt.encrypt(reply) : reply);
-				_welcomed = true;
-			}
-
-			sealed class Session : WebSocketBehavior
-			{
-				readonly AServStandIn _owner;
-				readonly StringBuilder _received = new StringBuilder();
-
-				public Session(AServStandIn aOwner)
-				{
-					_owner = aOwner;
-				}
-
-				public void SendLine(string aLine)
-				{
-					Send(Encoding.UTF8.GetBytes(aLine + "\n"));
-				}
-
-				protected override void OnMessage(MessageEventArgs e)
-				{
-					_received.Append(e.IsBinary ? Encoding.UTF8.GetString(e.RawData) : e.Data);
-					int end;
-					while ((end = _received.ToString().IndexOf('\n')) >= 0)
-					{
-						string line = _received.ToString(0, end);
-						_received.Remove(0, end + 1);
-						_owner.Handle(this, line);
-					}
-				}
+				iq.Disconnect();
+				iq.server.SetEncryption(0);
+				GameServerHost.Stop();
+				Environment.SetEnvironmentVariable("ASERV_URL", oldUrl);
 			}
 		}
 	}

@@ -21,6 +21,8 @@ namespace Game.Tests
 			int port = FreePort(), httpPort = FreePort();
 			GameServerHost.Start(port, httpPort);
 			GameServerHost.StepMs = 20;
+			// The jobs' tests read the lines the program logs as it gets them: a plain link (IQLayerTests has the encrypted one).
+			GameServerHost.CryptKey = 0;
 			Environment.SetEnvironmentVariable("ASERV_URL", "ws://127.0.0.1:" + port);
 			Environment.SetEnvironmentVariable("IQ_API_URL", "http://127.0.0.1:" + httpPort + "/");
 			UnityHost.Reset();
@@ -87,7 +89,7 @@ namespace Game.Tests
 			RunUntil(() => false, aSeconds);
 		}
 
-		static int FreePort()
+		internal static int FreePort()
 		{
 			var listener = new TcpListener(IPAddress.Loopback, 0);
 			listener.Start();

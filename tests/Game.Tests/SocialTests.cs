@@ -170,7 +170,7 @@ namespace Game.Tests
 			Top3Dialog top3 = OpenDialog<Top3Dialog>(DialogUIControllerActual.DialogsAvailable.Top3);
 			Assert.Equal("IN FINLAND", top3.Subtitle.text);
 			Assert.Equal(new[] { "Ada", "Test", "Dan" }, new[] { top3.Rank1NameField.text, top3.Rank2NameField.text, top3.Rank3NameField.text });
-			Assert.Equal("$210,000", top3.Rank1WealthField.text);
+			Assert.Equal("$21,000,000", top3.Rank1WealthField.text);
 			Assert.NotNull(top3.Rank1Flag.sprite);
 
 			// Continuing leads on to the shop.
