@@ -476,7 +476,7 @@ namespace GameServer {
 			_spawnItem = 0;
 			_potsTotal += layers.Sum(l => l.Amount);
 			foreach (int index in Enumerable.Range(0, MaxPlayers).Where(i => Seats[i] != null))
-				Broadcast("wealth", w => new { index, amount = Seats[index].Chips + ((long?)Seats[index].User["chips"] ?? 0) });
+				Broadcast("wealth", w => new { index, amount = World.Wealth(Seats[index].User) });
 			// The round's end: each seat's IQ user is asked again, and the four score lists come after.
 			foreach (Session watcher in Watchers.ToList()) {
 				watcher.OwnChips();
