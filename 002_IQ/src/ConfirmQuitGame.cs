@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class ConfirmQuitGameDialog : AbstractPokerDialog
+public class ConfirmQuitGame : AbstractPokerDialog
 {
     public override DialogUIControllerActual.DialogsAvailable DialogType { get { return DialogUIControllerActual.DialogsAvailable.ConfirmQuitGame; } }
 

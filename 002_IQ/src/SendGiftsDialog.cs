@@ -230,7 +230,7 @@ public class SendGiftsDialog : AbstractPokerDialog
 
 		if (PokerIQLogic.Instance.IQFront.playersModel.Buddies.Count > 0)
 		{
-			PopulateLists(PokerIQLogic.Instance.IQFront.giftModel.giftRecipients, true);
+			PopulateLists(new List<int>(PokerIQLogic.Instance.IQFront.giftModel.giftRecipients), true);
 		}
 		else
 		{

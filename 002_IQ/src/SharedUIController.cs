@@ -2,8 +2,8 @@ using SELRANEX;
 using UnityEngine;
 
 /// <summary>
-/// Holds references to the shared UI controllers and initialises them in order: sidebar, header,
-/// then mobile side menu.
+/// Holds references to the shared UI controllers and initialises them in order: auto-show rules,
+/// sidebar, header, then mobile side menu.
 /// </summary>
 public class SharedUIController : MonoBehaviour
 {
@@ -23,6 +23,11 @@ public class SharedUIController : MonoBehaviour
         SELRANEX.Debug.Log("SharedUIController::Init", SELRANEX.Debug.cat.uiParsing);
 
         // Initialize UI Controllers
+        if (AutoShowRules != null)
+        {
+            AutoShowRules.Init();
+        }
+
         if (SidebarUIController != null)
         {
             SidebarUIController.Init();

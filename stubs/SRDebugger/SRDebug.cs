@@ -1,4 +1,4 @@
-// Stand-in for the SRDebugger in-game console (SRDebug): prints its settings; there is no console to show.
+// Stand-in for the SRDebugger in-game console (SRDebug): prints its settings; while its trigger is enabled, typed calls choose its options.
 using System;
 
 public static class SRDebug
@@ -30,6 +30,9 @@ namespace SRDebugger.Services
             {
                 _isTriggerEnabled = value;
                 Console.WriteLine("[SRDebug] trigger enabled " + value);
+                // The console lists the options of SROptions.Current (SRDebugger's class, which the game's options extend).
+                if (value) UnityEngine.UnityHost.Shown["SROptions"] = Type.GetType("SROptions, Game")?.GetProperty("Current")?.GetValue(null);
+                else UnityEngine.UnityHost.Shown.Remove("SROptions");
             }
         }
     }

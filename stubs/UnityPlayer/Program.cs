@@ -8,8 +8,10 @@ using UnityEngine;
 
 public static class Program
 {
-    /// The scenes the player knows: scene name -> its objects ("Class#Tag" tags one, "Class Field=Value" sets its values) and
-    /// "Class.Field*N" (N blank placeholders in that array or list); and the objects the prefabs hold beside their own script.
+    /// The scenes the player knows: scene name -> its objects ("Class@Name" names one, "Class#Tag" tags one, "Class Field=Value" sets its
+    /// values), "Class.Field*N" (N blank placeholders in that array or list) and "Class.Field=Name,..." (placeholders so named; in a plain
+    /// GameObject field, the prefab carrying the script of that name); the objects the prefabs hold beside their own script, and that script
+    /// where the prefab is not named after it.
     public static void AddScenes()
     {
         System.Reflection.Assembly.Load("Game");
@@ -19,12 +21,18 @@ public static class Program
         UnityHost.Scenes["Sounds"] = new[] { "SoundManager", "AudioBank" };
         UnityHost.Scenes["LobbyUI"] = new[] { "LobbyUIController", "LobbyLocation Location=LasVegas", "LobbyLocation Location=Macau", "LobbyLocation Location=MonteCarlo",
             "LobbyLocation Location=London", "LobbyLocation Location=Oz", "LobbyLocation Location=NewYork" };
-        UnityHost.Scenes["SharedUI"] = new[] { "SharedUIController", "HeaderStore", "HeaderSoundsOnOff", "HeaderChatOnOff", "DailyChallengeNotification",
+        UnityHost.Scenes["SharedUI"] = new[] { "SharedUIController@SharedUI", "AutoShowRules", "HeaderNaviButton@HeaderNaviOnAir ContentType=ONAIR",
+            "HeaderNaviButton@HeaderNaviFriends ContentType=FRIENDS ContentAliases=PLAYERSATTABLE",
+            "HeaderNaviButton@HeaderNaviLeaderboards ContentType=LEADERBOARDS ContentAliases=CITYLEADERBOARD,COUNTRYLEADERBOARD,WORLDLEADERBOARD",
+            "HeaderStore", "HeaderSoundsOnOff", "HeaderChatOnOff", "DailyChallengeNotification",
             "SocialMenuButton", "SidebarBuddyInvitations", "SidebarMiniPlayerProfile.Cards*5",
             "CardSpriteReference.Diamonds*13", "CardSpriteReference.Clubs*13", "CardSpriteReference.Hearts*13", "CardSpriteReference.Spades*13" };
         UnityHost.Scenes["DialogUI"] = new[] { "DialogUIController" };
         UnityHost.Scenes["GameUI"] = new[] { "GameUIController", "Camera#MainCamera", "ControlButtonsView", "PokerDebugCommandsController",
             "GameNavigationDrawerButton Category=EMOTICON", "GameNavigationDrawerButton Category=CONSUMABLE", "GameNavigationDrawerButton Category=WEARABLE",
+            "GameNavigationDrawer.EmoticonPrefab=DrawerListEmoticon", "GameNavigationDrawer.EmoticonCategoryPrefab=DrawerListEmoticonCategory",
+            "GameNavigationDrawer.ConsumablePrefab=DrawerListConsumable", "GameNavigationDrawer.WearablePrefab=DrawerListWearable",
+            "GameNavigationDrawer.EmoticonCategoryIcons*2", "EmoticonList.Emoticons=smile",
             "GameUIController.UserAvatarViews*9", "GameUIController.Player3DAvatarViews*9", "PhysicalChipStackGroupView.PhysicalChipStackViews*9",
             "DealCardsPlayerView.PlayerCards*9", "DealerAndBlindChipsGroupView.DealerAndBlindChipsViews*9", "DealCardsTableView.TableCardTransforms*5",
             "FlyingChipsGroupView.PlayerBetStackFlyingChipsViews*9", "FlyingChipsGroupView.PlayerChipStackFlyingChipsViews*9", "FlyingChipsGroupView.SidePotFlyingChipsViews*9",
@@ -33,6 +41,8 @@ public static class Program
         UnityHost.Scenes["IQExample"] = new[] { "IQExample" };
         UnityHost.Prefabs["ShopDialog"] = new[] { "ShopProductFree FreeProductType=FreeChips", "ShopDialog.ProductSlots*6" };
         UnityHost.Prefabs["WealthStatusInfoDialog"] = new[] { "WealthStatusInfoDialog.Tabs*7" };
+        UnityHost.Prefabs["FortuneViewer"] = new[] { "FortuneViewer.FortuneBooths*4" };
+        UnityHost.PrefabScripts["ConfirmQuitGameDialog"] = "ConfirmQuitGame";
     }
 
     static int Main(string[] args)

@@ -312,13 +312,20 @@ namespace Game.Tests
 			_logic.GameController.ConsumeFailedEvent += onFailed;
 			try
 			{
-				UnityHost.Call("GameNavigationDrawer.SelectEmoticon", "1");
-				UnityHost.Call("GameNavigationDrawer.SelectConsumable", "3");
-				UnityHost.Call("GameNavigationDrawer.SelectWearable", "2");
+				// The drawer's tiles, as clicked: the Smile in its category, the Drink, the Top hat.
+				UnityHost.Call("GameNavigationDrawer.ShowContent", "GameNavigationDrawerButton[0]");
+				UnityHost.Call("DrawerListEmoticonCategory[1].EmoticonCategoryClicked");
+				UnityHost.Call("DrawerListEmoticon.EmoticonClicked");
+				UnityHost.Call("GameNavigationDrawer.ShowContent", "GameNavigationDrawerButton[1]");
+				UnityHost.Call("DrawerListConsumable.ConsumableClicked");
+				UnityHost.Call("GameNavigationDrawer.ShowContent", "GameNavigationDrawerButton[2]");
+				UnityHost.Call("DrawerListWearable.WearableClicked");
+				Assert.True(_program.RunUntil(() => consumed.Count > 0 && _logic.GameModel.OwnPlayer.wearing == 2), "no wear or consume: " + State());
 				_logic.GameController.Consume(99);
-				Assert.True(_program.RunUntil(() => failed != null && _logic.GameModel.OwnPlayer.wearing == 2), "no wear or consume failure: " + State());
+				Assert.True(_program.RunUntil(() => failed != null), "no consume failure: " + State());
 				// The drawer's "no wearable" takes it off.
-				UnityHost.Call("GameNavigationDrawer.SelectWearable", "-1");
+				UnityHost.Call("GameNavigationDrawer.ShowContent", "GameNavigationDrawerButton[2]");
+				UnityHost.Call("DrawerListNoWearable.NoWearableClicked");
 				Assert.True(_program.RunUntil(() => _logic.GameModel.OwnPlayer.wearing == -1), "still wearing " + _logic.GameModel.OwnPlayer.wearing);
 			}
 			finally

@@ -310,31 +310,33 @@ namespace UnityEngine
         }
 
         static HashSet<Type> _rootTypes;
-        static Dictionary<(string, string), int> _counts;
+        static Dictionary<(string, string), string[]> _counts;
         internal static void ResetRootTypes() { _rootTypes = null; _counts = null; }
         static IEnumerable<string> Entries => UnityHost.Scenes.Values.Concat(UnityHost.Prefabs.Values).SelectMany(v => v);
         /// The classes of the objects of some scene or prefab in the host's table: only the same scene's (or prefab's) instances fill a field of such a type.
-        static HashSet<Type> RootTypes => _rootTypes ??= new HashSet<Type>(Entries.Where(e => !IsCount(e))
+        static HashSet<Type> RootTypes => _rootTypes ??= new HashSet<Type>(Entries.Where(e => !IsField(e))
             .Select(e => FindType(Entry(e).cls, typeof(Component))).Where(t => t != null));
-        /// "Class.Field*N" entries: how many blank placeholders that serialized array or list gets.
-        static Dictionary<(string, string), int> Counts => _counts ??= Entries.Where(IsCount).Select(e => e.Split('.', '*'))
-            .GroupBy(p => (p[0], p[1])).ToDictionary(g => g.Key, g => int.Parse(g.First()[2]));
+        /// "Class.Field*N" entries: the names of the N blank placeholders that serialized array or list gets; "Class.Field=Name,...":
+        /// the placeholders it gets, so named (a plain GameObject field: the prefab of that name, carrying the script it is named after).
+        static Dictionary<(string, string), string[]> Counts => _counts ??= Entries.Where(IsField).Select(e => (p: e.Split('.', '*', '='), n: e.Contains('*')))
+            .GroupBy(x => (x.p[0], x.p[1])).ToDictionary(g => g.Key, g => g.First().n ? Enumerable.Range(0, int.Parse(g.First().p[2])).Select(i => g.Key.Item2 + i).ToArray() : g.First().p[2].Split(','));
 
-        static bool IsCount(string entry) => entry.Split(' ')[0].Contains('*');
-        /// An object entry "Class#Tag Field=Value ...": its class, tag (or null) and serialized values.
-        internal static (string cls, string tag, string[] values) Entry(string entry)
+        static bool IsField(string entry) => entry.Split(' ')[0].Contains('.');
+        /// An object entry "Class@Name#Tag Field=Value ...": its class, its object's name (default: the class), tag (or null) and serialized values.
+        internal static (string cls, string name, string tag, string[] values) Entry(string entry)
         {
             var words = entry.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             var head = words[0].Split('#');
-            return (head[0], head.Length > 1 ? head[1] : null, words.Skip(1).ToArray());
+            var at = head[0].Split('@');
+            return (at[0], at[^1], head.Length > 1 ? head[1] : null, words.Skip(1).ToArray());
         }
-        /// Makes the objects of a scene's or prefab's entries (count entries aside) on the GameObjects aMake gives, with their values set.
+        /// Makes the objects of a scene's or prefab's entries (field entries aside) on the GameObjects aMake gives, with their values set.
         internal static List<Component> Build(string[] entries, Func<string, GameObject> aMake)
         {
             var built = new List<Component>();
-            foreach (var e in entries.Where(e => !IsCount(e)).Select(Entry))
+            foreach (var e in entries.Where(e => !IsField(e)).Select(Entry))
             {
-                var go = aMake(e.cls);
+                var go = aMake(e.name);
                 if (e.tag != null) go.tag = e.tag;
                 var type = FindType(e.cls, typeof(Component));
                 if (type == null) { Debug.LogWarning($"No class {e.cls}"); continue; }
@@ -355,7 +357,7 @@ namespace UnityEngine
 
         /// Gives the null serialized fields of a component made from a scene or a placeholder prefab the values a loaded scene would have:
         /// "" for strings, new serializable objects, blank placeholders for Unity object references, and for empty arrays and lists the
-        /// scene's objects of their element class, or as many blank placeholders as the host's table counts for them.
+        /// scene's objects of their element class, or the blank placeholders the host's table gives them.
         static readonly HashSet<Type> _filling = new HashSet<Type>();
         internal static void Fill(Component c, int depth)
         {
@@ -376,7 +378,7 @@ namespace UnityEngine
                 if (et != null)
                 {
                     var items = (RootTypes.Contains(et) ? SceneObjects(c, et).ToList<object>()
-                        : Enumerable.Range(0, Counts.TryGetValue((f.DeclaringType.Name, f.Name), out var n) ? n : 0).Select(i => Blank(c, et, f.Name + i, depth)).ToList()).Where(x => x != null).ToList();
+                        : (Counts.TryGetValue((f.DeclaringType.Name, f.Name), out var names) ? names : new string[0]).Select(n => Blank(c, et, n, depth)).ToList()).Where(x => x != null).ToList();
                     var list = ft.IsArray ? Array.CreateInstance(et, items.Count) : (IList)Activator.CreateInstance(ft);
                     for (int i = 0; i < items.Count; i++) if (ft.IsArray) list[i] = items[i]; else list.Add(items[i]);
                     f.SetValue(aTarget, list);
@@ -389,11 +391,11 @@ namespace UnityEngine
                         f.SetValue(aTarget, Activator.CreateInstance(ft));
                     continue;
                 }
-                var b = Blank(c, ft, f.Name, depth);
+                var b = ft == typeof(GameObject) && Counts.TryGetValue((f.DeclaringType.Name, f.Name), out var prefab) ? Resources.Load(prefab[0]) : Blank(c, ft, f.Name, depth);
                 if (b != null) f.SetValue(aTarget, b);
             }
         }
-        /// What a scene would hold for a reference of type ft named aName in c, or null.
+        /// What a scene would hold for a reference of type ft named aName in c (of a scene's class: its object of that name, else its first), or null.
         static object Blank(Component c, Type ft, string aName, int depth)
         {
             if (ft.IsAbstract || ft.IsInterface || !typeof(Object).IsAssignableFrom(ft)) return null;
@@ -403,7 +405,7 @@ namespace UnityEngine
             {
                 if (RootTypes.Contains(ft))
                 {
-                    var same = SceneObjects(c, ft).FirstOrDefault();
+                    var same = SceneObjects(c, ft).OrderBy(x => x.name != aName).FirstOrDefault();
                     if (same != null || !IsStub(ft)) return same;
                 }
                 if ((depth >= UnityHost.PlaceholderDepth || _filling.Contains(ft)) && !IsStub(ft)) return null;

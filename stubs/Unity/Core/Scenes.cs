@@ -101,7 +101,7 @@ namespace UnityEngine
             try
             {
                 var go = new GameObject(last) { _placeholder = true };
-                var type = Engine.FindType(last, typeof(MonoBehaviour));
+                var type = Engine.FindType(UnityHost.PrefabScripts.TryGetValue(last, out var script) ? script : last, typeof(MonoBehaviour));
                 if (type != null)
                 {
                     var root = Engine.AddComponent(go, type, false);

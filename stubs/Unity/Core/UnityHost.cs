@@ -9,11 +9,16 @@ namespace UnityEngine
 {
     public static class UnityHost
     {
-        /// Scene name -> its objects "Class", "Class#Tag" or "Class Field=Value ..." (a root GameObject carrying that component, tagged,
-        /// with those serialized values), and "Class.Field*N" (that serialized array or list gets N blank placeholders).
+        /// Scene name -> its objects "Class", "Class@Name", "Class#Tag" or "Class Field=Value ..." (a root GameObject carrying that component,
+        /// so named, tagged, with those serialized values), "Class.Field*N" (that serialized array or list gets N blank placeholders) and
+        /// "Class.Field=Name,..." (it gets placeholders of those names; a plain GameObject field the prefab of that name).
         public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>();
         /// Prefab name (the last segment of its Resources path) -> the objects it holds beside its own script, as in Scenes.
         public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>();
+        /// Prefab name -> the script it carries, where it is not named after it.
+        public static readonly Dictionary<string, string> PrefabScripts = new Dictionary<string, string>();
+        /// Class name -> an object shown beside the scenes' components (e.g. the debug console's options), reached by typed calls.
+        public static readonly Dictionary<string, object> Shown = new Dictionary<string, object>();
         static readonly List<KeyCode> _pressed = new List<KeyCode>();
 
         /// What Application.srcValue reports (the page's player address with its query, e.g. "?ticket=...").
@@ -54,19 +59,21 @@ namespace UnityEngine
             return Engine.Invoke(target, m, values);
         }
 
-        /// The shown (active) component "Class", "Class[n]" or "Class[name]": as in a scene, only what is shown can be clicked.
-        static Component Pick(string selector)
+        /// The shown (active) component "Class", "Class[n]" or "Class[name]" (or the shown object of that class): as in a scene, only what
+        /// is shown can be clicked.
+        static object Pick(string selector)
         {
             var parts = Regex.Match(selector, @"^(\w+)(?:\[(.*)\])?$");
             if (!parts.Success) throw new ArgumentException($"Not Class, Class[n] or Class[name]: {selector}");
             string cls = parts.Groups[1].Value, pick = parts.Groups[2].Success ? parts.Groups[2].Value : null;
             var active = Engine.Live().SelectMany(g => g._components).Where(c => !c._destroyed && c.GetType().Name == cls && c.gameObject.activeInHierarchy).ToList();
             var target = pick == null ? active.FirstOrDefault() : int.TryParse(pick, out int n) ? active.Skip(n).FirstOrDefault() : active.FirstOrDefault(c => c.name == pick);
-            return target ?? throw new InvalidOperationException($"No shown component {selector}");
+            return (object)target ?? (pick == null && Shown.TryGetValue(cls, out var shown) ? shown : null) ?? throw new InvalidOperationException($"No shown component {selector}");
         }
 
-        /// A typed value (an input argument, a table value) as type t.
-        internal static object Parse(string s, Type t) => t.IsEnum ? Enum.Parse(t, s, true) : Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
+        /// A typed value (an input argument, a table value; a list's items comma-separated) as type t.
+        internal static object Parse(string s, Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? Newtonsoft.Json.Linq.JArray.FromObject(s.Split(',')).ToObject(t)
+            : t.IsEnum ? Enum.Parse(t, s, true) : Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
 
         /// Tells live scripts the application lost or got focus (OnApplicationFocus/OnApplicationPause), or is quitting.
         public static void Focus(bool focus) { Engine.Broadcast("OnApplicationFocus", focus); Engine.Broadcast("OnApplicationPause", !focus); }
@@ -81,6 +88,8 @@ namespace UnityEngine
             Engine.ResetRootTypes();
             Scenes.Clear();
             Prefabs.Clear();
+            PrefabScripts.Clear();
+            Shown.Clear();
             lock (_pressed) _pressed.Clear();
             Input._down.Clear();
             Application._quit = false;
