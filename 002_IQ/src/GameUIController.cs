@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -634,6 +635,18 @@ public class GameUIController : MonoBehaviour, IPokerUI
         {
             FortuneWinEvent();
         }
+
+        // The main pot's winner is revealed once every view has taken this winner.
+        if (aSidepot == null)
+        {
+            StartCoroutine(RevealWinner());
+        }
+    }
+
+    private IEnumerator RevealWinner()
+    {
+        yield return null;
+        UIEventManager.Instance.FireWinnerRevealed();
     }
     #endregion
 }
