@@ -157,9 +157,10 @@ namespace GameServer {
 			iqUser["game_friend"] = aViewer != null && IsFriend(aViewer, (int)aUser["id"]);
 			iqUser["iq_friend"] = (bool)iqUser["game_friend"] && Ids(aViewer, "iqfriends").Contains((int)aUser["id"]);
 			// The score is the wealth; the ranks by it in the world, the user's country and city.
-			iqUser["score"] = Wealth(aUser);
+			long wealth = Wealth(aUser);
+			iqUser["score"] = wealth;
 			foreach (string area in new[] { "world", "country", "city" })
-				iqUser[area + "_rank"] = 1 + Users.Count(u => (area == "world" || (string)u[area] == (string)aUser[area]) && Wealth(u) > Wealth(aUser));
+				iqUser[area + "_rank"] = 1 + Users.Count(u => (area == "world" || (string)u[area] == (string)aUser[area]) && Wealth(u) > wealth);
 			return iqUser;
 		}
 

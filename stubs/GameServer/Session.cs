@@ -93,8 +93,9 @@ namespace GameServer {
 		internal void OwnChips() {
 			long ingame = Seat >= 0 ? Table.Seats[Seat].Chips : 0, instorage = (long)User["chips"];
 			Action("ownchips", new { total = instorage + ingame, ingame, instorage });
-			if (World.Wealth(User) != _sentWealth) {
-				_sentWealth = World.Wealth(User);
+			long wealth = World.Wealth(User);
+			if (wealth != _sentWealth) {
+				_sentWealth = wealth;
 				PushIq("user", World.IqUser(User));
 			}
 		}
