@@ -58,12 +58,13 @@ public class PokerErrorManager
     }
 
     /// <summary>
-    /// Only a successful authentication during recovery sends the client to the lobby; a normal
-    /// login is left alone.
+    /// Only a successful authentication during recovery sends the client back to the lobby; a
+    /// normal login, and a client that has not reached the lobby yet (no state: the server's
+    /// status change brings it there after its login), are left alone.
     /// </summary>
     private void HandleAuthenticatedEvent(bool authenticated)
     {
-        if (!authenticated || !_recoveryInProgress)
+        if (!authenticated || !_recoveryInProgress || StateEngine.CurrentState == null)
         {
             return;
         }

@@ -9,7 +9,7 @@ using UnityEngine;
 public static class Program
 {
     /// The scenes the player knows: scene name -> its objects ("Class@Name" names one, "Class#Tag" tags one, "Class Field=Value" sets its
-    /// values), "Class.Field*N" (N blank placeholders in that array or list) and "Class.Field=Name,..." (placeholders so named; in a plain
+    /// values; the other objects stand under a scene's Canvas), "Class.Field*N" (N blank placeholders in that array or list) and "Class.Field=Name,..." (placeholders so named; in a plain
     /// GameObject field, the prefab carrying the script of that name); the objects the prefabs hold beside their own script, and that script
     /// where the prefab is not named after it.
     public static void AddScenes()
@@ -19,7 +19,7 @@ public static class Program
         UnityHost.Scenes["MasterUI"] = new[] { "MasterUIController", "PokerAnalyticsListener" };
         UnityHost.Scenes["Launcher"] = new[] { "Launcher", "LauncherDialogs", "Camera#UICamera" };
         UnityHost.Scenes["Sounds"] = new[] { "SoundManager", "AudioBank" };
-        UnityHost.Scenes["LobbyUI"] = new[] { "LobbyUIController", "LobbyLocation Location=LasVegas", "LobbyLocation Location=Macau", "LobbyLocation Location=MonteCarlo",
+        UnityHost.Scenes["LobbyUI"] = new[] { "LobbyUIController", "Canvas@LobbyCanvas", "LobbyLocation Location=LasVegas", "LobbyLocation Location=Macau", "LobbyLocation Location=MonteCarlo",
             "LobbyLocation Location=London", "LobbyLocation Location=Oz", "LobbyLocation Location=NewYork" };
         UnityHost.Scenes["SharedUI"] = new[] { "SharedUIController@SharedUI", "AutoShowRules", "HeaderNaviButton@HeaderNaviOnAir ContentType=ONAIR",
             "HeaderNaviButton@HeaderNaviFriends ContentType=FRIENDS ContentAliases=PLAYERSATTABLE",
@@ -28,7 +28,7 @@ public static class Program
             "SocialMenuButton", "SidebarBuddyInvitations", "SidebarMiniPlayerProfile.Cards*5",
             "CardSpriteReference.Diamonds*13", "CardSpriteReference.Clubs*13", "CardSpriteReference.Hearts*13", "CardSpriteReference.Spades*13" };
         UnityHost.Scenes["DialogUI"] = new[] { "DialogUIController" };
-        UnityHost.Scenes["GameUI"] = new[] { "GameUIController", "Camera#MainCamera", "ControlButtonsView", "PokerDebugCommandsController",
+        UnityHost.Scenes["GameUI"] = new[] { "GameUIController", "Canvas@GameCanvas", "Camera#MainCamera", "ControlButtonsView", "PokerDebugCommandsController",
             "GameNavigationDrawerButton Category=EMOTICON", "GameNavigationDrawerButton Category=CONSUMABLE", "GameNavigationDrawerButton Category=WEARABLE",
             "GameNavigationDrawer.EmoticonPrefab=DrawerListEmoticon", "GameNavigationDrawer.EmoticonCategoryPrefab=DrawerListEmoticonCategory",
             "GameNavigationDrawer.ConsumablePrefab=DrawerListConsumable", "GameNavigationDrawer.WearablePrefab=DrawerListWearable",
@@ -40,7 +40,7 @@ public static class Program
         UnityHost.Scenes["FortuneBrowserUI"] = new[] { "FortuneBrowserUIController" };
         UnityHost.Scenes["IQExample"] = new[] { "IQExample" };
         UnityHost.Prefabs["ShopDialog"] = new[] { "ShopProductFree FreeProductType=FreeChips", "ShopDialog.ProductSlots*6" };
-        UnityHost.Prefabs["WealthStatusInfoDialog"] = new[] { "WealthStatusInfoDialog.Tabs*7" };
+        UnityHost.Prefabs["WealthStatusInfoDialog"] = new[] { "WealthStatusInfoDialog.Tabs*9" };
         UnityHost.Prefabs["FortuneViewer"] = new[] { "FortuneViewer.FortuneBooths*4" };
         UnityHost.PrefabScripts["ConfirmQuitGameDialog"] = "ConfirmQuitGame";
     }

@@ -38,9 +38,18 @@ public class WebSocket
             yield return 0;
     }
 
+    /// <summary>A send on a link that is not open fails as the link's error, which the caller polls, not as an exception.</summary>
     public void Send(byte[] buffer)
     {
-        _socket.Send(buffer);
+        try
+        {
+            _socket.Send(buffer);
+        }
+        catch (InvalidOperationException e)
+        {
+            if (_error == null)
+                _error = e.Message;
+        }
     }
 
     /// <summary>The next received message as text, or null when none is waiting.</summary>

@@ -96,6 +96,15 @@ namespace Game.Tests
 		[Fact]
 		public void ServerGoneShowsFixingErrorUntilItIsBack()
 		{
+			// A recovery still running (its retry waits up to 5.5 game seconds after an attempt) would take the drop for its own,
+			// and a dialog in the lobby would stand in front of FixingError: online that long first, with no dialog.
+			float onlineSince = UnityEngine.Time.time;
+			Assert.True(_program.RunUntil(() =>
+			{
+				if (!Front.server.IsOnline) onlineSince = UnityEngine.Time.time;
+				if (DialogManager.CurrentDialog != null) DialogManager.CurrentDialog.HideDialog();
+				return UnityEngine.Time.time - onlineSince > 5.5f && DialogManager.CurrentDialogType == DialogUIControllerActual.DialogsAvailable.None;
+			}, 30), State());
 			string url = Environment.GetEnvironmentVariable("ASERV_URL");
 			Environment.SetEnvironmentVariable("ASERV_URL", "ws://127.0.0.1:9");
 			try

@@ -200,7 +200,7 @@ namespace IQ {
         private void Send(Message aMessage) {
             string s;
             if (aMessage.GetType() == typeof(IQMessage) || aMessage.GetType() == typeof(IQSingleMessage) ||
-                (aMessage.GetType().IsGenericType && aMessage.GetType().GetGenericTypeDefinition() == typeof(IQListMessage<>)) || aMessage.GetType() == typeof(IQSingleMessageHTTPRequest)) {
+                aMessage.GetType() == typeof(IQListMessage<>) || aMessage.GetType() == typeof(IQSingleMessageHTTPRequest)) {
                 SELRANEX.Debug.LogFormat("It seems we're talking to AServ with IQ message. Serializing the message with our special AServ JSON converter (type: {0}).", aMessage.GetType());
                 s = JsonConvert.SerializeObject(aMessage, _responseConverter);
             } else {

@@ -51,6 +51,9 @@ namespace UnityEngine.SceneManagement
             string active = Engine.ActiveScene;
             Engine.ActiveScene = name;
             var built = Engine.Build(roots, n => new GameObject(n) { _activeSelf = false, _placeholder = true });
+            // Where the table gives the scene a canvas, its other objects stand under it (not shown while it is disabled).
+            var canvas = built.OfType<Canvas>().FirstOrDefault();
+            if (canvas != null) foreach (var c in built.Where(c => c != canvas)) c.transform.SetParent(canvas.transform, false);
             foreach (var c in built) Engine.Fill(c, 0);
             foreach (var c in built) c.gameObject.SetActive(true);
             if (mode == LoadSceneMode.Additive) Engine.ActiveScene = active;

@@ -59,16 +59,22 @@ namespace UnityEngine
             return Engine.Invoke(target, m, values);
         }
 
-        /// The shown (active) component "Class", "Class[n]" or "Class[name]" (or the shown object of that class): as in a scene, only what
-        /// is shown can be clicked.
+        /// The shown component "Class", "Class[n]" or "Class[name]" (or the shown object of that class): as in a scene, only what is
+        /// shown (active, under no disabled canvas) can be clicked.
         static object Pick(string selector)
         {
             var parts = Regex.Match(selector, @"^(\w+)(?:\[(.*)\])?$");
             if (!parts.Success) throw new ArgumentException($"Not Class, Class[n] or Class[name]: {selector}");
             string cls = parts.Groups[1].Value, pick = parts.Groups[2].Success ? parts.Groups[2].Value : null;
-            var active = Engine.Live().SelectMany(g => g._components).Where(c => !c._destroyed && c.GetType().Name == cls && c.gameObject.activeInHierarchy).ToList();
+            var active = Engine.Live().SelectMany(g => g._components).Where(c => !c._destroyed && c.GetType().Name == cls && IsShown(c)).ToList();
             var target = pick == null ? active.FirstOrDefault() : int.TryParse(pick, out int n) ? active.Skip(n).FirstOrDefault() : active.FirstOrDefault(c => c.name == pick);
             return (object)target ?? (pick == null && Shown.TryGetValue(cls, out var shown) ? shown : null) ?? throw new InvalidOperationException($"No shown component {selector}");
+        }
+
+        static bool IsShown(Component c)
+        {
+            for (var t = c.transform; t != null; t = t.parent) if (t.gameObject._components.OfType<Canvas>().Any(k => !k.enabled)) return false;
+            return c.gameObject.activeInHierarchy;
         }
 
         /// A typed value (an input argument, a table value; a list's items comma-separated) as type t.
