@@ -203,7 +203,7 @@ namespace GameServer {
 			return true;
 		}
 
-		/// <summary>iddqd_fill seats more bots, iddqd_fortunes spawns an item in the pot; others set how bots bet.</summary>
+		/// <summary>iddqd_fill seats more bots, iddqd_fortunes spawns an item in the pot; others set how bots bet (iddqd_reset and any other word: they call).</summary>
 		internal void DevCommand(string aCommand) {
 			if (aCommand == "iddqd_fill") {
 				foreach (JObject bot in World.Users.Where(u => u["bot"] != null && !Holds((int)u["id"])).ToList()) {
@@ -334,6 +334,7 @@ namespace GameServer {
 		/// <summary>One betting round: turn, then the bet or fold echo and chips; false when one hand is left.</summary>
 		private bool Street(int aFirst, long aCurrentBet, long aBigBlind) {
 			var queue = new Queue<int>(From(aFirst));
+			var minRaisers = new HashSet<int>();
 			if (queue.Count < 2 && queue.All(i => _round[i].StreetBet >= aCurrentBet))
 				queue.Clear();
 			while (queue.Count > 0 && Live() > 1 && !Closed) {
@@ -349,11 +350,11 @@ namespace GameServer {
 				_turnIndex = -1;
 				if (seat.Folded || Closed)
 					continue;
-				// Bots check or call (or what a developer command asks); a human out of time checks or folds.
+				// Bots check or call (or what a developer command asks, a min-raise once a betting round); a human out of time checks or folds.
 				bool outOfTime = seat.Human != null && _pending == null;
 				long amount = toCall;
 				if (seat.Human == null)
-					amount = _botMode == "iddqd_allin" ? seat.Chips : _botMode == "iddqd_minraise" ? Math.Min(seat.Chips, toCall + aBigBlind) : toCall;
+					amount = _botMode == "iddqd_allin" ? seat.Chips : _botMode == "iddqd_minraise" && minRaisers.Add(index) ? Math.Min(seat.Chips, toCall + aBigBlind) : toCall;
 				else if (outOfTime || (string)_pending["cmd"] == "fold")
 					amount = outOfTime && toCall == 0 ? 0 : -1;
 				else
@@ -425,6 +426,18 @@ namespace GameServer {
 		/// <summary>The stats a seat's user has from the rounds played (anyuserstats).</summary>
 		private static JObject Stats(Seat aSeat) => (JObject)(aSeat.User["stats"] ?? (aSeat.User["stats"] = new JObject()));
 
+		/// <summary>The best of a pot's hands (in the bots-win mode the bots' among them, where there are); all of them when no hand was shown.</summary>
+		private List<int> Winners(List<int> aIndexes, Dictionary<int, Score> aScores) {
+			List<int> winners = aIndexes.ToList();
+			if (aScores.Count > 0) {
+				if (_botMode == "iddqd_botswin" && winners.Any(i => _round[i].Human == null))
+					winners.RemoveAll(i => _round[i].Human != null);
+				long best = winners.Max(i => aScores[i].getScore());
+				winners.RemoveAll(i => aScores[i].getScore() < best);
+			}
+			return winners;
+		}
+
 		/// <summary>showhand of the hands left, a winner a pot, chips, wealth, own chips, iqroundend and scores, wait; bots out of chips buy in again; the seats' stats.</summary>
 		private void Finish(long aBigBlind) {
 			List<int> live = _round.Keys.Where(i => !_round[i].Folded).ToList();
@@ -440,17 +453,17 @@ namespace GameServer {
 			}
 			// Each pot, the main one first, to its best hands among those that reach it.
 			List<(long Amount, List<int> Indexes)> layers = PotLayers();
+			List<List<int>> winnersOf = layers.Select(l => Winners(l.Indexes, scores)).ToList();
+			// The seated humans' round challenges advance before the winners come, whose reveal shows their progress.
+			foreach (int index in _round.Keys.Where(i => _round[i].Human != null))
+				Session.Advance(_round[index].User, (key, param) => key == "play_round" || (key == "win_round" && winnersOf.Any(w => w.Contains(index))));
 			var won = new Dictionary<int, long>();
 			var extraItems = new JArray(_spawnItem > 0 ? new[] { new JObject { { "id", _spawnItem }, { "count", 1 } } } : new JObject[0]);
 			for (int layer = 0; layer < layers.Count; layer++) {
-				List<int> winners = layers[layer].Indexes.ToList();
+				List<int> winners = winnersOf[layer];
 				int hand = Score.NONE;
 				object cards = null;
 				if (scores.Count > 0) {
-					if (_botMode == "iddqd_botswin" && winners.Any(i => _round[i].Human == null))
-						winners.RemoveAll(i => _round[i].Human != null);
-					long best = winners.Max(i => scores[i].getScore());
-					winners.RemoveAll(i => scores[i].getScore() < best);
 					Score top = scores[winners[0]];
 					hand = top.getType();
 					cards = new { pokerhand = CardsJson(top.getPokerHandCards()), kickercards = CardsJson(top.getKickerCards()) };

@@ -99,6 +99,8 @@ namespace GameServer {
 						Credit(aUser, (string)gift["bundle"]);
 						gift.Remove();
 					}
+					if (accepted.Count > 0)
+						Session.Advance(aUser, (key, param) => key == "claim_gift", accepted.Count);
 					aSession?.OwnChips();
 					return JObject.FromObject(new { ok = true, gift_ids = accepted.Select(g => g["id"]), failed_gift_ids = ids("gift_ids").Except(accepted.Select(g => (int)g["id"])) });
 				case "purchase":
@@ -131,11 +133,12 @@ namespace GameServer {
 					return JObject.FromObject(new { access_token = aUser["token"], expires_in = 60 * 24 * 3600 });
 				case "apprequest":
 				case "feed":
-					JObject to = World.User((int?)(data["to"] is JArray list ? list.FirstOrDefault() : data["to"]) ?? 0);
+					// An app request goes to every recipient, a feed post to one.
+					List<JObject> to = (data["to"] is JArray ? ids("to") : new List<int> { (int?)data["to"] ?? 0 }).Select(World.User).Where(u => u != null).ToList();
 					string text = Text(aUser, (string)data["context"] ?? string.Empty);
 					return JObject.FromObject(new {
 						title = "Poker", name = text, caption = "Poker", message = text, referrer = data["context"], data = data["context"],
-						method = aMethod == "feed" ? "feed" : "apprequests", id = data["context"], link = "https://127.0.0.1/", picture = "https://127.0.0.1/feed.png", description = text, to = to == null ? null : aMethod == "feed" ? to["foreign_id"] : new JArray(ulong.Parse((string)to["foreign_id"]))
+						method = aMethod == "feed" ? "feed" : "apprequests", id = data["context"], link = "https://127.0.0.1/", picture = "https://127.0.0.1/feed.png", description = text, to = to.Count == 0 ? null : aMethod == "feed" ? to[0]["foreign_id"] : new JArray(to.Select(u => ulong.Parse((string)u["foreign_id"])))
 					});
 				default:
 					throw new IqError(404, "Unknown method: " + aMethod);

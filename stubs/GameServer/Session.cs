@@ -167,7 +167,7 @@ namespace GameServer {
 			Action("ownfortuneitems", new { list = User["fortuneitems"] });
 			Action("ownvanityitems", new { list = User["vanityitems"] });
 			FreeProducts();
-			Action("dailychallenges", new { list = User["dailychallenges"], secondsleft = 86400 - Now() % 86400, major = true });
+			DailyChallenges(true);
 			Action("statuschange", new { newstatus = "lobby" });
 			PushIq("messages", IqBackEnd.Reply(User, "messages", null, this));
 			PushIq("giftlist", IqBackEnd.Reply(User, "giftlist", null, this));

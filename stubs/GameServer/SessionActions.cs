@@ -57,8 +57,10 @@ namespace GameServer {
 						Table.StandUp(this);
 					break;
 				case "say":
-					if (Table != null)
+					if (Table != null) {
 						Table.Broadcast("say", s => new { userid = UserID, index = Seat, smiley = (int)aData["smiley"] });
+						Advance(User, (key, param) => key == "use_any_emoticon" || (key == "use_specific_emoticon" && param == (int)aData["smiley"]));
+					}
 					break;
 				case "wear":
 				case "consume":
@@ -179,7 +181,7 @@ namespace GameServer {
 					OwnChips();
 					break;
 				case "requestdailychallenges":
-					Action("dailychallenges", new { list = User["dailychallenges"], secondsleft = 86400 - Now() % 86400, major = false });
+					DailyChallenges(false);
 					break;
 				case "claimdailychallengereward":
 					JObject challenge = User["dailychallenges"].Children<JObject>().FirstOrDefault(c => (string)c["key"] == (string)aData["key"]);
@@ -251,6 +253,7 @@ namespace GameServer {
 			OwnChips();
 			OwnGold();
 			FreeProducts();
+			Advance(User, (key, param) => key == "claim_freechips");
 		}
 
 		private void TradeFortuneItem(bool aBuy, int aItemID, int aCount) {
@@ -286,6 +289,22 @@ namespace GameServer {
 			}
 		}
 
+		/// <summary>The user's daily challenges; a major list makes the client follow them anew.</summary>
+		internal void DailyChallenges(bool aMajor) {
+			Action("dailychallenges", new { list = User["dailychallenges"], secondsleft = 86400 - Now() % 86400, major = aMajor });
+		}
+
+		/// <summary>Advances by aCount each unfinished daily challenge of aUser that aDid names by its key and param, finished at its times; its client gets the list (not major).</summary>
+		internal static void Advance(JObject aUser, Func<string, int, bool> aDid, int aCount = 1) {
+			var advanced = aUser["dailychallenges"].Children<JObject>().Where(c => !(bool)c["finished"] && aDid((string)c["key"], (int)c["param"])).ToList();
+			foreach (JObject challenge in advanced) {
+				challenge["counter"] = Math.Min((int)challenge["times"], (int)challenge["counter"] + aCount);
+				challenge["finished"] = (int)challenge["counter"] == (int)challenge["times"];
+			}
+			if (advanced.Count > 0)
+				World.SessionOf((int)aUser["id"])?.DailyChallenges(false);
+		}
+
 		private int WealthStatus(JObject aUser = null) => Math.Max(0, World.Data["wealthstatuses"].ToList().FindLastIndex(w => (long)w["wealthlimit"] <= World.Wealth(aUser ?? User)));
 
 		/// <summary>The last of the status' starlimits the wealth reaches; 5 is all five stars, the status mastered.</summary>
@@ -319,6 +338,9 @@ namespace GameServer {
 					User["wealthstars"] = WealthStars();
 					OwnChips();
 					OwnGold();
+					// The bots play again as they started: calling, at the set speed.
+					World.StepMs = World.NormalStepMs;
+					Table?.DevCommand(words[0]);
 					break;
 				case "iddqd_dropme":
 					System.Threading.Tasks.Task.Run(() => Context.WebSocket.Close());

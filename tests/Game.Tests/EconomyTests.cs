@@ -156,7 +156,7 @@ namespace Game.Tests
 		{
 			UnityHost.Call("DailyChallengeNotification.OpenDailyChallenges");
 			DailyChallengesDialog dialog = WaitForDialog<DailyChallengesDialog>();
-			Assert.True(_program.RunUntil(() => Logic.PlayerModel.DailyChallenges != null && dialog.ChallengeContainer.childCount == 2));
+			Assert.True(_program.RunUntil(() => Logic.PlayerModel.DailyChallenges != null && dialog.ChallengeContainer.childCount == 3));
 			DailyChallengesSlot slot = dialog.ChallengeContainer.GetChild(0).GetComponent<DailyChallengesSlot>();
 			UnityHost.Call("DailyChallengesSlot[0].ClaimButtonClicked");
 			Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnChipsTotal == 252000));
@@ -172,7 +172,7 @@ namespace Game.Tests
 			Logic.UserInfoController.ClaimDailyChallengeFailedEvent += listener;
 			try
 			{
-				Logic.UserInfoController.ClaimDailyChallengeReward("use_any_emoticon");
+				Logic.UserInfoController.ClaimDailyChallengeReward("win_round");
 				Assert.True(_program.RunUntil(() => failed != null));
 			}
 			finally
@@ -180,7 +180,7 @@ namespace Game.Tests
 				Logic.UserInfoController.ClaimDailyChallengeFailedEvent -= listener;
 			}
 			// The slots take the reason for the key of the challenge that failed.
-			Assert.Equal("use_any_emoticon", failed);
+			Assert.Equal("win_round", failed);
 			Assert.Equal(250000, Logic.PlayerModel.OwnChipsTotal);
 			BackToLobby();
 		}

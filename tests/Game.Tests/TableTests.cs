@@ -344,6 +344,8 @@ namespace Game.Tests
 				UnityHost.Call("GameNavigationDrawer.ShowContent", "GameNavigationDrawerButton[0]");
 				UnityHost.Call("DrawerListEmoticonCategory[1].EmoticonCategoryClicked");
 				UnityHost.Call("DrawerListEmoticon.EmoticonClicked");
+				// The said emoticon finishes the daily challenge to use one: its completed notice shows at once.
+				Assert.True(_program.RunUntil(() => DailyChallengeNotification.Instance.HeaderCanvas.GetComponentsInChildren<DailyChallengePopupCompleted>().Any(p => p.DailyChallengeText.text == "Use an EMOTICON")), "no completed notice: " + State());
 				UnityHost.Call("GameNavigationDrawer.ShowContent", "GameNavigationDrawerButton[1]");
 				UnityHost.Call("DrawerListConsumable.ConsumableClicked");
 				UnityHost.Call("GameNavigationDrawer.ShowContent", "GameNavigationDrawerButton[2]");
