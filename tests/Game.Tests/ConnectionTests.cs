@@ -120,6 +120,27 @@ namespace Game.Tests
 			Assert.True(BackInLobby(), State());
 		}
 
+		[Fact]
+		public void DebugConsoleOptionsAreChosenOnlyWhileItsTriggerIsOn()
+		{
+			// Five quick clicks on the header's location title switch the debug setting (on from the start) and the console's trigger with it.
+			Action switchDebug = () => { for (int i = 0; i < 5; i++) UnityEngine.UnityHost.Call("HeaderUIController.LocationTitleClicked"); };
+			switchDebug();
+			Assert.Throws<InvalidOperationException>(() => UnityEngine.UnityHost.Call("SROptions.GetTime"));
+			switchDebug();
+			string log = Logged(aLog =>
+			{
+				UnityEngine.UnityHost.Call("SROptions.GetTime");
+				return _program.RunUntil(() => aLog().Contains("<== {\"type\":\"user\",\"data\":{\"cmd\":\"iq\",\"iqcmd\":\"time\",\"json\":{\"unix_time\":"), 10);
+			});
+			Assert.Contains("Get Time", log);
+			switchDebug();
+			Assert.Throws<InvalidOperationException>(() => UnityEngine.UnityHost.Call("SROptions.GetTime"));
+			// The title's first click opened the sidebar (the others came while it moved).
+			UIEventManager.Instance.RequestSidebarOpenClose(SidebarUIController.SidebarOpenActions.CLOSE, SidebarUIController.SidebarOpenStates.BOTH);
+			Assert.True(BackInLobby(), State());
+		}
+
 		/// <summary>
 		/// Code 10 is final for the program (it stops handling disconnects: "restart the app"), so it runs last;
 		/// the dialog closes when the invalid-auth code makes the program log in again.
@@ -144,7 +165,8 @@ namespace Game.Tests
 		}
 	}
 
-	/// <summary>Runs ConnectionTests' disconnect-code test after the others of the class.</summary>
+	/// <summary>Runs a class's tests by name, ConnectionTests' disconnect-code test after the others (SocialTests: the fortune card's
+	/// test before the on-air message's, which reads that card's message).</summary>
 	public class AnotherDeviceLastOrderer : ITestCaseOrderer
 	{
 		public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> aTestCases) where TTestCase : ITestCase

@@ -281,5 +281,36 @@ namespace Game.Tests
 			}
 			BackToLobby();
 		}
+
+		[Fact]
+		public void WealthInfoDialogsTwoPagesShowAllSixteenStatuses()
+		{
+			// The own row of the buddies list, then the mini profile's wealth info.
+			UnityHost.Call("HeaderNaviButton[HeaderNaviFriends].OnPointerClick");
+			UnityHost.Call("SidebarPlayerSlot[Position 2 (Test)].PlayerSlotClicked");
+			UnityHost.Call("SidebarMiniPlayerProfile.WealthInfoButtonClicked");
+			WealthStatusInfoDialog dialog = WaitForDialog<WealthStatusInfoDialog>();
+			// Each shown tab, clicked, shows its status's wealth; the last tab of the first page gives way to the next page's arrow.
+			var shown = new System.Collections.Generic.List<string>();
+			Action clickTabs = () =>
+			{
+				for (int i = 0; i < dialog.Tabs.Count; i++)
+					if (dialog.Tabs[i].GetComponent<UnityEngine.UI.Image>().enabled)
+					{
+						UnityHost.Call("WealthStatusInfoDialog.WealthTabClicked", i.ToString());
+						shown.Add(dialog.WealthRequired.text);
+					}
+			};
+			clickTabs();
+			UnityHost.Call("WealthStatusInfoDialog.NextWealthStatuses");
+			clickTabs();
+
+			Assert.Equal(16, shown.Distinct().Count());
+			Assert.Equal("GET WEALTHY AND NOTICED", shown[0]);
+			Assert.Equal("$25,000,000+", shown[7]);
+			Assert.Equal("$10,000,000,000+", shown[15]);
+			UIEventManager.Instance.RequestSidebarOpenClose(SidebarUIController.SidebarOpenActions.CLOSE, SidebarUIController.SidebarOpenStates.RIGHT);
+			BackToLobby();
+		}
 	}
 }

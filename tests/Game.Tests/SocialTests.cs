@@ -12,6 +12,7 @@ namespace Game.Tests
 {
 	// Buddies, profile stats, leaderboards, gifts, Facebook invites, feed and token, on-air messages, through the running program.
 	[Collection("Program")]
+	[TestCaseOrderer("Game.Tests.AnotherDeviceLastOrderer", "Game.Tests")]
 	public class SocialTests
 	{
 		readonly ProgramFixture _program;
@@ -303,6 +304,56 @@ namespace Game.Tests
 			Logic.CommonController.OnAirMessageDelete(1);
 			Assert.True(_program.RunUntil(() => !Backend("messages", new { })["messages"].Any(m => (int)m["message_id"] == 1)));
 			Assert.Empty(Logic.PlayerModel.GetOwnMessages());
+			BackToLobby();
+		}
+
+		[Fact]
+		public void HeaderButtonsOpenOnAirFriendsAndLeaderboardsInTheSidebar()
+		{
+			LeaderboardContent board = UnityEngine.Object.FindObjectOfType<LeaderboardContent>();
+			// Each click once the sidebar's last move (half a second of game time) is over.
+			Action<string> click = aButton =>
+			{
+				float moved = UnityEngine.Time.time + 0.6f;
+				_program.RunUntil(() => UnityEngine.Time.time > moved);
+				UnityEngine.UnityHost.Call("HeaderNaviButton[" + aButton + "].OnPointerClick");
+			};
+			click("HeaderNaviOnAir");
+			Assert.Equal(SidebarUIController.SidebarOpenStates.LEFT, SidebarUIController.SidebarOpenState);
+			Assert.Equal(SharedContent.Types.ONAIR, SidebarUIController.ActiveContentLeft);
+			// On the tablet's 4:3 screen one side is open at a time.
+			click("HeaderNaviFriends");
+			Assert.Equal(SidebarUIController.SidebarOpenStates.RIGHT, SidebarUIController.SidebarOpenState);
+			Assert.Equal("BUDDIES", board.Title.text);
+			click("HeaderNaviLeaderboards");
+			Assert.Equal(SharedContent.Types.CITYLEADERBOARD, SidebarUIController.ActiveContentRight);
+			Assert.Equal("HELSINKI", board.Title.text);
+			// The same button again closes it.
+			click("HeaderNaviLeaderboards");
+			Assert.Equal(SidebarUIController.SidebarOpenStates.NONE, SidebarUIController.SidebarOpenState);
+			BackToLobby();
+		}
+
+		[Fact]
+		public void FortuneCardsMoreInfoShowsTheFortuneInTheViewer()
+		{
+			// The on-air carousel opens on the fortune message's card (the on-air message test, run after this one, reads that message).
+			UIEventManager.Instance.RequestSidebarOpenClose(SidebarUIController.SidebarOpenActions.OPEN, SidebarUIController.SidebarOpenStates.LEFT);
+			try
+			{
+				SidebarOnAirCarouselContent card = UnityEngine.Object.FindObjectsOfType<SidebarOnAirCarouselContent>().Single(c => c.name == "On Air Message 2");
+				Assert.Equal(("MORE INFO", 1f), (card.ActionButtonLabel.text, card.MessageFadeGroup.alpha));
+				UnityEngine.UnityHost.Call("SidebarOnAirCarouselContent[On Air Message 2].ActionButtonClicked");
+				SidebarFortuneDetail detail = UnityEngine.Object.FindObjectOfType<SidebarUIController>().SidebarFortuneDetail;
+				Assert.Equal(SidebarDetailView.SidebarDetailOpenStates.OPEN, detail.SidebarDetailOpenState);
+				Assert.Equal("Lucky dice", detail.FortuneName.text);
+				Assert.Contains(FortuneViewer.Instance.FortuneBooths, b => b.RequestID == "FortuneDetailView" && b.BoothTexture == detail.FortuneImage.texture);
+				Assert.True(_program.RunUntil(() => { UnityEngine.UnityHost.Call("SidebarFortuneDetail.CloseButtonClicked"); return detail.SidebarDetailOpenState == SidebarDetailView.SidebarDetailOpenStates.CLOSED; }));
+			}
+			finally
+			{
+				UIEventManager.Instance.RequestSidebarOpenClose(SidebarUIController.SidebarOpenActions.CLOSE, SidebarUIController.SidebarOpenStates.LEFT);
+			}
 			BackToLobby();
 		}
 	}

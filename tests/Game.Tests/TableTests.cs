@@ -368,5 +368,45 @@ namespace Game.Tests
 			Assert.Equal(new[] { 3 }, consumed);
 			Assert.Equal("You don't own this item.", failed);
 		}
+
+		[Fact]
+		public void AfterARoundTheWinnerRevealedAndTheScoreListsLetTheAutoShowDecide()
+		{
+			Enter(_logic.LobbyController.GotoNewGame, 1, 5);
+			bool decided = false;
+			PokerDelegates.VoidHandler onAllowed = () => decided = true;
+			UIEventManager.ShowPositionDelegate onShown = (aType, aOldPosition, aNewPosition) => decided = true;
+			UIEventManager.Instance.ScoreShowingAllowed += onAllowed;
+			UIEventManager.Instance.ShowImprovedPositionEvent += onShown;
+			try
+			{
+				Assert.True(PlayRound((aMinBet, aRaises) => UnityHost.Call("OwnPlayerButtonsView.Fold")), "the round did not end: " + State());
+				// The rules wait for the main pot's winner to be revealed and for the four score lists of the round.
+				Assert.True(_program.RunUntil(() => decided), "no auto-show decision: " + State());
+			}
+			finally
+			{
+				UIEventManager.Instance.ScoreShowingAllowed -= onAllowed;
+				UIEventManager.Instance.ShowImprovedPositionEvent -= onShown;
+			}
+		}
+
+		[Fact]
+		public void ABustedSeatGetsTheRebuyDialogAndItsGoAddsTheChips()
+		{
+			Enter(_logic.LobbyController.GotoNewGame, 1, 5);
+			_logic.GameController.DevCmd("iddqd_botswin");
+			Assert.True(PlayRound((aMinBet, aRaises) => UnityHost.Call("OwnPlayerButtonsView.OnRaiseAllInClick")), "the round did not end: " + State());
+
+			// The server's notenoughchips opens the buy-in dialog as a rebuy, counting down to the stand-up.
+			Assert.True(_program.RunUntil(() => DialogManager.CurrentDialog is BuyInDialog dialog && !dialog.Animating), "no rebuy dialog: " + State());
+			var rebuy = (BuyInDialog)DialogManager.CurrentDialog;
+			Assert.Equal("REBUY", rebuy.TierTitle.text);
+			Assert.StartsWith("STANDING UP IN: ", rebuy.RebuyTimerField.text);
+			Assert.Equal(0, _logic.PlayerModel.OwnChipsInGame);
+
+			UnityHost.Call("BuyInDialog.GoButtonClicked");
+			Assert.True(_program.RunUntil(() => _logic.PlayerModel.OwnChipsInGame == 2000 && !_logic.GameModel.IsSpectating), "no chips rebought: " + State());
+		}
 	}
 }
