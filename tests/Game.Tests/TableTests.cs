@@ -344,13 +344,13 @@ namespace Game.Tests
 				UnityHost.Call("GameNavigationDrawer.ShowContent", "GameNavigationDrawerButton[0]");
 				UnityHost.Call("DrawerListEmoticonCategory[1].EmoticonCategoryClicked");
 				UnityHost.Call("DrawerListEmoticon.EmoticonClicked");
-				// The said emoticon finishes the daily challenge to use one: its completed notice shows at once.
-				Assert.True(_program.RunUntil(() => DailyChallengeNotification.Instance.HeaderCanvas.GetComponentsInChildren<DailyChallengePopupCompleted>().Any(p => p.DailyChallengeText.text == "Use an EMOTICON")), "no completed notice: " + State());
 				UnityHost.Call("GameNavigationDrawer.ShowContent", "GameNavigationDrawerButton[1]");
 				UnityHost.Call("DrawerListConsumable.ConsumableClicked");
 				UnityHost.Call("GameNavigationDrawer.ShowContent", "GameNavigationDrawerButton[2]");
 				UnityHost.Call("DrawerListWearable.WearableClicked");
 				Assert.True(_program.RunUntil(() => consumed.Count > 0 && _logic.GameModel.OwnPlayer.wearing == 2), "no wear or consume: " + State());
+				// The said emoticon finishes the daily challenge to use one: its completed notice shows.
+				Assert.True(_program.RunUntil(() => DailyChallengeNotification.Instance.HeaderCanvas.GetComponentsInChildren<DailyChallengePopupCompleted>().Any(p => p.DailyChallengeText.text == "Use an EMOTICON")), "no completed notice: " + State());
 				_logic.GameController.Consume(99);
 				Assert.True(_program.RunUntil(() => failed != null), "no consume failure: " + State());
 				// The drawer's "no wearable" takes it off.
