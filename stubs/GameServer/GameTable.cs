@@ -315,7 +315,7 @@ namespace GameServer {
 				_board.AddRange(cards);
 				Broadcast(deal, w => deal == "dealflop" ? new { cards = CardsJson(cards) } : (object)new { card = CardJson(cards[0]) });
 				HandTypes();
-				Pause(World.StepMs);
+				Pause(World.Step);
 				more = Street(Next(order, _dealer), 0, bigBlind);
 			}
 			if (!Closed)
@@ -346,7 +346,7 @@ namespace GameServer {
 				_pending = null;
 				var raises = new[] { 1, 2, 4 }.Select(k => toCall + k * aBigBlind).Where(a => a <= seat.Chips).ToList();
 				Broadcast("turn", w => new { index, seconds, minbet = toCall, maxbet = seat.Chips, maxfortunebet = 0, raisebets = raises, turnmessageid = _turnMessageID });
-				Pause(seat.Human != null ? seconds * 1000 : World.StepMs, () => seat.Folded || (seat.Human != null && _pending != null));
+				Pause(seat.Human != null ? seconds * 1000 : World.Step, () => seat.Folded || (seat.Human != null && _pending != null));
 				_turnIndex = -1;
 				if (seat.Folded || Closed)
 					continue;

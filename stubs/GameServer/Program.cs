@@ -18,7 +18,7 @@ namespace GameServer {
 		public static int Port { get; private set; }
 		public static int HttpPort { get; private set; }
 		/// <summary>Milliseconds between the steps of a round; data.json's settings.stepms until set.</summary>
-		public static int StepMs { get { return World.StepMs; } set { World.StepMs = World.NormalStepMs = value; } }
+		public static int StepMs { get { return World.StepMs; } set { World.StepMs = value; } }
 		/// <summary>The key the handshake names, data.json's settings.cryptkey until set; 0 leaves the link plain.</summary>
 		public static int CryptKey { get { return World.CryptKey; } set { World.CryptKey = value; } }
 
@@ -82,8 +82,10 @@ namespace GameServer {
 		public static List<JObject> Users = new List<JObject>();
 		public static List<GameTable> Tables = new List<GameTable>();
 		public static List<Session> Sessions = new List<Session>();
-		// NormalStepMs: the step as set, which the developer's fast bots shorten until a reset.
-		public static int StepMs = 300, NormalStepMs = 300, CryptKey;
+		public static int StepMs = 300, CryptKey;
+		// The developer's fast bots shorten a round's steps until a reset.
+		public static bool FastBots;
+		public static int Step => FastBots ? 50 : StepMs;
 		private static int _nextTableID = 1000;
 		// Server-side keys, some named like the includes the client looks for in an IQ reply.
 		private static readonly string[] _private = { "token", "gifts", "messages", "dailychallenges", "data", "requests", "claims", "friends", "iqfriends", "stats", "giftssent", "rewardedsets" };
@@ -96,7 +98,8 @@ namespace GameServer {
 				// The own user is the Facebook stand-in's test user, known by its token.
 				Users.First(u => (string)u["foreign_id"] == Facebook.Unity.FB.TestUserId)["token"] = Facebook.Unity.FB.TestUserToken;
 				Tables = Data["tables"].Children<JObject>().Select(t => new GameTable(t)).ToList();
-				StepMs = NormalStepMs = (int)Setting("stepms");
+				StepMs = (int)Setting("stepms");
+				FastBots = false;
 				CryptKey = (int)Setting("cryptkey");
 			}
 		}

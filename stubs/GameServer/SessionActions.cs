@@ -339,14 +339,14 @@ namespace GameServer {
 					OwnChips();
 					OwnGold();
 					// The bots play again as they started: calling, at the set speed.
-					World.StepMs = World.NormalStepMs;
+					World.FastBots = false;
 					Table?.DevCommand(words[0]);
 					break;
 				case "iddqd_dropme":
 					System.Threading.Tasks.Task.Run(() => Context.WebSocket.Close());
 					break;
 				case "iddqd_fastbots":
-					World.StepMs = 50;
+					World.FastBots = true;
 					break;
 				default:
 					if (words[0].StartsWith("iddqd_") && Table != null)

@@ -9,9 +9,9 @@ using UnityEngine;
 public static class Program
 {
     /// The scenes the player knows: scene name -> its objects ("Class@Name" names one, "Class#Tag" tags one, "Class Field=Value" sets its
-    /// values; the other objects stand under a scene's Canvas), "Class.Field*N" (N blank placeholders in that array or list) and "Class.Field=Name,..." (placeholders so named; in a plain
-    /// GameObject field, the prefab carrying the script of that name); the objects the prefabs hold beside their own script, and that script
-    /// where the prefab is not named after it.
+    /// values; the other objects stand under a scene's Canvas), "Class.Field*N" (N blank placeholders in that array or list) and
+    /// "Class.Field=Name,..." (placeholders so named; in a plain GameObject field, the prefab carrying the script of that name); the objects
+    /// the prefabs hold beside their own script, and that script where the prefab is not named after it.
     public static void AddScenes()
     {
         System.Reflection.Assembly.Load("Game");

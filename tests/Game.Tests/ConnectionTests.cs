@@ -102,9 +102,8 @@ namespace Game.Tests
 			Assert.True(_program.RunUntil(() =>
 			{
 				if (!Front.server.IsOnline) onlineSince = UnityEngine.Time.time;
-				if (DialogManager.CurrentDialog != null) DialogManager.CurrentDialog.HideDialog();
-				return UnityEngine.Time.time - onlineSince > 5.5f && DialogManager.CurrentDialogType == DialogUIControllerActual.DialogsAvailable.None;
-			}, 30), State());
+				return UnityEngine.Time.time - onlineSince > 5.5f;
+			}, 30) && _program.CloseDialogs(), State());
 			string url = Environment.GetEnvironmentVariable("ASERV_URL");
 			Environment.SetEnvironmentVariable("ASERV_URL", "ws://127.0.0.1:9");
 			try
