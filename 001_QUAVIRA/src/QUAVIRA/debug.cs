@@ -129,7 +129,7 @@ namespace QUAVIRA
 			}
 
 			// convert string to string just in case, wasteful? Alternatives?
-			str = str.ToString();
+			str = (str ?? "Null").ToString();
 
 			string prefix = " ";
 			// Unity's bool conversion of an object is false for null and for destroyed objects, so
