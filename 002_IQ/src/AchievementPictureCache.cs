@@ -68,6 +68,7 @@ public class AchievementPictureCache
 					// new one; coroutines still waiting then see null.
 					_assetBundleDownloader = null;
 				}
+				_waitingImages.Remove (aID);
 				yield break;
 			}
 		
@@ -80,6 +81,7 @@ public class AchievementPictureCache
 
 		if (texture == null) {
 			Debug.LogWarningFormat ("Could not load asset {0}", filename);
+			_waitingImages.Remove (aID);
 			yield break;
 		}
 
