@@ -171,6 +171,12 @@ public class BuddyListDialog : AbstractPokerDialog
 			}
 		}
 
+		foreach (IQ.Player _stale in _playerPrefabs.Keys.Where(p => !_players.Contains(p)).ToList())
+		{
+			_playerPrefabs[_stale].gameObject.SetActive(false);
+			_playerPrefabs.Remove(_stale);
+		}
+
 		_populateCoroutine = UpdateContent(_players, true);
 		StartCoroutine(_populateCoroutine);
 
