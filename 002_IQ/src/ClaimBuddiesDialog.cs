@@ -56,6 +56,9 @@ public class ClaimBuddiesDialog : AbstractPokerDialog
         // are only confirmed.
         for (int i = 0; i < BuddyContainer.childCount; i++) {
             Transform slot = BuddyContainer.GetChild(i);
+            // A row answered on its own hides its info at once, and itself once it has collapsed.
+            if (!slot.gameObject.activeSelf || (slot.GetComponent<ClaimBuddiesSlot>() != null && !slot.GetComponent<ClaimBuddiesSlot>().BuddyInfo.activeSelf))
+                continue;
 
             if (slot.GetComponent<ClaimBuddiesSlot>() != null)
             {
@@ -89,6 +92,9 @@ public class ClaimBuddiesDialog : AbstractPokerDialog
         // are only confirmed.
         for (int i = 0; i < BuddyContainer.childCount; i++) {
             Transform slot = BuddyContainer.GetChild(i);
+            // A row answered on its own hides its info at once, and itself once it has collapsed.
+            if (!slot.gameObject.activeSelf || (slot.GetComponent<ClaimBuddiesSlot>() != null && !slot.GetComponent<ClaimBuddiesSlot>().BuddyInfo.activeSelf))
+                continue;
 
             if (slot.GetComponent<ClaimBuddiesSlot>() != null) {
                 slot.GetComponent<ClaimBuddiesSlot> ().SimulateDeclineButtonClicked ();
