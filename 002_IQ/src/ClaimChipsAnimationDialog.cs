@@ -45,9 +45,8 @@ public class ClaimChipsAnimationDialog : AbstractPokerDialog
 			chipPile.Add(tfChipPile);
 		}
 
-		// Sorts from top to bottom so the top chips fly first; this comparer never returns 0, even
-		// for equal heights.
-		chipPile.Sort( (a, b) => b.transform.position.y > a.transform.position.y ? 1 : -1);
+		// Sorts from top to bottom so the top chips fly first.
+		chipPile.Sort( (a, b) => b.transform.position.y.CompareTo(a.transform.position.y));
 
 		return chipPile;
 	}
@@ -146,8 +145,6 @@ public class ClaimChipsAnimationDialog : AbstractPokerDialog
 
 		// All piles are sorted together from top to bottom, so chips from different piles fly
 		// interleaved by height.
-		_chipList.Sort( (a , b) => b.transform.position.y > a.transform.position.y 
-			? 1 
-			: -1);
+		_chipList.Sort( (a , b) => b.transform.position.y.CompareTo(a.transform.position.y));
 	}
 }
