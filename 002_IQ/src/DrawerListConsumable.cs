@@ -62,8 +62,9 @@ public class DrawerListConsumable : DrawerListItem
 
     public void CheckAvailabilityByOwnership()
     {
-        // The lock is applied before the flag is saved, so the first call still locks an unowned
-        // item.
+        // The flag is reset before the lock is applied, so every call updates the lock state
+        // before the current ownership is saved.
+        _consumableIsOwned = true;
         LockConsumable(PokerIQLogic.Instance.PlayerModel.OwnsVanityItem(_consumable.id) == false);
         _consumableIsOwned = PokerIQLogic.Instance.PlayerModel.OwnsVanityItem(_consumable.id);
     }
@@ -77,6 +78,7 @@ public class DrawerListConsumable : DrawerListItem
         }
 
         // Chips equal to the price count as affordable: 100 chips for a price of 100 unlocks.
+        _consumableIsAfforded = true;
         LockConsumable(aPlayerChips < _consumable.chippricetouse);
         _consumableIsAfforded = aPlayerChips >= _consumable.chippricetouse;
     }
