@@ -33,7 +33,9 @@ public class DrawerListEmoticon : DrawerListItem
 
     public void CheckAvailabilityByOwnership()
     {
-        // The lock is applied before the flag is saved, so an unowned emoticon gets locked.
+        // The flag is reset before the lock is applied, so every call updates the lock state
+        // before the current ownership is saved.
+        _emoticonIsOwned = true;
         LockEmoticon(PokerIQLogic.Instance.PlayerModel.OwnsVanityItem(_emoticon.id) == false);
         _emoticonIsOwned = PokerIQLogic.Instance.PlayerModel.OwnsVanityItem(_emoticon.id);
     }
