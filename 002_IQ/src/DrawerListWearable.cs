@@ -55,8 +55,9 @@ public class DrawerListWearable : DrawerListItem
 
     public void CheckAvailabilityByOwnership()
     {
-        // The lock is applied before the flag is saved, so the first call still locks an unowned
-        // wearable.
+        // The flag is reset before the lock is applied, so every call updates the lock state
+        // before the current ownership is saved.
+        _wearableIsOwned = true;
         LockWearable(PokerIQLogic.Instance.PlayerModel.OwnsVanityItem(_wearable.id) == false);
         _wearableIsOwned = PokerIQLogic.Instance.PlayerModel.OwnsVanityItem(_wearable.id);
     }
