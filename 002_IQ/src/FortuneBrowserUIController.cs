@@ -244,6 +244,12 @@ public class FortuneBrowserUIController : MonoBehaviour, IPokerUI
 			Debug.LogWarning("PlayerProfileUIController::HandleUserDataReceivedEvent: GetAnyUserStats returned null");
 			UserError.SetActive(true);
 			
+			if (_firstLoad)
+			{
+				_firstLoad = false;
+				ShowUI ();
+			}
+			
 			return;
 		}
 		
