@@ -162,6 +162,16 @@ public class FortuneViewerBooth : MonoBehaviour
 		{
 			Debug.LogFormat("FortuneViewerBooth.ShowFortune (): {0}", Debug.cat.UI, obj.name);
 
+			// Ignore results for a fortune that is no longer the current one
+			if (Fortune != aFortune)
+			{
+				return;
+			}
+			// Remove any model added by an earlier load
+			if (FortuneGO != null)
+			{
+				Destroy(FortuneGO);
+			}
 			// Add new asset
 			FortuneGO = GameObject.Instantiate(obj);
 			// Set parent and reset position and rotation
