@@ -417,6 +417,7 @@ public class FriendRequestNotification : MonoBehaviour
 		// it.
 		_notificationTimer = _notificationRetryTime;
 
+		PokerIQLogic.Instance.IQFront.playersModel.BuddyRequestsUpdatedEvent += HandleFriendRequestsUpdatedEvent;
 		PokerIQLogic.Instance.CommonController.BuddyRequestReactedToEvent += HandleBuddyRequestReactionEvent;
 		PokerIQLogic.Instance.IQFront.playersModel.BuddiesUpdatedEvent += HandleBuddiesUpdatedEvent;
 		UIEventManager.Instance.ShowImprovedPositionEvent += HandleShowPositionEvent;

@@ -357,7 +357,7 @@ namespace UnityEngine
 
         /// Gives the null serialized fields of a component made from a scene or a placeholder prefab the values a loaded scene would have:
         /// "" for strings, new serializable objects, blank placeholders for Unity object references, and for empty arrays and lists the
-        /// scene's objects of their element class, or the blank placeholders the host's table gives them.
+        /// scene's objects of their element class, or the blank placeholders (for strings, the names) the host's table gives them.
         static readonly HashSet<Type> _filling = new HashSet<Type>();
         internal static void Fill(Component c, int depth)
         {
@@ -378,7 +378,7 @@ namespace UnityEngine
                 if (et != null)
                 {
                     var items = (RootTypes.Contains(et) ? SceneObjects(c, et).ToList<object>()
-                        : (Counts.TryGetValue((f.DeclaringType.Name, f.Name), out var names) ? names : new string[0]).Select(n => Blank(c, et, n, depth)).ToList()).Where(x => x != null).ToList();
+                        : (Counts.TryGetValue((f.DeclaringType.Name, f.Name), out var names) ? names : new string[0]).Select(n => et == typeof(string) ? n : Blank(c, et, n, depth)).ToList()).Where(x => x != null).ToList();
                     var list = ft.IsArray ? Array.CreateInstance(et, items.Count) : (IList)Activator.CreateInstance(ft);
                     for (int i = 0; i < items.Count; i++) if (ft.IsArray) list[i] = items[i]; else list.Add(items[i]);
                     f.SetValue(aTarget, list);
