@@ -479,7 +479,7 @@ public class GameModel : IGameModel
         self.index = -1;
         // Must run before OwnSlot is set to -1, since the seat key is read from OwnSlot.
         _players.Remove(OwnSlot);
-        _spectators.Add(self);
+        if (!_spectators.Contains(self)) { _spectators.Add(self); }
         OwnSlot = -1;
 
         // Event
