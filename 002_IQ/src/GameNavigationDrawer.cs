@@ -653,7 +653,7 @@ public class GameNavigationDrawer : MonoBehaviour
             {
                 if (_drawerContent[i].GetComponent<DrawerListConsumable>() != null)
                 {
-                    ScrollableList.GetChild(i).GetComponent<DrawerListConsumable>().CheckAvailabilityByOwnership();   
+                    _drawerContent[i].GetComponent<DrawerListConsumable>().CheckAvailabilityByOwnership();   
                 }
             }
         }
@@ -685,7 +685,7 @@ public class GameNavigationDrawer : MonoBehaviour
             {
                 if (_drawerContent[i].GetComponent<DrawerListWearable>() != null)
                 {
-                    ScrollableList.GetChild(i).GetComponent<DrawerListWearable>().CheckAvailabilityByOwnership();   
+                    _drawerContent[i].GetComponent<DrawerListWearable>().CheckAvailabilityByOwnership();   
                 }
             }
         }
@@ -746,7 +746,7 @@ public class GameNavigationDrawer : MonoBehaviour
     private void OnDestroy()
     {
         // fortune events
-        PokerIQLogic.Instance.FortuneModel.VanitiesChangedEvent -= HandleVanitiesChangedEvent;
+        PokerIQLogic.Instance.PlayerModel.OwnVanityItemsUpdated -= HandleVanitiesChangedEvent;
         
         // table events
         PokerIQLogic.Instance.RoundModel.OwnTurnChangedEvent -= HandleOwnTurnChangedEvent;
