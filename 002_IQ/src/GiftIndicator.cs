@@ -222,5 +222,6 @@ public class GiftIndicator : MonoBehaviour
 	{
 		PokerIQLogic.Instance.CommonController.BuyFreeProductSuccessEvent -= FreeProductClaimSucceeded;
 		PokerIQLogic.Instance.CommonController.BuyFreeProductFailedEvent -= FreeProductClaimFailed;
+		PokerIQLogic.Instance.FortuneModel.ChangedEvent -= HandleFortuneModelChangedEvent;
 	}
 }
