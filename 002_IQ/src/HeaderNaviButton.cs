@@ -186,6 +186,7 @@ public class HeaderNaviButton : MonoBehaviour, IPointerEnterHandler, IPointerExi
 	private void OnDestroy()
 	{
 		UIEventManager.Instance.OnSharedContentRequest -= HandleSharedContentRequest;
+		UIEventManager.Instance.OnMiniPlayerProfileShowHideEvent -= HandleMiniPlayerProfileShowHideEvent;
 	}
 
 	/// <summary>
