@@ -83,7 +83,7 @@ namespace IQ {
         public void FlushPendingMessage() {
 			var message = pendingMessage;
 			pendingMessage = null;
-			Send (message);
+			if (message != null) Send (message);
 		}
 
 		public void SetEncryption(int aCryptKey) {
@@ -103,8 +103,10 @@ namespace IQ {
                 // Create a TCP/IP socket.
                 client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                 // Connect to the remote endpoint.
+                connectDone.Reset();
                 client.BeginConnect(remoteEP, new AsyncCallback(ConnectCallback), client);
                 connectDone.WaitOne();
+                if (!client.Connected) return;
 
                 if(ServerConnectedEvent != null)
                     ServerConnectedEvent.Invoke(true);
@@ -128,6 +130,7 @@ namespace IQ {
             }
             catch (Exception e)
             {
+                connectDone.Set();
                 Debug.Log(e.ToString());
             }
         }
@@ -144,7 +147,11 @@ namespace IQ {
                         {
                             if (receivedChar == '\n')
                             {
-                                HandleResponse(sb.ToString());
+                                try {
+                                    HandleResponse(sb.ToString());
+                                } catch (System.Exception e) {
+                                    Debug.Log(e.ToString());
+                                }
                                 sb = new StringBuilder();
                                 buffer = new byte[BufferSize];
                             }
@@ -179,7 +186,7 @@ namespace IQ {
 				aString = _crypt.encrypt(aString);
 				Debug.Log ("Send crypted:" + aString);
 			}
-            var bytes = Encoding.ASCII.GetBytes(aString);
+            var bytes = Encoding.UTF8.GetBytes(aString);
             client.BeginSend(bytes, 0, bytes.Length, 0, new AsyncCallback(SendCallback), client);
         }
 
