@@ -131,6 +131,7 @@ namespace IQ
             }
 
             www = new WWW(URL);
+            WWW request = www;
             var wwwTimeoutCoroutine = WWWTimeout(TIMEOUT);
             StartCoroutine(wwwTimeoutCoroutine);
             // If the timeout fires first, it disposes the request and sets www to null. Neither
@@ -138,7 +139,7 @@ namespace IQ
             yield return www;
 
             // Let's check is there is something in the response...
-            if (www != null && www.isDone && www.error == null)
+            if (www == request && www.isDone && www.error == null)
             {
                 failedConnects = 0;
                 www = null;
@@ -156,11 +157,12 @@ namespace IQ
                     }
                 }
             }
-            else if (www != null)
+            else if (www == request)
             {
                 // Dispose object (reuse WWW isn't supported in every platform)
                 www.Dispose();
                 www = null;
+                StopCoroutine(wwwTimeoutCoroutine);
                 FailedCheck();
             }
         }
