@@ -40,7 +40,7 @@ namespace IQ
 		public override object ReadJson (JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
 		{
 			
-			return JsonConvert.DeserializeObject (reader.ToString (), typeof(object), settings);
+			return JsonConvert.DeserializeObject (JToken.Load (reader).ToString (), objectType, settings);
 		}
 		
 		private FBMessage CreateMessage (Type aType, string messageType, JsonSerializer serializer, JToken reader)
