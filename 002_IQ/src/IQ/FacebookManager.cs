@@ -599,13 +599,14 @@ namespace IQ
                 return;
             }
 
-            if(_instance._loginCallback != null)
-            {
-                _instance._loginCallback(aResult);
-            }
-            // Cleared after the call so the next login can proceed; if the callback throws, this
-            // line is skipped and later logins stay blocked.
+            FacebookDelegate<ILoginResult> loginCallback = _instance._loginCallback;
+            // Cleared before the call so the next login can proceed, including one started from
+            // within the callback itself.
             _instance._loginCallback = null;
+            if(loginCallback != null)
+            {
+                loginCallback(aResult);
+            }
         }
         
         /// <summary>
