@@ -16,10 +16,15 @@ namespace IQ
     {
         #region Queue
         /// <summary>
-        /// Holds queued items in the order they were added; emptied only when the queue call
-        /// succeeds.
+        /// Holds queued items in the order they were added; sent items are removed only when the
+        /// queue call succeeds.
         /// </summary>
         private List<IQQueueRequest.QueueRequestItem> _queue;
+
+        /// <summary>
+        /// Number of leading queue items included in the last queue call.
+        /// </summary>
+        private int _sentCount;
         #endregion Queue
 
         public HTTPRequestManager(IQ.IQFront aIQ)
@@ -55,9 +60,10 @@ namespace IQ
 
         private void HandleQueueSuccessEvent(IQ.JSON.IQQueueResponse aResponse)
         {
-            // Clears everything, including items added while the queue call was in flight, since
-            // the list itself is sent.
-            _queue.Clear();
+            // Removes only the items that were sent; items added while the queue call was in
+            // flight stay queued.
+            _queue.RemoveRange(0, Math.Min(_sentCount, _queue.Count));
+            _sentCount = 0;
         }
 
         public void RequestAwardLevel(int aAwardLevel)
@@ -125,8 +131,9 @@ namespace IQ
         {
             Debug.LogFormat("Processing queue. There are {0} items in queue.", _queue.Count);
             IQQueueRequest queueRequest = new IQQueueRequest();
-            // Passes the live list, not a copy, so later additions go out with this request.
-            queueRequest.list = _queue;
+            // Passes a copy, so later additions wait for the next queue call.
+            queueRequest.list = new List<IQQueueRequest.QueueRequestItem>(_queue);
+            _sentCount = _queue.Count;
             IQ.MakeRequest("queue", queueRequest);
         }
         #endregion Queue
