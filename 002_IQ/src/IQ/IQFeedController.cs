@@ -21,9 +21,10 @@ namespace IQ
             if (_callback == null) {
                 Debug.LogWarning("Unexpected feed response");
             } else {
-                _callback(response);
-                // Cleared after the call so a later stray reply is reported as unexpected.
+                Action<IQFeedResponse> callback = _callback;
+                // Cleared before the call so a later stray reply is reported as unexpected.
                 _callback = null;
+                callback(response);
             }
         }
 
