@@ -10,9 +10,9 @@ namespace IQ.JSON
         }
 
         /// <summary>
-        /// This overload does not set method; an empty array leaves gift_ids null.
+        /// This overload sets method via the default constructor; an empty array leaves gift_ids null.
         /// </summary>
-        public IQAcceptGiftRequest(int[] aGiftIDs)
+        public IQAcceptGiftRequest(int[] aGiftIDs) : this()
         {
             if (aGiftIDs.Length == 0)
                 return;
