@@ -13,9 +13,9 @@ namespace IQ.JSON
         }
 
         /// <summary>
-        /// This overload does not set method.
+        /// This overload sets method through the default constructor.
         /// </summary>
-        public IQBundlesRequest(bool aLocalCurrency)
+        public IQBundlesRequest(bool aLocalCurrency) : this()
         {
             localcurrency = aLocalCurrency;
         }
