@@ -11,10 +11,11 @@ namespace IQ.JSON
         }
 
         /// <summary>
-        /// This overload does not set method, and user_id is always filled.
+        /// This overload sets method, and user_id is always filled.
         /// </summary>
         public IQGiftListRequest(int aTimespan, int aUserID)
         {
+            method = "giftlist";
             timespan = aTimespan;
             user_id = aUserID;
         }
