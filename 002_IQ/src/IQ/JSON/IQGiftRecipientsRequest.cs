@@ -14,10 +14,11 @@ namespace IQ.JSON
         }
 
         /// <summary>
-        /// This overload does not set method.
+        /// This overload also sets the time span and gift type.
         /// </summary>
         public IQGiftRecipientsRequest(int aTimespan, string aType)
         {
+            method = "giftrecipients";
             timespan = aTimespan;
             type = aType;
         }
