@@ -12,7 +12,7 @@ namespace IQ.JSON
 
         public IQSendGiftRequest() { method = "sendgift"; }
 
-        public IQSendGiftRequest(int[] aTo, string aBundleID, string aType)
+        public IQSendGiftRequest(int[] aTo, string aBundleID, string aType) : this()
         {
             user_ids = aTo;
             bundle_id = aBundleID;
