@@ -265,8 +265,10 @@ namespace IQ {
 			switch (aScoreType) {
 				case ScoreType.FRIEND:
 					// Counts the friends scoring at least the own user, plus one; if none scores
-					// lower, IndexOf gives -1 and the result is 0.
-					return IQ.playersModel.Buddies.OrderByDescending (k => k.score).ToList ().IndexOf (IQ.playersModel.Buddies.OrderByDescending (k => k.score).FirstOrDefault (user => user.score < IQ.playersModel.GetOwnUser ().Score)) + 1;
+					// lower, the own user is placed after all friends.
+					var sortedBuddies = IQ.playersModel.Buddies.OrderByDescending (k => k.score).ToList ();
+					int buddyIndex = sortedBuddies.IndexOf (sortedBuddies.FirstOrDefault (user => user.score < IQ.playersModel.GetOwnUser ().Score));
+					return (buddyIndex < 0 ? sortedBuddies.Count : buddyIndex) + 1;
 				case ScoreType.CITY:
 					return GetOwnPositionOnList (aRelatedToRank ? cityScores : topCityScores);
 				case ScoreType.COUNTRY:
