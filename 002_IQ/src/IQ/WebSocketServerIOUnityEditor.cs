@@ -96,7 +96,7 @@ namespace IQ {
             }
             var message = pendingMessage;
             pendingMessage = null;
-            Send(message);
+            if (message != null) Send(message);
         }
 
 		public void SetEncryption(int aCryptKey) {
@@ -215,7 +215,7 @@ namespace IQ {
 			if (_crypt != null) {
 				aString = _crypt.encrypt(aString);
 			}
-            var bytes = Encoding.ASCII.GetBytes(aString);
+            var bytes = Encoding.UTF8.GetBytes(aString);
             if (client == null) {
                 SELRANEX.Debug.LogErrorFormat("Client disappeared. Can't send (data: {0})", aString);
                 return;
