@@ -610,8 +610,8 @@ public class LeaderboardContent : MonoBehaviour
                 // upper case.
                 if (string.IsNullOrEmpty(_tempPlayerCountry))
                 {
-                    _tempPlayerCountry = PokerIQLogic.Instance.IQFront.countriesModel.GetCountry(
-                        PokerIQLogic.Instance.IQFront.playersModel.GetOwnUser().countryid.ToString()).name;
+                    _tempPlayerCountry = string.IsNullOrEmpty(PokerIQLogic.Instance.IQFront.playersModel.GetOwnUser().countryid) ? null
+                        : PokerIQLogic.Instance.IQFront.countriesModel.GetCountry(PokerIQLogic.Instance.IQFront.playersModel.GetOwnUser().countryid.ToString()).name;
 
                     //No name in profile - Fallback to default
                     if (string.IsNullOrEmpty(_tempPlayerCountry))
@@ -852,6 +852,8 @@ public class LeaderboardContent : MonoBehaviour
             return;
 
         UIEventManager.Instance.OnSharedContentRequest -= HandleSharedContentRequest;
+        StateEngine.StateChanged -= HandleGameStateChanged;
+        PokerIQLogic.Instance.IQFront.scoreModel.ChangedEvent -= HandleScoreModelUpdatedInit;
         PokerIQLogic.Instance.IQFront.scoreModel.ChangedEvent -= HandleScoreModelUpdated;
         PokerIQLogic.Instance.IQFront.playersModel.BuddiesUpdatedEvent -= HandleBuddiesUpdatedEvent;
         PokerIQLogic.Instance.GameModel.GameInitReadyEvent -= HandleGameInitResetEvents;
