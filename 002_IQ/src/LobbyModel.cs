@@ -128,7 +128,7 @@ public class LobbyModel : ILobbyModel
             }
 
             // Check for changed tables
-            List<Table> changedTables = _tables.Where(table => value.Exists(newTable => newTable.tableid == table.tableid)).ToList();
+            List<Table> changedTables = value.Where(newTable => _tables.Exists(table => table.tableid == newTable.tableid)).ToList();
 
             // Check for new tables
             List<Table> newTables = value.Where(newTable => !_tables.Exists(table => table.tableid == newTable.tableid)).ToList();
