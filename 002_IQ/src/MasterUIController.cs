@@ -60,6 +60,9 @@ public class MasterUIController : MonoBehaviour {
         }
         else
             Device = Devices.TABLET;
+#if UNITY_WEBGL
+        Device = Devices.WEBGL;
+#endif
 
         ClearNotifications();
 
