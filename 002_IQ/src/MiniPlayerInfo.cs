@@ -120,6 +120,11 @@ public class MiniPlayerInfo : MonoBehaviour {
 		{
 			_animateUpdate = true;
 		}
+		else
+		{
+			_holdUpdatesForClaim = false;
+			_pendingWinningsUpdate = false;
+		}
 		
 		GetPlayerInfo(true);
 	}
@@ -223,6 +228,12 @@ public class MiniPlayerInfo : MonoBehaviour {
 			// Play flash animation
 			FlashInfo();
 			
+			// Nothing to count up, so no coroutine will lift the hold.
+			if(_visibleCashTotal == _lastKnownCashTotal && _visibleWealthTotal == _lastKnownWealthTotal) {
+				_holdUpdatesForClaim = false;
+				_pendingWinningsUpdate = false;
+			}
+			
 			// Update cash
 			if(_visibleCashTotal != _lastKnownCashTotal) {
 				if(CashUpdateAnimationCoroutine != null) {
@@ -297,7 +308,7 @@ public class MiniPlayerInfo : MonoBehaviour {
 			yield return new WaitForEndOfFrame ();
 		}
 		
-		// The hold on updates is lifted only once a count-up reaches its target; a coroutine
+		// Here the hold on updates is lifted once a count-up reaches its target; a coroutine
 		// stopped early leaves both flags as they are.
 		_holdUpdatesForClaim = false;
 		_pendingWinningsUpdate = false;
