@@ -16,7 +16,7 @@ public class OnAirNewsFeedContainerPhone : MonoBehaviour {
 	public Canvas OnAirMobileCanvas;
 	
 	private List<OnAirMessage> _OnAirMessagesList;
-	private List<OnAirMessage> _SortedOnAirMessageList;
+	private List<OnAirMessage> _SortedOnAirMessageList = new List<OnAirMessage>();
 	
 	
 	private int round ;
@@ -34,6 +34,10 @@ public class OnAirNewsFeedContainerPhone : MonoBehaviour {
 		OnAirMobileCanvas.worldCamera = GameObject.FindWithTag("UICamera").GetComponent<Camera>();
 		
 		PokerIQLogic.Instance.IQFront.playersModel.ChangedEvent += HandlePlayersModelChangedEvent;
+	}
+	
+	void OnDestroy() {
+		PokerIQLogic.Instance.IQFront.playersModel.ChangedEvent -= HandlePlayersModelChangedEvent;
 	}
 	
 	void HandlePlayersModelChangedEvent(IQ.PlayersModel.KeyType changedKey) {
@@ -72,6 +76,9 @@ public class OnAirNewsFeedContainerPhone : MonoBehaviour {
 			if(onAirButtonRequired){
 				ToggleCarouselShowing();
 			}
+		}else{
+			StopMessageRotation();
+			StartMessageRotation();
 		}
 	}
 	
