@@ -125,8 +125,9 @@ public class PlayerInteractionButtons : MonoBehaviour
 			// FRIENDADD button sends a new request instead.
 			if (PokerIQLogic.Instance.IQFront.playersModel.GetBuddyRequestByID(_player.id) != null)
 			{
-				// Subscribing here as well as in Init adds the handler a second time; each
-				// BuddiesUpdatedEvent then runs HandleBuddiesUpdatedEvent once per subscription.
+				// Unsubscribing first keeps this from stacking a second handler on top of the one
+				// added in Init.
+				PokerIQLogic.Instance.IQFront.playersModel.BuddiesUpdatedEvent -= HandleBuddiesUpdatedEvent;
 				PokerIQLogic.Instance.IQFront.playersModel.BuddiesUpdatedEvent += HandleBuddiesUpdatedEvent;
 				// PLEASEWAIT on the left survives later reconfigures until something else
 				// overwrites it, so the button stays locked while the accept is in flight.
@@ -399,6 +400,7 @@ public class PlayerInteractionButtons : MonoBehaviour
 				Debug.LogFormat("PlayerInteractionButtons::HandleGiftModelChangedEvent: Gift Send has already succeeded, updating UI.", Debug.cat.UI);
 			}
 			_sendGiftSuccessful = false;
+			_sendGiftInProgress = false;
 			// Resetting to NONE clears a held PLEASEWAIT, which ConfigureInteractionButtons would
 			// otherwise keep.
 			_buttonRightFunction = _buttonFunctions.NONE;
@@ -595,11 +597,12 @@ public class PlayerInteractionButtons : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Gift-send handlers are not removed here; they are detached only by a matching success or a
-	/// failure.
+	/// Gift-send handlers are also removed here, in case no matching success or failure arrived.
 	/// </summary>
 	private void OnDestroy()
 	{
+		PokerIQLogic.Instance.IQFront.sendGiftController.SendGiftSuccessEvent -= HandleSendGiftSuccessEvent;
+		PokerIQLogic.Instance.IQFront.sendGiftController.SendGiftFailedEvent -= HandleSendGiftFailedEvent;
 		PokerIQLogic.Instance.IQFront.giftModel.ChangedEvent -= HandleGiftModelChangedEvent;
 		PokerIQLogic.Instance.IQFront.playersModel.BuddiesUpdatedEvent -= HandleBuddiesUpdatedEvent;
 	}
