@@ -86,7 +86,8 @@ public class PlayerProfileDialog : AbstractPokerDialog
 		NameField.text = aPlayer.firstName.ToUpper();
 		ProfilePictureCache.Instance.LoadProfilePictureToImage(aPlayer, Avatar);
 
-		CountryField.text = PokerIQLogic.Instance.IQFront.countriesModel.GetCountry((aPlayer.countryid).ToString()).name.ToUpper();
+		string countryFieldName = string.IsNullOrEmpty(aPlayer.countryid) ? null : PokerIQLogic.Instance.IQFront.countriesModel.GetCountry((aPlayer.countryid).ToString()).name;
+		CountryField.text = string.IsNullOrEmpty(countryFieldName) ? string.Empty : countryFieldName.ToUpper();
 
 		if(!string.IsNullOrEmpty(aPlayer.countryid))
 		{
@@ -165,7 +166,7 @@ public class PlayerProfileDialog : AbstractPokerDialog
 
 		
 
-		string countryDisplayName = PokerIQLogic.Instance.IQFront.countriesModel.GetCountry((aPlayer.countryid).ToString()).name;
+		string countryDisplayName = string.IsNullOrEmpty(aPlayer.countryid) ? null : PokerIQLogic.Instance.IQFront.countriesModel.GetCountry((aPlayer.countryid).ToString()).name;
 		if(string.IsNullOrEmpty(countryDisplayName))
 			countryDisplayName = "COUNTRY";
 		
