@@ -116,6 +116,13 @@ public class PlayerUIControllerBase : MonoBehaviour
 			{
 				SELRANEX.Debug.Log("Got IQ.Player object for Player3DAvatarWealthStatusFrame. Updating frame.", SELRANEX.Debug.cat.POKERFORTUNES);
 				
+				// the player may already be removed from this seat
+				if (_player == null)
+				{
+					PokerIQLogic.Instance.IQFront.playersModel.ChangedEvent -= DelayedWealthStatusFrameUpdate;
+					return;
+				}
+				
 				// is the changed player our player in the game ? if not, we're probably not interested in it
 				if (_player.iqPlayer == null) return;
 				
