@@ -76,7 +76,15 @@ public class PointerArrowManager : MonoBehaviour
         if (_transformToPoint == aTransform)
             return;
 
-        // Recorded before anything else so a second Show on the same transform returns early
+        // An arrow shown on another transform is removed along with that transform's Hide listeners.
+        if (_transformToPoint != null)
+        {
+            Destroy(_pointerArrow);
+            foreach (Button oldButton in _transformToPoint.GetComponentsInChildren<Button>())
+                oldButton.onClick.RemoveListener(Hide);
+        }
+
+        // Recorded before building the arrow so a second Show on the same transform returns early
         // instead of stacking a second arrow.
         _transformToPoint = aTransform;
 
@@ -152,7 +160,7 @@ public class PointerArrowManager : MonoBehaviour
             _queueArrows.Add(data);
         }
 
-        // If an arrow is already showing, this call replaces it without removing the old target's
+        // If an arrow is already showing, this call replaces it and removes the old target's
         // Hide listeners.
         ShowNextArrow();
     }
