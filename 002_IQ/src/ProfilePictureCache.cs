@@ -30,6 +30,7 @@ public class ProfilePictureCache
 	private Dictionary<string, TrickleLoadAsset> _trickleLoadTextures;
 	private TrickleLoadAsset _trickleLoadAssetTemp;
 	private bool _trickleLoaderRunning;
+	private bool _trickleImageLoaderRunning;
 	#endregion
 
 
@@ -78,6 +79,7 @@ public class ProfilePictureCache
 			// Scales to the requested size and skips it when both sides are already within 2
 			// pixels. The temporary object is destroyed only after the caller has the texture.
 			Action<Texture2D> textureCallback = (aTexture) => {
+				aTexture = (Texture2D)UnityEngine.Object.Instantiate(aTexture);
 				TextureScale.Scale(aTexture, Mathf.RoundToInt(width), Mathf.RoundToInt(height), 2);
 				aCallback(aTexture);
 				GameObject.Destroy(tempGameObject);
@@ -108,8 +110,8 @@ public class ProfilePictureCache
 				_trickleLoadTextures.Add(pictureID, _trickleLoadAssetTemp);
 				_trickleLoadTextureQueue.Add(pictureID);
 
-				// One flag covers both queues. A coroutine starts only when none is running, and
-				// each coroutine drains only the queue it was handed.
+				// Each queue has its own flag. A coroutine starts only when none is running for
+				// that queue, and each coroutine drains only the queue it was handed.
 				if (!_trickleLoaderRunning) {
 					_trickleLoaderRunning = true;
 					Loom.Current.StartCoroutine(TrickleLoadPictureCoroutine(_trickleLoadTextureQueue, _trickleLoadTextures));
@@ -154,8 +156,8 @@ public class ProfilePictureCache
 				_trickleLoadImages.Add(pictureID, _trickleLoadAssetTemp);
 				_trickleLoadImageQueue.Add(pictureID);
 
-				if (!_trickleLoaderRunning) {
-					_trickleLoaderRunning = true;
+				if (!_trickleImageLoaderRunning) {
+					_trickleImageLoaderRunning = true;
 					Loom.Current.StartCoroutine(TrickleLoadPictureCoroutine(_trickleLoadImageQueue, _trickleLoadImages));
 				}
 			}
@@ -204,6 +206,8 @@ public class ProfilePictureCache
 			{
 				if (aTexture == null) {
 					Debug.LogErrorFormat("Couldn't load profile picture from: {0}", cat.FB, photoURL);
+					_waitingImages.Remove(pictureID);
+					_waitingTextureActions.Remove(pictureID);
 					return;
 				}
 
@@ -280,6 +284,8 @@ public class ProfilePictureCache
 					{
 						if (aTexture == null) {
 							Debug.LogErrorFormat("Couldn't load profile picture from: {0}", cat.FB, url);
+							_waitingImages.Remove(pictureID);
+							_waitingTextureActions.Remove(pictureID);
 							return;
 						}
 
@@ -304,19 +310,22 @@ public class ProfilePictureCache
 					}));
 				} else {
 					Debug.LogWarning(string.Format("Couldn't load profile picture for user {0} {1} (id:{2}): {3}", aFirstName, aLastName, aForeignID, aResult.Error), cat.FB);
+					_waitingImages.Remove(pictureID);
+					_waitingTextureActions.Remove(pictureID);
 				}
 			}, _parameters);
 		}
 	}
 
 	/// <summary>
-	/// Ends without calling back when the URL or callback is missing, or when the download fails or
-	/// holds no texture.
+	/// Ends without calling back when the callback is missing. Calls back with null when the URL is
+	/// missing, or the download fails or holds no texture.
 	/// </summary>
 	private IEnumerator LoadFacebookProfilePictureHackCoroutine(string aURL, Action<Texture2D> aCallback)
 	{
 		if (string.IsNullOrEmpty(aURL)) {
 			Debug.LogWarning("Tried to load facebook profile with null or empty URL", cat.FB);
+			if (aCallback != null) aCallback(null);
 			yield break;
 		}
 
@@ -330,8 +339,10 @@ public class ProfilePictureCache
 
 		if (!string.IsNullOrEmpty(imageWWW.error)) {
 			Debug.LogWarningFormat("Couldn't load facebook profile picture from: {0}", cat.FB, aURL);
+			aCallback(null);
 		} else if (imageWWW.texture == null) {
 			Debug.LogWarningFormat("URL {0} doesn't contain texture.", cat.FB, aURL);
+			aCallback(null);
 		} else {
 			aCallback(imageWWW.texture);
 		}
@@ -380,6 +391,7 @@ public class ProfilePictureCache
 			_waitingImages.Remove(pictureID);
 		} else {
 			Debug.LogWarningFormat("Couldn't load profile picture from {0} (error: {1})", cat.FB, aURL, www.error);
+			_waitingImages.Remove(pictureID);
 		}
 	}
 	#region Trickle loading stuff
@@ -412,7 +424,11 @@ public class ProfilePictureCache
 		}
 
 		// Cleared once the queue is empty, so the next trickle request starts a new coroutine.
-		_trickleLoaderRunning = false;
+		if (aQueue == _trickleLoadImageQueue) {
+			_trickleImageLoaderRunning = false;
+		} else {
+			_trickleLoaderRunning = false;
+		}
 	}
 
 	#endregion
@@ -464,7 +480,7 @@ public class ProfilePictureCache
 
 		public static void Scale(Texture2D tex, int newWidth, int newHeight, uint pixelThreshold = 0)
 		{
-			if (Mathf.Abs(tex.width - newWidth) <= pixelThreshold && Mathf.Abs(tex.height - newHeight) <= pixelThreshold) {
+			if (newWidth <= 0 || newHeight <= 0 || (Mathf.Abs(tex.width - newWidth) <= pixelThreshold && Mathf.Abs(tex.height - newHeight) <= pixelThreshold)) {
 				return;
 			}
 
