@@ -133,6 +133,7 @@ public class Scoring
             // Reaching here with a straight led by an ace means ace-high, since the wheel returns
             // its 5 as highest card.
             if (hiStraight.value == 1) return new Score(Score.ROYAL_STRAIGHT_FLUSH, array(cards, 0, 1, 2, 3, 4), null);
+            if (hiStraight.value == 5) return new Score(Score.STRAIGHT_FLUSH, array(cards, 1, 2, 3, 4, 0), null);
             return new Score(Score.STRAIGHT_FLUSH, array(cards, 0, 1, 2, 3, 4), null);
         }
  
@@ -155,6 +156,7 @@ public class Scoring
         }
             
         if (hiStraight!=null) { 
+            if (hiStraight.value == 5) return new Score(Score.STRAIGHT, array(cards, 1, 2, 3, 4, 0), null);
             return new Score(Score.STRAIGHT, array(cards, 0, 1, 2, 3, 4), null);
         }
  
