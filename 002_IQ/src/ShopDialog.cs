@@ -188,8 +188,9 @@ public class ShopDialog : AbstractPokerDialog
 		bool hasSpecialInfo = false;
 		IQ.Product tempEmoticon = null;
 
-		// Only the first bundle of the category is checked, so this throws if the category has no
-		// bundles.
+		// Only the first bundle of the category is checked; with no bundles there is no special
+		// info.
+		if (_bundleIDs.Count > 0)
 		foreach (IQ.Bundle.BundleProductInfo tempProduct in _bundleIDs[0].products)
 		{
 			if (!tempProduct.product.name.ToLower().Contains("emoticon"))
