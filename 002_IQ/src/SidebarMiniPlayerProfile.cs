@@ -264,7 +264,7 @@ public class SidebarMiniPlayerProfile : SidebarDetailView
 		}
 
 		// Reads _player, which the show handler has already set to aPlayer before this call.
-		string CountryNameValue = PokerIQLogic.Instance.IQFront.countriesModel.GetCountry( _player.countryid.ToString() ).name;
+		string CountryNameValue = string.IsNullOrEmpty( _player.countryid ) ? null : PokerIQLogic.Instance.IQFront.countriesModel.GetCountry( _player.countryid.ToString() ).name;
 		
 		if( string.IsNullOrEmpty( CountryNameValue ) )
 		{
