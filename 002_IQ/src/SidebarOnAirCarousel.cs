@@ -174,7 +174,7 @@ public class SidebarOnAirCarousel : SidebarDetailView
 			{
 				// The info list goes in as a queue bundle, not straight into rotation;
 				// InjectMessageToRotation moves its entries into bundle 0.
-				_onAirMessageBundles.Add(_fortuneInfoContent);
+				_onAirMessageBundles.Add(new List<OnAirMessage>(_fortuneInfoContent));
 				_injectingMessages = true;
 				_rotatingMessages = true;
 				_contentAvailable = true;
@@ -334,7 +334,7 @@ public class SidebarOnAirCarousel : SidebarDetailView
 			InitClientSideMessages();
 			if(_fortuneInfoContent.Count > 0)
 			{
-				_onAirMessageBundles.Add(_fortuneInfoContent);
+				_onAirMessageBundles.Add(new List<OnAirMessage>(_fortuneInfoContent));
 				_injectingMessages = true;
 				_rotatingMessages = true;
 			}
@@ -412,6 +412,15 @@ public class SidebarOnAirCarousel : SidebarDetailView
 			_nextMessageContent = _previousMessageContent;
 			_previousMessageContent = _currentMessageContent;
 			_currentMessageContent = null;
+		}
+		else if(_currentMessageContent != null)
+		{
+			// A lone message stays on screen; a non-repeatable one is only marked read.
+			if(_currentMessageContent.OnAirMessage.type != "clientsidefortuneinfo" && _currentMessageContent.OnAirMessage.type != "bigpicture")
+			{
+				PokerIQLogic.Instance.CommonController.OnAirMessageRead(_currentMessageContent.OnAirMessage.message_id);
+			}
+			return;
 		}
 
 
