@@ -222,7 +222,7 @@ public class SidebarOnAirCarouselContent : MonoBehaviour
 		transform.localPosition = _messageStartPosition;
 		MessageFadeGroup.alpha = 1.0f;
 
-		// A message without a player or item keeps the previous one's values, as recycled cards
+		// A message without a player keeps the previous one's player, as recycled cards
 		// are not cleared.
 		if(aOnAirMessage.player != null)
 		{
@@ -234,10 +234,18 @@ public class SidebarOnAirCarouselContent : MonoBehaviour
 		{
 			_fortuneID = aOnAirMessage.FortuneID;
 		}
+		else
+		{
+			_fortuneID = 0;
+		}
 
 		if(!string.IsNullOrEmpty(aOnAirMessage.ButtonDestination))
 		{
 			_buttonDestination = aOnAirMessage.ButtonDestination;
+		}
+		else
+		{
+			_buttonDestination = string.Empty;
 		}
 
 		ConfigureActionButton();
@@ -259,5 +267,6 @@ public class SidebarOnAirCarouselContent : MonoBehaviour
 		_buttonDestination = "fortuneinfo";
 
 		ConfigureActionButton();
+		ConfigurePlayerInfo();
 	}
 }
