@@ -69,6 +69,8 @@ public class SidebarScrollList : MonoBehaviour
 		if (_unknownCityInfo != null)
 			_unknownCityInfo.SetActive(false);
 
+		ConfigureBuddyRequestSlots(aScoreType);
+
 		if (PrintDebug)
 			Debug.LogFormat("SidebarScrollList.InitWith (): aScoreType: {0} (with {1} entries)", aScoreType, aPlayers.Count);
 
