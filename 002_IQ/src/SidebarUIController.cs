@@ -327,6 +327,7 @@ public class SidebarUIController : MonoBehaviour
 		UIEventManager.Instance.FireSidebarOpenCloseChanging(SidebarOpenState);
 		
 		int id;
+		LeanTween.cancel(SidebarLeft.gameObject);
 		id = LeanTween.moveLocal(SidebarLeft.gameObject, _sidebarLeftOpenPosition, 0.5f).setEase(LeanTweenType.easeOutQuart).id;
 		// The completion callback is what clears the lock. If the tween is missing, the side stays
 		// locked until a forced request.
@@ -414,6 +415,7 @@ public class SidebarUIController : MonoBehaviour
 		UIEventManager.Instance.FireSidebarOpenCloseChanging(SidebarOpenState);
 		
 		int id;
+		LeanTween.cancel(SidebarRight.gameObject);
 		id = LeanTween.moveLocal(SidebarRight.gameObject, _sidebarRightOpenPosition, 0.5f).setEase(LeanTweenType.easeOutQuart).id;
 		LeanTween.description(id)?.setOnComplete(OpenSidebarRightComplete);
 		
