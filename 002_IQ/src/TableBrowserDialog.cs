@@ -136,7 +136,7 @@ public class TableBrowserDialog : AbstractPokerDialog
     }
 
     /// <summary>
-    /// Tables may arrive before Init; Init is then run with no parameters.
+    /// Tables may arrive before Init completes; Init then populates the lists itself.
     /// </summary>
     private void HandleTablesAdded(IList<Table> aTables)
     {
@@ -144,7 +144,7 @@ public class TableBrowserDialog : AbstractPokerDialog
             Debug.Log("TableListUIController::HandleTablesAdded: triggered");
 
         if (!_initDone)
-            Init();
+            return;
 
         ClearLists();
         PopulateLists();
