@@ -41,9 +41,9 @@ public class TableFortuneManager : MonoBehaviour
     public GameObject InstantiatePlayerBetPrefab(Fortune aFortune)
     {
         SELRANEX.Debug.LogFormat("Fortune item: {0} - {1}", SELRANEX.Debug.cat.Fortunes, aFortune.name, aFortune.description);
-        // Path is relative to a Resources folder and keeps the ".prefab" suffix, e.g.
-        // "fortunes/X/X.prefab" for asset name "X".
-        string fortuneFilename = string.Format("fortunes/{0}/{0}.prefab", aFortune.assetname);
+        // Path is relative to a Resources folder and omits the file extension, e.g.
+        // "fortunes/X/X" for asset name "X".
+        string fortuneFilename = string.Format("fortunes/{0}/{0}", aFortune.assetname);
         return InstantiatePlayerBetPrefab(fortuneFilename);
     }
 
