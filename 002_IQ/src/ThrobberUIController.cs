@@ -66,7 +66,7 @@ public class ThrobberUIController : MonoBehaviour
 		}
 
 		// If any request is active, display the throbber, if none is active, disable it
-		if (_activeRequestIDs.Count > 0 && !ThrobberDimmer.gameObject.activeSelf)
+		if (_activeRequestIDs.Count > 0 && (!ThrobberDimmer.gameObject.activeSelf || !ThrobberAnimator.gameObject.activeSelf))
 		{
 			// Enable the throbber
 			ThrobberCanvas.enabled = true;
