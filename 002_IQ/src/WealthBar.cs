@@ -108,7 +108,7 @@ public class WealthBar : MonoBehaviour
             Debug.Log("instantiating competitor " + player.FullName + " " + player.Score + " (/ " + _maxScore + ")");
                 
             //and place every avatar along the bar right ... well ... there. you can't tell me where to be!
-            double avatarRatio = ((double)player.Score - _minScore) / (_maxScore - _minScore);
+            double avatarRatio = _maxScore == _minScore ? 1 : ((double)player.Score - _minScore) / (_maxScore - _minScore);
             if (avatarRatio > 1)
             {
                 Debug.LogWarning("Calcuation error. Assuming maximum score.");
@@ -118,6 +118,7 @@ public class WealthBar : MonoBehaviour
             Debug.Log("Position offset for " + player.FullName + ": " + avatarRatio + "(min: " + _minPosition + ", max: " + _maxPosition + ", offset: " + avatarXPos + ")");
 
             var avatarObj = (GameObject)Instantiate(playerAvatarPrefab);
+            avatarObj.SetActive(true);
             avatarObj.transform.SetParent(avatars.transform, true);
             // Scale and position are set after parenting, so the world-position-keeping parent
             // change does not leave them altered.
@@ -134,5 +135,10 @@ public class WealthBar : MonoBehaviour
     void Update()
     {
         
+    }
+
+    void OnDestroy()
+    {
+        PokerIQLogic.Instance.IQFront.scoreModel.ChangedEvent -= HandleScoreChanged;
     }
 }
