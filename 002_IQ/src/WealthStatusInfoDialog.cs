@@ -128,16 +128,16 @@ public class WealthStatusInfoDialog : AbstractPokerDialog
 	public void NextWealthStatuses()
 	{
 		_wealthStatusOffset = 7;
+		if (_previousTab >= 0 && _previousTab < Tabs.Count)
+		{
+			// The old selection is cleared by hand here because UpdateNavigation only
+			// deselects _previousTab when the index differs, and the page has changed under
+			// it.
+			Tabs[_previousTab].SelectTab(aSelected: false);
+		}
+		_previousTab = -1;
 		if (_playerWealthIndexAtStart >= 7)
 		{
-			if (_previousTab >= 0 && _previousTab < Tabs.Count)
-			{
-				// The old selection is cleared by hand here because UpdateNavigation only
-				// deselects _previousTab when the index differs, and the page has changed under
-				// it.
-				Tabs[_previousTab].SelectTab(aSelected: false);
-			}
-			_previousTab = -1;
 			WealthTabClicked(_playerWealthIndexAtStart - _wealthStatusOffset);
 		}
 		else
@@ -153,6 +153,11 @@ public class WealthStatusInfoDialog : AbstractPokerDialog
 	public void PreviousWealthStatuses()
 	{
 		_wealthStatusOffset = 0;
+		if (_previousTab >= 0 && _previousTab < Tabs.Count)
+		{
+			Tabs[_previousTab].SelectTab(aSelected: false);
+		}
+		_previousTab = -1;
 		if (_playerWealthIndexAtStart < 7)
 		{
 			WealthTabClicked(_playerWealthIndexAtStart);
@@ -301,6 +306,7 @@ public class WealthStatusInfoDialog : AbstractPokerDialog
 			wealthDescription.text += " needed to reach this\nWealth Status!";
 		}
 		ShareButton.gameObject.SetActive(flag);
+		PrintButton.gameObject.SetActive(flag);
 		MasteredRibbon.SetActive(flag2);
 		// Only one ribbon is visible at a time: the mastered ribbon wins over the achieved one.
 		if (!flag2)
