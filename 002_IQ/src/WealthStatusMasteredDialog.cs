@@ -45,6 +45,8 @@ public class WealthStatusMasteredDialog : AbstractPokerDialog
 	/// </summary>
 	private bool _shareChecked = true;
 
+	private bool _shared;
+
 	public override DialogUIControllerActual.DialogsAvailable DialogType => DialogUIControllerActual.DialogsAvailable.WealthStatusMastered;
 
 	public void ShareCheckBoxClicked()
@@ -55,7 +57,7 @@ public class WealthStatusMasteredDialog : AbstractPokerDialog
 
 	public void PrintButtonClicked()
 	{
-		// The share check runs before printing, so print and then close can share twice.
+		// The share check runs before printing; a later close does not share again.
 		CheckShareCheckBox();
 		Application.ExternalEval("window.open(\"" + PokerMisc.GetWealthCertificateURL(_newWealthStatus, PokerIQLogic.Instance.IQFront.playersModel.GetOwnUser().FullName.ToUpper()) + "\")");
 	}
@@ -68,8 +70,9 @@ public class WealthStatusMasteredDialog : AbstractPokerDialog
 
 	private void CheckShareCheckBox()
 	{
-		if (_shareChecked)
+		if (_shareChecked && !_shared)
 		{
+			_shared = true;
 			ShareToFacebook();
 		}
 	}
@@ -107,6 +110,7 @@ public class WealthStatusMasteredDialog : AbstractPokerDialog
 		// the cast throws.
 		WealthStatusMasteredParameters wealthStatusMasteredParameters = (WealthStatusMasteredParameters)aParams;
 		_newWealthStatus = wealthStatusMasteredParameters.NewWealthStatusIndex;
+		_shared = false;
 		Subtitle.text = "YOU MASTERED " + PokerIQLogic.Instance.FortuneModel.WealthStatuses[wealthStatusMasteredParameters.NewWealthStatusIndex].name.ToUpper();
 		PlayerName.text = PokerIQLogic.Instance.IQFront.playersModel.GetOwnUser().FullName.ToUpper();
 		Message.text = CertificateTexts[wealthStatusMasteredParameters.NewWealthStatusIndex];
