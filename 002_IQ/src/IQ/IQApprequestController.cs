@@ -26,9 +26,10 @@ namespace IQ
             }
             else
             {
-                _callback(response);
-                // Cleared after the call so a later stray reply is reported as unexpected.
+                Action<IQApprequestResponse> callback = _callback;
+                // Cleared before the call so a later stray reply is reported as unexpected.
                 _callback = null;
+                callback(response);
             }
         }
 
