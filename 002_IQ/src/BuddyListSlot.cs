@@ -202,6 +202,8 @@ public class BuddyListSlot : MonoBehaviour {
 	}
 
 	public void OnDestroy() {
+		PokerIQLogic.Instance.IQFront.sendGiftController.SendGiftSuccessEvent -= this.HandleSendGiftSuccessEvent;
+		PokerIQLogic.Instance.IQFront.sendGiftController.SendGiftFailedEvent -= this.HandleSendGiftFailedEvent;
 		PokerIQLogic.Instance.IQFront.giftModel.ChangedEvent -= this.HandleGiftModelChangedEvent;
 	}
 
@@ -420,6 +422,7 @@ public class BuddyListSlot : MonoBehaviour {
 				SELRANEX.Debug.LogFormat("BuddyListSlot::HandleGiftModelChangedEvent: Gift Send has already succeeded, updating UI.", SELRANEX.Debug.cat.IQ);
 			}
 			_sendGiftSuccessful = false;
+			_sendGiftInProgress = false;
 			ConfigureSendGiftButton();
 		}
 		else {
