@@ -315,4 +315,9 @@ public class DustMoteFX : MonoBehaviour
 
     StateEngine.StateChanged += HandleStateChanged;
   }
+
+  void OnDestroy()
+  {
+    StateEngine.StateChanged -= HandleStateChanged;
+  }
 }
