@@ -146,7 +146,7 @@ public class OnAirBaseDialogPhone : AbstractPokerDialog
         _OnAirMessagePrefab.GetComponent<GenericOnAirUIPhone>().AskBuddyButton.gameObject.SetActive(false);
 
         //country
-        string country = PokerIQLogic.Instance.IQFront.countriesModel.GetCountry(_OnAirMessageData.player.countryid.ToString()).name;
+        string country = string.IsNullOrEmpty(_OnAirMessageData.player.countryid) ? null : PokerIQLogic.Instance.IQFront.countriesModel.GetCountry(_OnAirMessageData.player.countryid.ToString()).name;
         // An empty country name is shown as UNKNOWN.
         if (string.IsNullOrEmpty(country))
         {
