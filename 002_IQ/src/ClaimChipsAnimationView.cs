@@ -29,9 +29,8 @@ public class ClaimChipsAnimationView : MonoBehaviour
 	    _chipList.AddRange(chips);
 	  }
 
-	  // Sorts by world height, highest first, so the top chips leave first; the comparer never
-	  // returns 0, so chips at equal height keep no defined order.
-	  _chipList.Sort((Transform a, Transform b) => { return b.transform.position.y > a.transform.position.y ? 1 : -1; });
+	  // Sorts by world height, highest first, so the top chips leave first.
+	  _chipList.Sort((Transform a, Transform b) => { return b.transform.position.y.CompareTo(a.transform.position.y); });
 	}
 
   private List<Transform> HandleChipPileAtStartup(Transform aChipPile)
@@ -46,7 +45,7 @@ public class ClaimChipsAnimationView : MonoBehaviour
     }
 
     // Same top-first ordering inside one pile; the merged list is sorted again in Start anyway.
-    chipList.Sort((Transform a, Transform b) => { return b.transform.position.y > a.transform.position.y ? 1 : -1; });
+    chipList.Sort((Transform a, Transform b) => { return b.transform.position.y.CompareTo(a.transform.position.y); });
 
     foreach (Transform child in chipList)
     {
