@@ -40,8 +40,8 @@ public class ClaimChipsSpecialDialog : AbstractPokerDialog
       chipList.Add(child);
     }
 
-    // Highest chip first; the comparer never returns 0, so equal heights have no stable order.
-    chipList.Sort((Transform a, Transform b) => { return b.transform.position.y > a.transform.position.y ? 1 : -1; });
+    // Highest chip first.
+    chipList.Sort((Transform a, Transform b) => { return b.transform.position.y.CompareTo(a.transform.position.y); });
 
     return chipList;
   }
@@ -156,7 +156,7 @@ public class ClaimChipsSpecialDialog : AbstractPokerDialog
       _chipList.AddRange(chips);
     }
 
-    _chipList.Sort((Transform a, Transform b) => { return b.transform.position.y > a.transform.position.y ? 1 : -1; });
+    _chipList.Sort((Transform a, Transform b) => { return b.transform.position.y.CompareTo(a.transform.position.y); });
 
   }
 
