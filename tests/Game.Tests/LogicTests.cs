@@ -43,5 +43,26 @@ namespace Game.Tests
 			PokerIQLogic logic = IQLayerTests.Logic();
 			Assert.Throws<UnhandledCommandException>(() => IQLayerTests.Receive(logic.IQFront, "{\"type\":\"action\",\"data\":{\"cmd\":\"nosuchcmd\"}}"));
 		}
+
+		static Card C(int aValue, Card.Suites aSuite)
+		{
+			return new Card { value = aValue, suite = aSuite };
+		}
+
+		[Fact]
+		public void AFiveHighStraightAndStraightFlushRankBelowTheSixHighOnes()
+		{
+			// The server picks a round's winner by these scores; the ace counts low in the five-high straight.
+			Card[] board = { C(2, Card.Suites.Heart), C(3, Card.Suites.Spade), C(4, Card.Suites.Diamond), C(9, Card.Suites.Club), C(13, Card.Suites.Club) };
+			Score wheel = Scoring.getScore(board, new[] { C(1, Card.Suites.Heart), C(5, Card.Suites.Spade) });
+			Assert.Equal(Score.STRAIGHT, wheel.getType());
+			Assert.True(wheel.getScore() < Scoring.getScore(board, new[] { C(5, Card.Suites.Diamond), C(6, Card.Suites.Heart) }).getScore());
+			Assert.True(wheel.getScore() > Scoring.getScore(board, new[] { C(9, Card.Suites.Heart), C(9, Card.Suites.Spade) }).getScore());
+
+			Card[] hearts = { C(2, Card.Suites.Heart), C(3, Card.Suites.Heart), C(4, Card.Suites.Heart), C(5, Card.Suites.Heart), C(9, Card.Suites.Club) };
+			Score wheelFlush = Scoring.getScore(hearts, new[] { C(1, Card.Suites.Heart), C(13, Card.Suites.Spade) });
+			Assert.Equal(Score.STRAIGHT_FLUSH, wheelFlush.getType());
+			Assert.True(wheelFlush.getScore() < Scoring.getScore(hearts, new[] { C(6, Card.Suites.Heart), C(13, Card.Suites.Spade) }).getScore());
+		}
 	}
 }
