@@ -49,8 +49,12 @@ namespace Game.Tests
 		/// <summary>The buddy requests dialog, as the sidebar's buddy invitations open it, with the request of user 3 in its one slot.</summary>
 		ClaimBuddiesSlot OpenRequestOfUser3()
 		{
+			_program.CloseDialogs();
 			Backend("buddyrequest", new { receiver_id = 1 }, "STANDIN-TOKEN-3");
 			Assert.True(_program.RunUntil(() => IQ.playersModel.GetBuddyRequestByID(3) != null), "the request was not pushed");
+			// The header's pop-up tells of it (after its wait, if one was shown before).
+			Assert.True(_program.RunUntil(() => FriendRequestNotification.NotificationState == FriendRequestNotification.NotificationStates.OPEN
+				&& UnityEngine.Object.FindObjectOfType<FriendRequestNotification>().NotificationMessage.text.Contains("BEN"), 25), "no friend request pop-up");
 			UnityEngine.Transform container = OpenDialog<ClaimBuddiesDialog>(DialogUIControllerActual.DialogsAvailable.ClaimBuddies).BuddyContainer;
 			Assert.Equal(1, container.childCount);
 			ClaimBuddiesSlot slot = container.GetChild(0).GetComponent<ClaimBuddiesSlot>();
@@ -103,7 +107,11 @@ namespace Game.Tests
 		[Fact]
 		public void BuddyRequestsRejectedOrCancelledMakeNoBuddyAndABotAcceptsAtOnce()
 		{
-			OpenRequestOfUser3().DeclineButtonClicked();
+			// Accept-all right after a decline leaves the declined row as it is.
+			ClaimBuddiesSlot slot = OpenRequestOfUser3();
+			string sent = CaptureOutput(() => { slot.DeclineButtonClicked(); ((ClaimBuddiesDialog)CurrentDialog).AcceptAllButtonClicked(); });
+			Assert.DoesNotContain("buddyrequestaccept", sent);
+			Assert.Equal("Buddy request declined", slot.SuccessText.text);
 			Assert.True(_program.RunUntil(() => IQ.playersModel.GetBuddyRequestByID(3) == null));
 			Assert.False(IQ.playersModel.IsGameFriend(3));
 			_program.CloseDialogs();
