@@ -355,6 +355,8 @@ namespace Game.Tests
 				Assert.True(_program.RunUntil(() => failed != null), "no consume failure: " + State());
 				// The drawer's "no wearable" takes it off.
 				UnityHost.Call("GameNavigationDrawer.ShowContent", "GameNavigationDrawerButton[2]");
+				// Owned items that change while the drawer is open (as a purchase's update does) are checked again by its tiles.
+				_logic.PlayerModel.NewVanityItemsReceived(new List<int> { 2 });
 				UnityHost.Call("DrawerListNoWearable.NoWearableClicked");
 				Assert.True(_program.RunUntil(() => _logic.GameModel.OwnPlayer.wearing == -1), "still wearing " + _logic.GameModel.OwnPlayer.wearing);
 			}
