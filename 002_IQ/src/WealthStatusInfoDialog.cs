@@ -185,18 +185,18 @@ public class WealthStatusInfoDialog : AbstractPokerDialog
 		}
 		// The feed context is a prefix plus the status name, uppercased, with everything but
 		// letters removed.
-		string text = ((!_previousTabMastered) ? "NEWSTATUS_" : "MASTERSTATUS_");
+		string shareContext = ((!_previousTabMastered) ? "NEWSTATUS_" : "MASTERSTATUS_");
 		// Relies on _previousTab being a valid tab, so the sum is the status currently shown.
-		string text2 = PokerIQLogic.Instance.FortuneModel.WealthStatuses[_previousTab + _wealthStatusOffset].name.ToUpper();
-		text = text + PokerMisc.RemoveNonAlphabetsFromString(text2);
-		SELRANEX.Debug.Log("SHARE CONTEXT: " + text);
+		string statusName = PokerIQLogic.Instance.FortuneModel.WealthStatuses[_previousTab + _wealthStatusOffset].name.ToUpper();
+		shareContext = shareContext + PokerMisc.RemoveNonAlphabetsFromString(statusName);
+		SELRANEX.Debug.Log("SHARE CONTEXT: " + shareContext);
 		UIAnalyticsConfig.UIActionIDs aStatus = (_previousTabMastered ? UIAnalyticsConfig.UIActionIDs.ShareWealthStatusMastered : UIAnalyticsConfig.UIActionIDs.ShareWealthStatusAchieved);
 		SELRANEXAnalytics.SendEventAll("UIEvent", new Dictionary<string, object> { 
 		{
 			AnalyticsLocation.ToString(),
 			aStatus.ToString()
 		} });
-		PokerIQLogic.Instance.IQFront.facebookManager.PublishFeed(text);
+		PokerIQLogic.Instance.IQFront.facebookManager.PublishFeed(shareContext);
 	}
 
 	public void PrintClicked()
@@ -257,7 +257,7 @@ public class WealthStatusInfoDialog : AbstractPokerDialog
 		_pendingWealthIndex = aWealthIndex;
 		if (_playerStats != null)
 		{
-			PopulateWealthInfolate();
+			PopulateWealthInfoLate();
 		}
 	}
 
@@ -278,24 +278,24 @@ public class WealthStatusInfoDialog : AbstractPokerDialog
 			return;
 		}
 		_playerStats = PokerIQLogic.Instance.BuddyModel.GetAnyUserStats(aUserID);
-		PopulateWealthInfolate();
+		PopulateWealthInfoLate();
 	}
 
-	private void PopulateWealthInfolate()
+	private void PopulateWealthInfoLate()
 	{
 		WealthDescription.gameObject.SetActive(value: true);
 		// Achieved means at or below the highest status ever reached. This is taken from the
 		// server stats, not from the current score, so a player who has lost chips still keeps the
 		// status.
-		bool flag = _pendingWealthIndex <= _playerStats.highestwealthstatus;
+		bool isAchieved = _pendingWealthIndex <= _playerStats.highestwealthstatus;
 		// Mastered means strictly below the highest status, or at it with all 5 stars.
-		bool flag2 = _pendingWealthIndex < _playerStats.highestwealthstatus || (_pendingWealthIndex == _playerStats.highestwealthstatus && _playerStats.highestwealthstatusstars == 5);
-		_previousTabMastered = flag2;
+		bool isMastered = _pendingWealthIndex < _playerStats.highestwealthstatus || (_pendingWealthIndex == _playerStats.highestwealthstatus && _playerStats.highestwealthstatusstars == 5);
+		_previousTabMastered = isMastered;
 		AchievedReward.text = "ACHIEVE THIS STATUS AND RECEIVE " + PokerMisc.FormatChipAmountWithDollarSign(PokerIQLogic.Instance.FortuneModel.GetWealthStatusReward(_pendingWealthIndex));
-		AchievedReward.gameObject.SetActive(!flag);
-		if (flag)
+		AchievedReward.gameObject.SetActive(!isAchieved);
+		if (isAchieved)
 		{
-			WealthDescription.text = (flag2 ? WealthStatusMasteredDialog.CertificateTexts[_pendingWealthIndex] : WealthStatusAchievedDialog.CertificateTexts[_pendingWealthIndex]);
+			WealthDescription.text = (isMastered ? WealthStatusMasteredDialog.CertificateTexts[_pendingWealthIndex] : WealthStatusAchievedDialog.CertificateTexts[_pendingWealthIndex]);
 		}
 		else
 		{
@@ -305,13 +305,13 @@ public class WealthStatusInfoDialog : AbstractPokerDialog
 			Text wealthDescription = WealthDescription;
 			wealthDescription.text += " needed to reach this\nWealth Status!";
 		}
-		ShareButton.gameObject.SetActive(flag);
-		PrintButton.gameObject.SetActive(flag);
-		MasteredRibbon.SetActive(flag2);
+		ShareButton.gameObject.SetActive(isAchieved);
+		PrintButton.gameObject.SetActive(isAchieved);
+		MasteredRibbon.SetActive(isMastered);
 		// Only one ribbon is visible at a time: the mastered ribbon wins over the achieved one.
-		if (!flag2)
+		if (!isMastered)
 		{
-			AchievedRibbon.SetActive(flag);
+			AchievedRibbon.SetActive(isAchieved);
 		}
 	}
 
@@ -375,10 +375,10 @@ public class WealthStatusInfoDialog : AbstractPokerDialog
 		ProfilePictureCache.Instance.LoadProfilePictureToImage(PokerIQLogic.Instance.IQFront.playersModel.GetOwnUser(), Avatar);
 		AvatarFrame.InitWithIndex(_playerWealthIndexAtStart, _playerStarIndexAtStart);
 		// On a second page, the marker position is shifted back by 7 tabs.
-		int num = ((_playerWealthIndexAtStart >= 7 && PokerIQLogic.Instance.FortuneModel.WealthStatuses.Count > 9) ? 7 : 0);
+		int pageStart = ((_playerWealthIndexAtStart >= 7 && PokerIQLogic.Instance.FortuneModel.WealthStatuses.Count > 9) ? 7 : 0);
 		// The marker x position is (index + 1 - pageStart) × tabWidth + padding + tabWidth. For
 		// example, index 2 on the first page gives 4 × tabWidth + padding.
-		PlayerProgress.localPosition = new Vector2((float)(_playerWealthIndexAtStart + 1 - num) * _tabWidth + ProgressPadding + _tabWidth, PlayerProgress.localPosition.y);
+		PlayerProgress.localPosition = new Vector2((float)(_playerWealthIndexAtStart + 1 - pageStart) * _tabWidth + ProgressPadding + _tabWidth, PlayerProgress.localPosition.y);
 		// If the stats are not cached yet, the handler subscribes before the request is sent, so a
 		// fast reply cannot be missed.
 		if (PokerIQLogic.Instance.BuddyModel.GetAnyUserStats(PokerIQLogic.Instance.IQFront.playersModel.GetOwnUser().id) == null)

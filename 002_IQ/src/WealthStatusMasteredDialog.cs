@@ -92,15 +92,15 @@ public class WealthStatusMasteredDialog : AbstractPokerDialog
 			}, new string[] { PokerMisc.EnumToString(IQ.FacebookManager.FacebookWritePermissions.publish_actions) });
 			return;
 		}
-		string text = PokerIQLogic.Instance.FortuneModel.WealthStatuses[_newWealthStatus].name.ToUpper();
-		text = "MASTERSTATUS_" + PokerMisc.RemoveNonAlphabetsFromString(text);
-		SELRANEX.Debug.Log("SHARE CONTEXT: " + text);
+		string shareContext = PokerIQLogic.Instance.FortuneModel.WealthStatuses[_newWealthStatus].name.ToUpper();
+		shareContext = "MASTERSTATUS_" + PokerMisc.RemoveNonAlphabetsFromString(shareContext);
+		SELRANEX.Debug.Log("SHARE CONTEXT: " + shareContext);
 		SELRANEXAnalytics.SendEventAll("UIEvent", new Dictionary<string, object> { 
 		{
 			AnalyticsLocation.ToString(),
 			UIAnalyticsConfig.UIActionIDs.ShareWealthStatusMastered.ToString()
 		} });
-		PokerIQLogic.Instance.IQFront.facebookManager.PublishFeed(text);
+		PokerIQLogic.Instance.IQFront.facebookManager.PublishFeed(shareContext);
 	}
 
 	public override void Init(PokerDialogParameters aParams = null)

@@ -57,22 +57,22 @@ public class WealthiestPlayerDialog : AbstractPokerDialog
 		// A direct cast: the parameters must be WealthiestPlayerParameters with a player set.
 		WealthiestPlayerParameters wealthiestPlayerParameters = (WealthiestPlayerParameters)aParams;
 		_player = wealthiestPlayerParameters.Player;
-		string text = "IN YOUR NEIGHBOURHOOD";
+		string place = "IN YOUR NEIGHBOURHOOD";
 		// The city string is comma-separated, and only the first part is shown. An empty city
 		// falls back to the generic neighbourhood text.
 		if (!string.IsNullOrEmpty(_player.city))
 		{
-			string[] array = _player.city.Split(',');
-			text = array[0];
+			string[] cityParts = _player.city.Split(',');
+			place = cityParts[0];
 		}
-		Subtitle.text = text.ToUpper();
+		Subtitle.text = place.ToUpper();
 		ProfilePictureCache.Instance.LoadProfilePictureToImage(_player, PlayerAvatar);
 		// The frame sprite is looked up per wealth tier; if no such resource exists, the existing
 		// sprite stays.
-		string text2 = "Wealth/AvatarFrameWealthTier" + PokerIQLogic.Instance.FortuneModel.GetWealthIndex(_player.Score);
-		if ((bool)Resources.Load(text2))
+		string framePath = "Wealth/AvatarFrameWealthTier" + PokerIQLogic.Instance.FortuneModel.GetWealthIndex(_player.Score);
+		if ((bool)Resources.Load(framePath))
 		{
-			AvatarFrame.sprite = Resources.Load(text2, typeof(Sprite)) as Sprite;
+			AvatarFrame.sprite = Resources.Load(framePath, typeof(Sprite)) as Sprite;
 		}
 	}
 }
