@@ -23,13 +23,13 @@ public class FPSCounter : MonoBehaviour
 
 	private void Update()
 	{
-		float num = Time.realtimeSinceStartup - _lastFrameTime;
-		if (num >= 1f)
+		float elapsed = Time.realtimeSinceStartup - _lastFrameTime;
+		if (elapsed >= 1f)
 		{
 			// Mean frame time over the window. For example, 60 frames in 1.0 s gives 1/0.01667,
 			// about 60 FPS.
-			float num2 = num / (float)_frameCount;
-			_fps = 1f / num2;
+			float secondsPerFrame = elapsed / (float)_frameCount;
+			_fps = 1f / secondsPerFrame;
 			_frameCount = 0;
 			_lastFrameTime = Time.realtimeSinceStartup;
 		}

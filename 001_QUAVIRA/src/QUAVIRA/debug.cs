@@ -123,8 +123,8 @@ namespace QUAVIRA
 
 			// Category SAVEDATA (4) gives mask 16, and clearing that bit in debugFlags mutes it.
 			// The default int.MaxValue sets bits 0 to 30.
-			int iflag = 1 << type;
-			if((debugFlags & iflag) == 0){
+			int categoryMask = 1 << type;
+			if((debugFlags & categoryMask) == 0){
 				return;
 			}
 
@@ -149,8 +149,8 @@ namespace QUAVIRA
 
 			string tab = "\t";
 
-			debug.cat cat2 = (debug.cat)type;
-			string strCat = cat2.ToString();
+			debug.cat category = (debug.cat)type;
+			string strCat = category.ToString();
 
 			// Text before the first newline is split into addCol, then joined back right after the
 			// tag. "a\nb" gives addCol "a" and str "b". With no newline, colPos+1 is 0 and the
