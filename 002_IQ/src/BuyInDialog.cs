@@ -235,8 +235,8 @@ public class BuyInDialog : AbstractPokerDialog
 		PlayerLocation playerLocationData = PokerIQLogic.Instance.LobbyModel.GetPlayerLocation(PokerIQLogic.Instance.GameModel.PlayerLocation);
 		Level levelData = PokerIQLogic.Instance.LobbyModel.GetLevel( PokerIQLogic.Instance.GameModel.Level);
 
-		string teirString = "<color=#FFEE99>" + playerLocationData.name.ToUpper() +  " " + levelData.tiername.ToUpper() + "</color>";
-		Subtitle.text += teirString;
+		string tierString = "<color=#FFEE99>" + playerLocationData.name.ToUpper() +  " " + levelData.tiername.ToUpper() + "</color>";
+		Subtitle.text += tierString;
 
 		PlayerChipsField.text = PokerMisc.FormatChipAmountWithDollarSign(p.PlayerChips);
 
@@ -265,18 +265,18 @@ public class BuyInDialog : AbstractPokerDialog
 				MaxBuyInAmount++;
 				if (_rebuyMode)
 				{
-					Subtitle.text = "YOU HAVE THE MINIMUM REBUY AMOUNT FOR " + teirString;
+					Subtitle.text = "YOU HAVE THE MINIMUM REBUY AMOUNT FOR " + tierString;
 				}
 				else
 				{
-					Subtitle.text = "YOU HAVE THE MINIMUM BUY IN AMOUNT FOR " + teirString;
+					Subtitle.text = "YOU HAVE THE MINIMUM BUY IN AMOUNT FOR " + tierString;
 				}
 				HandleImage.sprite = HandleDisabled;
 			}
 		}
 		else if (p.PlayerChips < MinBuyInAmount)
 		{
-			Subtitle.text = "YOU NEED MORE CASH TO JOIN " + teirString;
+			Subtitle.text = "YOU NEED MORE CASH TO JOIN " + tierString;
 			Subtitle.color = NotEnoughChipsColor;
 			HandleImage.sprite = HandleDisabled;
 

@@ -196,17 +196,17 @@ public class DustMoteFX : MonoBehaviour
 
         Motes[aMoteIndex].localScale = _moteNewScale;
 
-        int _gop = Random.Range(0, Hotspots.Count);
+        int _hotspotIndex = Random.Range(0, Hotspots.Count);
 
         _hotspotSpawnPoint = Random.insideUnitCircle * (200 * MotionMultiplier);
 
-        _moteNewPosition = Hotspots[_gop].localPosition + (Vector3)_hotspotSpawnPoint;
+        _moteNewPosition = Hotspots[_hotspotIndex].localPosition + (Vector3)_hotspotSpawnPoint;
 
         Motes[aMoteIndex].localPosition = _moteNewPosition;
 
         // The mote drifts across the hotspot to the point mirrored through its centre.
-        _moteNewPosition.x = Hotspots[_gop].localPosition.x + (_hotspotSpawnPoint.x * -1);
-        _moteNewPosition.y = Hotspots[_gop].localPosition.y + (_hotspotSpawnPoint.y * -1);
+        _moteNewPosition.x = Hotspots[_hotspotIndex].localPosition.x + (_hotspotSpawnPoint.x * -1);
+        _moteNewPosition.y = Hotspots[_hotspotIndex].localPosition.y + (_hotspotSpawnPoint.y * -1);
 
         LeanTween.alpha(Motes[aMoteIndex], MaxMoteBrightness, 3);
         LeanTween.alpha(Motes[aMoteIndex], 0, 3).setDelay(2);

@@ -356,7 +356,7 @@ public class FortuneModel
     /// </summary>
     public List<Fortune> GetFortunesInTier(int aTierID)
     {
-        List<Fortune> retVar = new List<Fortune>();
+        List<Fortune> fortunesInTier = new List<Fortune>();
         // Reads the shared instance's model, not this one.
         for (int i = 0; i < PokerIQLogic.Instance.FortuneModel.Fortunes.Count; ++i)
         {
@@ -371,11 +371,11 @@ public class FortuneModel
 
             if (aTierID == tierID)
             {
-                retVar.Add(PokerIQLogic.Instance.FortuneModel.Fortunes[i]);
+                fortunesInTier.Add(PokerIQLogic.Instance.FortuneModel.Fortunes[i]);
             }
         }
 
-        return retVar;
+        return fortunesInTier;
     }
 
     public IList<int> GetFortuneSets()
@@ -412,17 +412,17 @@ public class FortuneModel
 
     public ConsumableItem GetConsumableByID(int aID)
     {
-        int consumablieIDIndex = -1;
+        int consumableIDIndex = -1;
         for (int j = 0; j < _consumableItems.Count; j++)
         {
             if (_consumableItems[j].id == aID)
             {
-                consumablieIDIndex = j;
+                consumableIDIndex = j;
                 break;
             }
         }
-        if (consumablieIDIndex < 0) return null;
-        return _consumableItems[consumablieIDIndex];
+        if (consumableIDIndex < 0) return null;
+        return _consumableItems[consumableIDIndex];
     }
 
     public IList<EmoticonItem> GetEmoticonItems()

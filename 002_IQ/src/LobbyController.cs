@@ -128,8 +128,8 @@ public class LobbyController : AbstractPokerController
 				break;
 
 			case IQ_ROUND_CHANGED:
-				AServIQRoundChangedResponse qround = aData as AServIQRoundChangedResponse;
-				_lobbyModel.IQRoundChanged(qround.whileaway);
+				AServIQRoundChangedResponse roundChanged = aData as AServIQRoundChangedResponse;
+				_lobbyModel.IQRoundChanged(roundChanged.whileaway);
 				break;
 
 			// The flag is only ever set to true here and never reset in this class.

@@ -53,9 +53,9 @@ public class LobbyModel : ILobbyModel
 
     public Level GetLevel(int aLevelID)
     {
-        foreach (Level chk in _levels) {
-            if (chk.id == aLevelID) {
-                return chk;
+        foreach (Level level in _levels) {
+            if (level.id == aLevelID) {
+                return level;
             }
         }
 

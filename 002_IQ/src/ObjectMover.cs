@@ -93,10 +93,10 @@ public class ObjectMover : MonoBehaviour
     /// </summary>
     IEnumerator MoveToTarget2Coroutine()
     {
-        float starTime = Time.unscaledTime;
+        float startTime = Time.unscaledTime;
         while (true)
         {
-            float elapsed = Time.unscaledTime - starTime;
+            float elapsed = Time.unscaledTime - startTime;
             elapsed = Mathf.Clamp(elapsed, 0, AnimationLength);
             float perc = elapsed / AnimationLength;
 

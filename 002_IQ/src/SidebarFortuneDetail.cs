@@ -117,8 +117,8 @@ public class SidebarFortuneDetail : SidebarDetailView
         }
         
         // Update Fortune content
-        var lFortune2Ds = FortuneViewer.Instance;
-        FortuneImage.texture = lFortune2Ds.ShowFortune(PokerIQLogic.Instance.FortuneModel.GetFortune(aFortuneID), "FortuneDetailView");
+        var lFortuneViewer = FortuneViewer.Instance;
+        FortuneImage.texture = lFortuneViewer.ShowFortune(PokerIQLogic.Instance.FortuneModel.GetFortune(aFortuneID), "FortuneDetailView");
         FortuneImage.color = _visibleColor;
         FortuneName.text = PokerIQLogic.Instance.FortuneModel.GetFortune(aFortuneID).name;
         FortuneValue.text = PokerMisc.FormatChipAmountWithDollarSign(PokerIQLogic.Instance.FortuneModel.GetFortune(aFortuneID).chipvalue);
