@@ -213,9 +213,9 @@ namespace IQ {
 				responseString = _crypt.decrypt (responseString);
 				Debug.Log ("Decrypted response:" + responseString);
 			}
-            var controllerController = this.IQ.aservResponseController;
-            AServMessage m = controllerController.GetMessage(responseString);
-            var controller = controllerController.GetController(m);
+            var responseController = this.IQ.aservResponseController;
+            AServMessage m = responseController.GetMessage(responseString);
+            var controller = responseController.GetController(m);
             controller.DataReceived(m.data as AServData, m);
         }
     }

@@ -162,12 +162,12 @@ namespace IQ
 
             // The closure keeps the context and the caller's callback so the response handler can
             // log and report the result.
-            Action<IQFeedResponse> feedResponseClousure = delegate (IQFeedResponse aFeedResponse)
+            Action<IQFeedResponse> feedResponseClosure = delegate (IQFeedResponse aFeedResponse)
             {
                 OnFeedCallback(aFeedResponse, aContext, aCallback);
             };
 
-            IQ.iqResponseController.GetController<IQFeedController>().RequestFeed(aContext, aTo, feedResponseClousure);
+            IQ.iqResponseController.GetController<IQFeedController>().RequestFeed(aContext, aTo, feedResponseClosure);
         }
         
         /// <summary>
@@ -242,7 +242,7 @@ namespace IQ
             // too large for int fail there.
             int _; bool isNumericFb = aTo != null && aTo.Count > 0 && int.TryParse(aTo[0], out _);
 
-            Action<IQApprequestResponse> apprequestResponseClousure = delegate (IQApprequestResponse aApprequestResponse)
+            Action<IQApprequestResponse> apprequestResponseClosure = delegate (IQApprequestResponse aApprequestResponse)
             {
                 OnApprequestCallback(aApprequestResponse, aCallback, _to);
             };
@@ -252,11 +252,11 @@ namespace IQ
                 // IDs that don't parse as int are dropped, so the backend may receive fewer IDs
                 // than were passed.
                 List<int> Fb_Ids = ParseIntArrayFromEnumerableString(_to).ToList();
-                IQ.iqResponseController.GetController<IQApprequestController>().RequestApprequest(aContext, Fb_Ids, apprequestResponseClousure);
+                IQ.iqResponseController.GetController<IQApprequestController>().RequestApprequest(aContext, Fb_Ids, apprequestResponseClosure);
             }
             else
             {
-                IQ.iqResponseController.GetController<IQApprequestController>().RequestApprequest(aContext, null, apprequestResponseClousure);
+                IQ.iqResponseController.GetController<IQApprequestController>().RequestApprequest(aContext, null, apprequestResponseClosure);
             }
         }
         

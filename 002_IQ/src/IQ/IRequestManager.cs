@@ -8,7 +8,7 @@ namespace IQ
 		/// aLevel defaults to 1 when not given.
 		/// </summary>
 		void ConsumeProduct(string aProductID, int aLevel = 1);
-		void RequestAwardLevel(int aBrainMeterlLevel);
+		void RequestAwardLevel(int aAwardLevel);
 		void AddToQueue(IQSingleMessage aMessage);
 	}
 }

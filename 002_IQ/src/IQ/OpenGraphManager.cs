@@ -59,11 +59,11 @@ namespace IQ
             public string OpenGraphObjectType;
             public OpenGraphObjectParameters OpenGraphObjectParameters;
 
-            public OpenGraphAction(string aOpenGraphActionName, string aOpenGraphObjectType, OpenGraphObjectParameters aOpenGraphObectParameters)
+            public OpenGraphAction(string aOpenGraphActionName, string aOpenGraphObjectType, OpenGraphObjectParameters aOpenGraphObjectParameters)
             {
                 OpenGraphActionName = aOpenGraphActionName;
                 OpenGraphObjectType = aOpenGraphObjectType;
-                OpenGraphObjectParameters = aOpenGraphObectParameters;
+                OpenGraphObjectParameters = aOpenGraphObjectParameters;
             }
         }
 
@@ -98,8 +98,8 @@ namespace IQ
         /// </summary>
         public class OpenGraphActionWinPot : OpenGraphAction
         {
-            public OpenGraphActionWinPot(OpenGraphObjectParametersPot aOpenGraphObectParameters)
-                : base("win", "pot", aOpenGraphObectParameters)
+            public OpenGraphActionWinPot(OpenGraphObjectParametersPot aOpenGraphObjectParameters)
+                : base("win", "pot", aOpenGraphObjectParameters)
             {
 
             }
@@ -120,8 +120,8 @@ namespace IQ
         /// </summary>
         public class OpenGraphActionWinFortune : OpenGraphAction
         {
-            public OpenGraphActionWinFortune(OpenGraphObjectParametersFortune aOpenGraphObectParameters)
-                : base("win", "fortune", aOpenGraphObectParameters)
+            public OpenGraphActionWinFortune(OpenGraphObjectParametersFortune aOpenGraphObjectParameters)
+                : base("win", "fortune", aOpenGraphObjectParameters)
             {
 
             }
@@ -144,8 +144,8 @@ namespace IQ
         /// </summary>
         public class OpenGraphActionEnterLocation : OpenGraphAction
         {
-            public OpenGraphActionEnterLocation(OpenGraphObjectParametersEnter aOpenGraphObectParameters)
-                : base("enter", "location", aOpenGraphObectParameters)
+            public OpenGraphActionEnterLocation(OpenGraphObjectParametersEnter aOpenGraphObjectParameters)
+                : base("enter", "location", aOpenGraphObjectParameters)
             {
 
             }

@@ -229,9 +229,9 @@ namespace IQ {
 			if (_crypt != null) {
 				responseString = _crypt.decrypt (responseString);
 			}
-            var controllerController = this.IQ.aservResponseController;
-            AServMessage m = controllerController.GetMessage(responseString);
-            var controller = controllerController.GetController(m);
+            var responseController = this.IQ.aservResponseController;
+            AServMessage m = responseController.GetMessage(responseString);
+            var controller = responseController.GetController(m);
 			controller.DataReceived(m.data as AServData, m);
         }
     }
