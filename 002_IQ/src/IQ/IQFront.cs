@@ -151,7 +151,7 @@ namespace IQ
         /// <returns>Controller of the requested type</returns>
         public T GetController<T>() where T : IServerController
         {
-            // VELRATO controllers are looked up first; the AServ registry is asked only when that
+            // IQ controllers are looked up first; the AServ registry is asked only when that
             // lookup yields null.
             return iqResponseController.GetController<T>() != null ? iqResponseController.GetController<T>() : aservResponseController.GetController<T>();
         }

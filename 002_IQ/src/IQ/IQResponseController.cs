@@ -64,7 +64,7 @@ namespace IQ
             IQMessage dataObj = aMessage;
             // Maps method "auth" to "iq.iqauthcontroller", using this class's namespace, so
             // controllers must live in the same namespace and follow the
-            // VELRATO<method>Controller naming.
+            // IQ<method>Controller naming.
             string controllerFullName = String.Format("{0}.IQ{1}Controller", this.GetType().Namespace, dataObj.method).ToLower();
             return GetController(controllerFullName);
         }
