@@ -189,7 +189,7 @@ public class LobbyUIController : MonoBehaviour, IPokerUI
 		}
 		else if (MasterUIController.Device != MasterUIController.Devices.WEBGL && 
 				PlayerPrefs.GetInt("GameRated", 0) == 0 && 
-				PokerIQLogic.Instance.BuddyModel.GetAnyUserStats(PokerIQLogic.Instance.IQFront.playersModel.GetOwnUser().id).handsplayed >= 50)
+				PokerIQLogic.Instance.BuddyModel.GetAnyUserStats(PokerIQLogic.Instance.IQFront.playersModel.GetOwnUser().id).handsplayed >= RateGameDialog.RATE_GAME_HAND_LIMIT)
 		{
 			DialogManager.ShowDialog(DialogUIControllerActual.DialogsAvailable.RateGame);
 		}
