@@ -336,7 +336,7 @@ public class MasterUIController : MonoBehaviour {
             }
 
             if (_freeChips != null) {
-                var _tsLeft = (int)Mathf.CeilToInt((_freeChips.NextSpawnTimeStamp - System.DateTime.Now.Ticks) / 1e7f) + 1; // seconds until the product appears, plus one.
+                var _tsLeft = Mathf.CeilToInt((_freeChips.NextSpawnTimeStamp - System.DateTime.Now.Ticks) / 1e7f) + 1; // seconds until the product appears, plus one.
                 if (_tsLeft <= 0)
                     return;
                 LocalNotification.SendNotification(0, _tsLeft, LocalNotification.FREE_CHIPS_TITLE, LocalNotification.FREE_CHIPS_MESSAGE,

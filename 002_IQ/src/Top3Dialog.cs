@@ -128,8 +128,8 @@ public class Top3Dialog : AbstractPokerDialog
 		
 		// Name
 		Rank1NameField.text = _top3Lists[0].firstName;
-		// The score is cast to long before it is formatted as a chip amount.
-		Rank1WealthField.text = PokerMisc.FormatChipAmountWithDollarSign((long)_top3Lists[0].Score);
+		// The score is a long, formatted as a chip amount.
+		Rank1WealthField.text = PokerMisc.FormatChipAmountWithDollarSign(_top3Lists[0].Score);
 
 		// Rank 2
 		_rank2Player = _top3Lists[1];
@@ -144,7 +144,7 @@ public class Top3Dialog : AbstractPokerDialog
 		
 		// Name
 		Rank2NameField.text = _top3Lists[1].firstName;
-		Rank2WealthField.text = PokerMisc.FormatChipAmountWithDollarSign((long)_top3Lists[1].Score);
+		Rank2WealthField.text = PokerMisc.FormatChipAmountWithDollarSign(_top3Lists[1].Score);
 
 		// Rank 3
 		_rank3Player = _top3Lists[2];
@@ -159,7 +159,7 @@ public class Top3Dialog : AbstractPokerDialog
 		
 		// Name
 		Rank3NameField.text = _top3Lists[2].firstName;
-		Rank3WealthField.text = PokerMisc.FormatChipAmountWithDollarSign((long)_top3Lists[2].Score);
+		Rank3WealthField.text = PokerMisc.FormatChipAmountWithDollarSign(_top3Lists[2].Score);
 	}
 
 	// PROPERTIES
