@@ -515,7 +515,7 @@ namespace IQ
                         AppLink.Add(pair);
                     }
 
-                    foreach(KeyValuePair<string, object> pair in (IDictionary<string, object>) result.ResultDictionary)
+                    foreach(KeyValuePair<string, object> pair in result.ResultDictionary)
                     {
                         // A null value in ResultDictionary would throw on ToString.
                         AppLink.Add(pair.Key, pair.Value.ToString());

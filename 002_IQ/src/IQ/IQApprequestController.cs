@@ -50,7 +50,7 @@ namespace IQ
 
             IQApprequestRequest request = new IQApprequestRequest(aContext, to);
             IQSingleMessage msg = new IQSingleMessage("apprequest", request);
-            ((IQFront)IQ).MakeRequest(msg);
+            IQ.MakeRequest(msg);
         }
     }
 }

@@ -44,7 +44,7 @@ namespace IQ
             request.to = to;
 
             IQSingleMessage msg = new IQSingleMessage("feed", request);
-            ((IQFront)IQ).MakeRequest(msg);
+            IQ.MakeRequest(msg);
         }
     }
 }
