@@ -131,7 +131,7 @@ public class DialogUIController : MonoBehaviour, IPokerUI
 
 
         GameObject _go = Instantiate(Resources.Load(_dialoguiControllerPath, typeof(GameObject))
-            as GameObject) as GameObject;
+            as GameObject);
 
 
         // Parenting under this object lets the loaded controller share its persistence across

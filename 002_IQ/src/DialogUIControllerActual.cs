@@ -115,7 +115,7 @@ public class DialogUIControllerActual : MonoBehaviour {
         }
         SELRANEX.Debug.LogInfoFormat("Opening dialog at '{0}'", SELRANEX.Debug.cat.UI, _dialogPath);
         GameObject _go = Instantiate(Resources.Load(_dialogPath, typeof(GameObject))
-            as GameObject) as GameObject;
+            as GameObject);
 
        
 

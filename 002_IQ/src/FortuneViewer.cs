@@ -25,7 +25,7 @@ public class FortuneViewer : MonoBehaviour
 				// Instantiate the manager from its prefab
 				GameObject go = GameObject.Instantiate(
 					Resources.Load ("Fortunes/FortuneViewer", typeof(GameObject))
-					as GameObject) as GameObject;
+					as GameObject);
 				// Set a default position away from the rest of the game
 				go.transform.localPosition = new Vector3(0f, 20f, 20f);
 				// Get component from game object

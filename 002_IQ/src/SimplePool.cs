@@ -18,7 +18,7 @@ public class SimplePool : MonoBehaviour
 
     GameObject InstantiateNewPrefab()
     {
-        GameObject t = (GameObject)Instantiate(PrefabObject);
+        GameObject t = Instantiate(PrefabObject);
         t.transform.SetParent(transform);
         t.SetActive(false);
 

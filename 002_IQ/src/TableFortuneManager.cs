@@ -71,7 +71,7 @@ public class TableFortuneManager : MonoBehaviour
                 }
 
                 // Each call makes a new instance; the caller owns it and must destroy it.
-                GameObject fortune = Instantiate(fortunePrefab) as GameObject;
+                GameObject fortune = Instantiate(fortunePrefab);
                 aCallback(fortune);
             }
         );
@@ -97,7 +97,7 @@ public class TableFortuneManager : MonoBehaviour
 
         }
 
-        GameObject fortune = Instantiate(fortunePrefab) as GameObject;
+        GameObject fortune = Instantiate(fortunePrefab);
 
         return fortune;
     }
@@ -112,7 +112,7 @@ public class TableFortuneManager : MonoBehaviour
         if (fortunePrefab == null)
             throw new Exception("Couldn't load placeholder prefab at PremiumGold/PremiumGold3D");
 
-        GameObject fortune = Instantiate(fortunePrefab) as GameObject;
+        GameObject fortune = Instantiate(fortunePrefab);
         SELRANEX.Debug.LogFormat("Gold item: {0} - {1}", SELRANEX.Debug.cat.Fortunes, aGoldItem.name, aGoldItem.description);
         return fortune;
     }

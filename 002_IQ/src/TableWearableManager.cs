@@ -56,7 +56,7 @@ public class TableWearableManager : MonoBehaviour
 
         }
 
-        GameObject fortune = Instantiate(fortunePrefab) as GameObject;
+        GameObject fortune = Instantiate(fortunePrefab);
 
         return fortune;
     }

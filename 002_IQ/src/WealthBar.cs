@@ -117,7 +117,7 @@ public class WealthBar : MonoBehaviour
             float avatarXPos = Mathf.Lerp(_minPosition, _maxPosition, (float)avatarRatio);
             Debug.Log("Position offset for " + player.FullName + ": " + avatarRatio + "(min: " + _minPosition + ", max: " + _maxPosition + ", offset: " + avatarXPos + ")");
 
-            var avatarObj = (GameObject)Instantiate(playerAvatarPrefab);
+            var avatarObj = Instantiate(playerAvatarPrefab);
             avatarObj.SetActive(true);
             avatarObj.transform.SetParent(avatars.transform, true);
             // Scale and position are set after parenting, so the world-position-keeping parent
