@@ -46,13 +46,12 @@ namespace IQ {
 		}
 
 		public IServerController GetController(AServMessage aMessage) {
-			var m = (AServMessage)aMessage;
             
             //Action is a special action... automatically wrapped in an AServ Message
-            if (m.type == "action")
+            if (aMessage.type == "action")
                 return ((IQFrontAServ)IQ).aservActionController;
 
-			string key = (GetType().Namespace + ".AServ" + m.type + "Controller").ToLower();
+			string key = (GetType().Namespace + ".AServ" + aMessage.type + "Controller").ToLower();
 
 			IServerController controller;
 			if (!controllers.TryGetValue (key, out controller)) {
@@ -62,8 +61,8 @@ namespace IQ {
                     controller = (ServerController)Activator.CreateInstance(type, IQ);
 					controllers[key] = controller;
 				} else {
-                    SELRANEX.Debug.LogWarning("Unknown message type: " + m.type);
-                    throw new System.Exception("Unknown message type: " + m.type);
+                    SELRANEX.Debug.LogWarning("Unknown message type: " + aMessage.type);
+                    throw new System.Exception("Unknown message type: " + aMessage.type);
                 }
 
 

@@ -65,12 +65,11 @@ namespace IQ {
 		}
 
         public void MakeRequest(Message aMessage) {
-			var message = (Message) aMessage;
 			if (client == null || !client.Connected) {
-				pendingMessage = message;
+				pendingMessage = aMessage;
 				StartClient ();
 			} else {
-				Send (message);
+				Send (aMessage);
 			}
         }
 

@@ -68,13 +68,12 @@ namespace IQ {
 		}
 
         public void MakeRequest(Message aMessage) {
-            var message = (Message) aMessage;
             if (client == null) {
                 SELRANEX.Debug.Log("Pending message send until client has been initialized, initializing now");
-                pendingMessage = message;
+                pendingMessage = aMessage;
                 StartClient();
             } else {
-                Send(message);
+                Send(aMessage);
             }
         }
 
