@@ -302,8 +302,7 @@ public class WealthStatusInfoDialog : AbstractPokerDialog
 			// Shows the chips still missing. For example, a limit of 1,000,000 with a score of
 			// 250,000 shows $750,000.
 			WealthDescription.text = PokerMisc.FormatChipAmountWithDollarSign(PokerIQLogic.Instance.FortuneModel.GetWealthLimit(_pendingWealthIndex) - PokerIQLogic.Instance.IQFront.playersModel.GetOwnUser().Score);
-			Text wealthDescription = WealthDescription;
-			wealthDescription.text += " needed to reach this\nWealth Status!";
+			WealthDescription.text += " needed to reach this\nWealth Status!";
 		}
 		ShareButton.gameObject.SetActive(isAchieved);
 		PrintButton.gameObject.SetActive(isAchieved);

@@ -46,8 +46,7 @@ public class villeanimationtesttrigger : MonoBehaviour
 		//Add integers a and b.
 		public int laskeaplusb (int a, int b)
 		{
-				int tulos = a + b;
-				return tulos;
+				return a + b;
 		}
 
 }
