@@ -79,7 +79,7 @@ public class ProfilePictureCache
 			// Scales to the requested size and skips it when both sides are already within 2
 			// pixels. The temporary object is destroyed only after the caller has the texture.
 			Action<Texture2D> textureCallback = (aTexture) => {
-				aTexture = (Texture2D)UnityEngine.Object.Instantiate(aTexture);
+				aTexture = UnityEngine.Object.Instantiate(aTexture);
 				TextureScale.Scale(aTexture, Mathf.RoundToInt(width), Mathf.RoundToInt(height), 2);
 				aCallback(aTexture);
 				GameObject.Destroy(tempGameObject);
