@@ -9,10 +9,10 @@ using UnityEngine;
 public static class Program
 {
     /// The scenes the player knows: scene name -> its objects ("Class@Name" names one, "Class#Tag" tags one, "Class Field=Value" sets its
-    /// values; the other objects stand under a scene's Canvas), "Class.Field*N" (N blank placeholders in that array or list) and
-    /// "Class.Field=Name,..." (placeholders so named, in a string list those strings; in a plain GameObject field, the prefab carrying
-    /// the script of that name); the objects the prefabs hold beside their own script, and that script where the prefab is not named
-    /// after it.
+    /// values, "Class+Image" gives its object that engine component too; the other objects stand under a scene's Canvas), "Class.Field*N"
+    /// (N blank placeholders in that array or list) and "Class.Field=Name,..." (placeholders so named, in a string list those strings; in a
+    /// plain GameObject field, the prefab carrying the script of that name); the objects the prefabs hold beside their own script, and that
+    /// script where the prefab is not named after it.
     public static void AddScenes()
     {
         System.Reflection.Assembly.Load("Game");
@@ -28,7 +28,8 @@ public static class Program
             "HeaderStore", "HeaderSoundsOnOff", "HeaderChatOnOff", "DailyChallengeNotification",
             "SocialMenuButton", "SidebarBuddyInvitations", "FriendRequestNotification.PrefixMessages=New Friend Request From",
             "FriendRequestNotification.SuffixMessages=Awaits Approval", "SidebarMiniPlayerProfile.Cards*5",
-            "CardSpriteReference.Diamonds*13", "CardSpriteReference.Clubs*13", "CardSpriteReference.Hearts*13", "CardSpriteReference.Spades*13" };
+            "CardSpriteReference.Diamonds*13", "CardSpriteReference.Clubs*13", "CardSpriteReference.Hearts*13", "CardSpriteReference.Spades*13",
+            "SidebarBackgroundClickLayer+Image", "OnAirMessageIndicator", "GiftIndicator FreeProductType=FreeChips" };
         UnityHost.Scenes["DialogUI"] = new[] { "DialogUIController" };
         UnityHost.Scenes["GameUI"] = new[] { "GameUIController", "Canvas@GameCanvas", "Camera#MainCamera", "ControlButtonsView", "PokerDebugCommandsController",
             "GameNavigationDrawerButton Category=EMOTICON", "GameNavigationDrawerButton Category=CONSUMABLE", "GameNavigationDrawerButton Category=WEARABLE",

@@ -322,13 +322,15 @@ namespace UnityEngine
             .GroupBy(x => (x.p[0], x.p[1])).ToDictionary(g => g.Key, g => g.First().n ? Enumerable.Range(0, int.Parse(g.First().p[2])).Select(i => g.Key.Item2 + i).ToArray() : g.First().p[2].Split(','));
 
         static bool IsField(string entry) => entry.Split(' ')[0].Contains('.');
-        /// An object entry "Class@Name#Tag Field=Value ...": its class, its object's name (default: the class), tag (or null) and serialized values.
-        internal static (string cls, string name, string tag, string[] values) Entry(string entry)
+        /// An object entry "Class+Other@Name#Tag Field=Value ...": its class, its object's name (default: the class), tag (or null), serialized
+        /// values, and the engine components its object carries beside it.
+        internal static (string cls, string name, string tag, string[] values, string[] with) Entry(string entry)
         {
             var words = entry.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             var head = words[0].Split('#');
             var at = head[0].Split('@');
-            return (at[0], at[^1], head.Length > 1 ? head[1] : null, words.Skip(1).ToArray());
+            var classes = at[0].Split('+');
+            return (classes[0], at[^1].Split('+')[0], head.Length > 1 ? head[1] : null, words.Skip(1).ToArray(), classes.Skip(1).ToArray());
         }
         /// Makes the objects of a scene's or prefab's entries (field entries aside) on the GameObjects aMake gives, with their values set.
         internal static List<Component> Build(string[] entries, Func<string, GameObject> aMake)
@@ -338,6 +340,7 @@ namespace UnityEngine
             {
                 var go = aMake(e.name);
                 if (e.tag != null) go.tag = e.tag;
+                foreach (var with in e.with) AddComponent(go, FindType(with, typeof(Component)), false);
                 var type = FindType(e.cls, typeof(Component));
                 if (type == null) { Debug.LogWarning($"No class {e.cls}"); continue; }
                 var c = AddComponent(go, type, false);
