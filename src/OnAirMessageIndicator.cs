@@ -16,7 +16,8 @@ public class OnAirMessageIndicator : MonoBehaviour
   // Use this for initialization
   void Start()
   {
-    Indicator.sprite = IndicatorOn;
+    ConfigureIndicator();
+    PokerIQLogic.Instance.IQFront.playersModel.ChangedEvent += HandleOwnMessagesUpdated;
   }
 
   void HandleOwnMessagesUpdated(IQ.PlayersModel.KeyType aChangedKey)
@@ -42,5 +43,6 @@ public class OnAirMessageIndicator : MonoBehaviour
 
   void OnDestroy()
   {
+    PokerIQLogic.Instance.IQFront.playersModel.ChangedEvent -= HandleOwnMessagesUpdated;
   }
 }

@@ -41,6 +41,7 @@ public class SidebarBackgroundClickLayer : MonoBehaviour, IPointerClickHandler
     
     private void OnDestroy()
     {
+        UIEventManager.Instance.OnSidebarOpenCloseChanging -= HandleOnSidebarOpenStateChanged;
     }
 
     private void Awake()
@@ -49,5 +50,7 @@ public class SidebarBackgroundClickLayer : MonoBehaviour, IPointerClickHandler
         // before the first state change.
         _blockerImage = GetComponent<Image>();
         _blockerImage.enabled = false;
+
+        UIEventManager.Instance.OnSidebarOpenCloseChanging += HandleOnSidebarOpenStateChanged;
     }
 }

@@ -294,6 +294,8 @@ namespace Game.Tests
 		public void OnAirMessageIsRewardedOnceWhenReadAndThenDeleted()
 		{
 			Assert.True(_program.RunUntil(() => Logic.PlayerModel.GetOwnMessages().Select(m => m.message_id).OrderBy(id => id).SequenceEqual(new[] { 1, 2 })));
+			OnAirMessageIndicator indicator = UnityEngine.Object.FindObjectOfType<OnAirMessageIndicator>();
+			Assert.Same(indicator.IndicatorOn, indicator.Indicator.sprite);
 			// The open sidebar's carousel shows the messages in turn; moving on from the fortune message reads it.
 			UIEventManager.Instance.RequestSidebarOpenClose(SidebarUIController.SidebarOpenActions.OPEN, SidebarUIController.SidebarOpenStates.LEFT);
 			try
@@ -312,6 +314,9 @@ namespace Game.Tests
 			Logic.CommonController.OnAirMessageDelete(1);
 			Assert.True(_program.RunUntil(() => !Backend("messages", new { })["messages"].Any(m => (int)m["message_id"] == 1)));
 			Assert.Empty(Logic.PlayerModel.GetOwnMessages());
+			// The server's list, now empty, turns the header's indicator off.
+			Logic.CommonController.RequestOnAirMessages();
+			Assert.True(_program.RunUntil(() => indicator.Indicator.sprite == indicator.IndicatorOff));
 			BackToLobby();
 		}
 
@@ -332,6 +337,14 @@ namespace Game.Tests
 			// On the tablet's 4:3 screen one side is open at a time.
 			click("HeaderNaviFriends");
 			Assert.Equal(SidebarUIController.SidebarOpenStates.RIGHT, SidebarUIController.SidebarOpenState);
+			// While a side is open, the background behind it catches a click, which closes it.
+			UnityEngine.UI.Image background = UnityEngine.Object.FindObjectOfType<SidebarBackgroundClickLayer>().GetComponent<UnityEngine.UI.Image>();
+			Assert.True(background.enabled);
+			_program.Run(0.6);
+			UnityEngine.UnityHost.Call("SidebarBackgroundClickLayer.OnPointerClick");
+			Assert.Equal(SidebarUIController.SidebarOpenStates.NONE, SidebarUIController.SidebarOpenState);
+			Assert.False(background.enabled);
+			click("HeaderNaviFriends");
 			Assert.Equal("BUDDIES", board.Title.text);
 			click("HeaderNaviLeaderboards");
 			Assert.Equal(SharedContent.Types.CITYLEADERBOARD, SidebarUIController.ActiveContentRight);
@@ -339,6 +352,7 @@ namespace Game.Tests
 			// The same button again closes it.
 			click("HeaderNaviLeaderboards");
 			Assert.Equal(SidebarUIController.SidebarOpenStates.NONE, SidebarUIController.SidebarOpenState);
+			Assert.False(background.enabled);
 			BackToLobby();
 		}
 
