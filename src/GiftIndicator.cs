@@ -113,6 +113,9 @@ public class GiftIndicator : MonoBehaviour
 	/// <param name="aWaitSecondsLeft"></param>
 	private void FreeProductClaimSucceeded(int aProductID, long aChipsAdded, int aGoldAdded, int aWaitSecondsLeft)
 	{
+		// A claim of another free product type leaves this indicator as it is.
+		if (aProductID != _freeProduct.ID) { return; }
+
 		SELRANEX.Debug.LogFormat("GiftIndicator::FreeProductClaimSucceeded: Player claimed Free Cash Product successfully.", SELRANEX.Debug.cat.INIT);
 
 		StartTimer(aWaitSecondsLeft);
@@ -126,6 +129,9 @@ public class GiftIndicator : MonoBehaviour
 	/// <param name="aWaitSecondsLeft"></param>
 	private void FreeProductClaimFailed(int aProductID, string aReason, int aWaitSecondsLeft)
 	{
+		// A claim of another free product type leaves this indicator as it is.
+		if (aProductID != _freeProduct.ID) { return; }
+
 		SELRANEX.Debug.LogFormat("GiftIndicator::FreeProductClaimSucceeded: Player failed to claim Free Cash Product.", SELRANEX.Debug.cat.INIT);
 
 		StartTimer(aWaitSecondsLeft);

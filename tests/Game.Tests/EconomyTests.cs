@@ -113,18 +113,22 @@ namespace Game.Tests
 			Assert.True(_program.RunUntil(() => Logic.PlayerModel.OwnChipsTotal == 252000), "chips " + Logic.PlayerModel.OwnChipsTotal);
 			Assert.True(_program.RunUntil(() => free.ButtonWait.gameObject.activeSelf && !free.ButtonClaim.activeSelf));
 			Assert.True(_program.RunUntil(() => Logic.FortuneModel.FreeProductsRaw.Single(p => p.id == 1).waitsecondsleft > 0));
+			// The header's indicator of the free chips waits too, and a refused claim of another free product leaves it so.
+			GiftIndicator indicator = UnityEngine.Object.FindObjectOfType<GiftIndicator>();
+			Assert.False(indicator.GiftIcon.activeSelf);
+			ClaimLowChipsBoostAndSeeItRefused();
+			Assert.False(indicator.GiftIcon.activeSelf);
 			BackToLobby();
 		}
 
-		[Fact]
-		public void LowChipsBoostIsRefusedToAPlayerWithChips()
+		/// <summary>The low-chips boost is for players below the smallest buy-in only.</summary>
+		void ClaimLowChipsBoostAndSeeItRefused()
 		{
 			int refused = -1;
 			Action<int, string, int> listener = (aID, aReason, aWait) => refused = aID;
 			Logic.CommonController.BuyFreeProductFailedEvent += listener;
 			try
 			{
-				// The low-chips boost is for players below the smallest buy-in only.
 				Logic.CommonController.BuyFreeProduct(FreeProduct.FreeProductTypes.LowChips);
 				Assert.True(_program.RunUntil(() => refused == 0));
 			}
@@ -132,6 +136,12 @@ namespace Game.Tests
 			{
 				Logic.CommonController.BuyFreeProductFailedEvent -= listener;
 			}
+		}
+
+		[Fact]
+		public void LowChipsBoostIsRefusedToAPlayerWithChips()
+		{
+			ClaimLowChipsBoostAndSeeItRefused();
 			Assert.Equal(250000, Logic.PlayerModel.OwnChipsTotal);
 			BackToLobby();
 		}
