@@ -290,6 +290,8 @@ public class MasterUIController : MonoBehaviour {
             FindObjectOfType<GameUIController>().ShowUI();
         }
         else if (aNewState == StateEngine.LOBBY) {
+            // Back in the lobby the login has recovered, so the next invalid token starts its retries anew.
+            FBLoginRetries = 0;
             if (!_firstTimeUser && _firstLoad) {
                 ShowLobbyAfterInit();
             }

@@ -91,6 +91,16 @@ namespace Game.Tests
 			Assert.Contains("{\"newtoken\":\"" + Facebook.Unity.FB.TestUserToken + "\",\"cmd\":\"newaccesstoken\"}", log);
 			Assert.Contains("\"cmd\":\"statuschange\",\"newstatus\":\"lobby\"", log);
 			Assert.Equal(Facebook.Unity.FB.TestUserToken, Front.facebookManager.AccessToken);
+
+			// Any number of invalid logins in one session are recovered: back in the lobby, the retries start anew.
+			for (int i = 0; i < 4; i++)
+			{
+				Logged(aLog =>
+				{
+					ProgramFixture.Logic.GameController.DevCmd("disconnect 14");
+					return _program.RunUntil(() => !Front.server.IsOnline, 5) && _program.RunUntil(() => aLog().Contains("\"newstatus\":\"lobby\""), 20) && BackInLobby();
+				});
+			}
 		}
 
 		[Fact]
