@@ -220,8 +220,13 @@ public class AutoShowRules : MonoBehaviour
 		}
 		else
 		{
-			// This branch is also taken when only the log is chosen, so a showLog decision is
-			// never acted on here.
+			// A log-only show opens the round log; score updating is allowed either way.
+			if(showLog)
+			{
+				Debug.Log("Show log");
+				UIEventManager.Instance.FireShowGameLog();
+			}
+
 			Debug.Log("ALLOW SCORE UPDATING");
 			UIEventManager.Instance.FireScoreShowingAllowed();
 		}
