@@ -325,12 +325,13 @@ namespace Game.Tests
 		{
 			LeaderboardContent board = UnityEngine.Object.FindObjectOfType<LeaderboardContent>();
 			// Each click once the sidebar's last move (half a second of game time) is over.
-			Action<string> click = aButton =>
+			Action<string> clickOn = aCall =>
 			{
 				float moved = UnityEngine.Time.time + 0.6f;
 				_program.RunUntil(() => UnityEngine.Time.time > moved);
-				UnityEngine.UnityHost.Call("HeaderNaviButton[" + aButton + "].OnPointerClick");
+				UnityEngine.UnityHost.Call(aCall);
 			};
+			Action<string> click = aButton => clickOn("HeaderNaviButton[" + aButton + "].OnPointerClick");
 			click("HeaderNaviOnAir");
 			Assert.Equal(SidebarUIController.SidebarOpenStates.LEFT, SidebarUIController.SidebarOpenState);
 			Assert.Equal(SharedContent.Types.ONAIR, SidebarUIController.ActiveContentLeft);
@@ -340,8 +341,7 @@ namespace Game.Tests
 			// While a side is open, the background behind it catches a click, which closes it.
 			UnityEngine.UI.Image background = UnityEngine.Object.FindObjectOfType<SidebarBackgroundClickLayer>().GetComponent<UnityEngine.UI.Image>();
 			Assert.True(background.enabled);
-			_program.Run(0.6);
-			UnityEngine.UnityHost.Call("SidebarBackgroundClickLayer.OnPointerClick");
+			clickOn("SidebarBackgroundClickLayer.OnPointerClick");
 			Assert.Equal(SidebarUIController.SidebarOpenStates.NONE, SidebarUIController.SidebarOpenState);
 			Assert.False(background.enabled);
 			click("HeaderNaviFriends");
